@@ -1,0 +1,5 @@
+using MisaFen;
+
+public class PVPMilestoneRewardData : LoadableData
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// One set of opponents a quest wave can field.
+/// </summary>
+public class QuestLoadoutData
+{
+}

@@ -1,0 +1,13 @@
+// Stand-in for the TextMesh Pro package (TMPro): not the package itself. A text holds its string.
+using UnityEngine.UI;
+
+namespace TMPro
+{
+    public class TMP_Text : Text
+    {
+    }
+
+    public class TextMeshProUGUI : TMP_Text
+    {
+    }
+}

@@ -1,0 +1,212 @@
+// Stand-in for the Unity engine (Resources and asset types): not the engine itself. Prefabs and art
+// are not here: a prefab name loads a blank placeholder that carries the MonoBehaviour whose
+// prefab-name constant equals the name, and art loads as a blank asset named after its path.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    public class Texture : Object
+    {
+        public int width { get; protected set; } = 4;
+        public int height { get; protected set; } = 4;
+    }
+
+    public class Texture2D : Texture
+    {
+        public Texture2D(int width, int height)
+        {
+            this.width = width;
+            this.height = height;
+        }
+    }
+
+    public class Sprite : Object
+    {
+        public Texture2D texture { get; private set; }
+        public Rect rect { get; private set; }
+
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
+        {
+            return new Sprite { texture = texture, rect = rect, name = texture != null ? texture.name : string.Empty };
+        }
+    }
+
+    public class AudioClip : Object
+    {
+    }
+
+    public class TextAsset : Object
+    {
+        public string text { get; internal set; } = string.Empty;
+    }
+
+    public static class Resources
+    {
+        /// <summary>Length of each placeholder array made for an array field.</summary>
+        public const int PlaceholderArrayLength = 8;
+
+        private static readonly Dictionary<string, Object> s_Loaded = new Dictionary<string, Object>();
+        private static Dictionary<string, Type> s_Prefabs;
+
+        public static T Load<T>(string path) where T : Object
+        {
+            return Load(path, typeof(T)) as T;
+        }
+
+        public static Object Load(string path)
+        {
+            return Load(path, typeof(Object));
+        }
+
+        public static Object Load(string path, Type type)
+        {
+            if (type == typeof(GameObject) || type == typeof(Object) || typeof(Component).IsAssignableFrom(type))
+            {
+                GameObject prefab = LoadPrefab(path);
+                if (prefab == null || type == typeof(GameObject) || type == typeof(Object))
+                {
+                    return prefab;
+                }
+                return prefab.GetComponent(type);
+            }
+            string key = type.Name + ":" + path;
+            if (!s_Loaded.TryGetValue(key, out Object asset) || asset == null)
+            {
+                asset = type == typeof(Sprite) ? Sprite.Create(new Texture2D(4, 4) { name = path }, new Rect(0f, 0f, 4f, 4f), Vector2.zero)
+                    : type == typeof(Texture) ? new Texture2D(4, 4)
+                    : (Object)Activator.CreateInstance(type, true);
+                asset.name = path;
+                s_Loaded[key] = asset;
+            }
+            return asset;
+        }
+
+        private static GameObject LoadPrefab(string path)
+        {
+            string name = path.Substring(path.LastIndexOf('/') + 1);
+            if (s_Loaded.TryGetValue("prefab:" + name, out Object loaded) && loaded != null)
+            {
+                return (GameObject)loaded;
+            }
+            if (!PrefabTypes().TryGetValue(name, out Type type))
+            {
+                return null;
+            }
+            GameObject prefab = new GameObject(name, true, false);
+            prefab.m_Asset = true;
+            prefab.AddComponent(type);
+            s_Loaded["prefab:" + name] = prefab;
+            return prefab;
+        }
+
+        /// <summary>Maps each prefab-name constant (PREFAB_NAME, prefabName, prefabNameHero...) to its component.</summary>
+        private static Dictionary<string, Type> PrefabTypes()
+        {
+            if (s_Prefabs != null)
+            {
+                return s_Prefabs;
+            }
+            s_Prefabs = new Dictionary<string, Type>();
+            foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
+            {
+                Type[] types;
+                try
+                {
+                    types = assembly.GetTypes();
+                }
+                catch (ReflectionTypeLoadException e)
+                {
+                    types = e.Types;
+                }
+                foreach (Type t in types)
+                {
+                    if (t == null || !typeof(MonoBehaviour).IsAssignableFrom(t) || t.IsAbstract)
+                    {
+                        continue;
+                    }
+                    foreach (FieldInfo f in t.GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.DeclaredOnly))
+                    {
+                        if (f.IsLiteral && f.FieldType == typeof(string) && f.Name.Replace("_", string.Empty).StartsWith("prefabname", StringComparison.OrdinalIgnoreCase))
+                        {
+                            string value = (string)f.GetRawConstantValue();
+                            if (!string.IsNullOrEmpty(value))
+                            {
+                                s_Prefabs[value] = t;
+                            }
+                        }
+                    }
+                }
+            }
+            return s_Prefabs;
+        }
+
+        /// <summary>
+        /// Gives each null serialized field of an engine type (GameObject, a component, or an array of
+        /// them) a blank object of that type, named after the field, as a child.
+        /// </summary>
+        internal static void FillPlaceholders(Component c)
+        {
+            Fill(c, new HashSet<Type>());
+        }
+
+        private static void Fill(Component c, HashSet<Type> chain)
+        {
+            if (!chain.Add(c.GetType()))
+            {
+                return;
+            }
+            foreach (FieldInfo f in Object.SerializedFields(c.GetType()))
+            {
+                if (f.GetValue(c) != null)
+                {
+                    continue;
+                }
+                Type type = f.FieldType;
+                if (type.IsArray && Placeable(type.GetElementType(), chain))
+                {
+                    Array array = Array.CreateInstance(type.GetElementType(), PlaceholderArrayLength);
+                    for (int i = 0; i < array.Length; i++)
+                    {
+                        array.SetValue(MakePlaceholder(c, f.Name + "[" + i + "]", type.GetElementType(), chain), i);
+                    }
+                    f.SetValue(c, array);
+                }
+                else if (Placeable(type, chain))
+                {
+                    f.SetValue(c, MakePlaceholder(c, f.Name, type, chain));
+                }
+            }
+            chain.Remove(c.GetType());
+        }
+
+        private static bool Placeable(Type type, HashSet<Type> chain)
+        {
+            if (type == typeof(GameObject))
+            {
+                return true;
+            }
+            return typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !chain.Contains(type)
+                && type != typeof(Component) && type != typeof(Behaviour) && type != typeof(MonoBehaviour);
+        }
+
+        private static Object MakePlaceholder(Component owner, string name, Type type, HashSet<Type> chain)
+        {
+            GameObject child = new GameObject(name, true, type == typeof(GameObject));
+            child.transform.SetParent(owner.transform, false);
+            if (type == typeof(GameObject))
+            {
+                return child;
+            }
+            if (typeof(Transform).IsAssignableFrom(type))
+            {
+                return child.transform;
+            }
+            Component c = (Component)Activator.CreateInstance(type, true);
+            child.Attach(c);
+            Fill(c, chain);
+            return c;
+        }
+    }
+}
