@@ -18,7 +18,7 @@ namespace MisaFen
                     s_Instance = FindObjectOfType<T>();
                     if (s_Instance == null)
                     {
-                        new GameObject(typeof(T).Name).AddComponent<T>();
+                        s_Instance = new GameObject(typeof(T).Name).AddComponent<T>();
                     }
                 }
                 return s_Instance;

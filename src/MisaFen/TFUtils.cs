@@ -47,6 +47,15 @@ namespace MisaFen
             return Convert.ToInt32(value, CultureInfo.InvariantCulture);
         }
 
+        public static long LoadLong(Dictionary<string, object> dict, string key, long defaultValue)
+        {
+            if (dict == null || !dict.TryGetValue(key, out object value) || value == null || value as string == string.Empty)
+            {
+                return defaultValue;
+            }
+            return Convert.ToInt64(value, CultureInfo.InvariantCulture);
+        }
+
         /// <summary>Parses JSON text into Dictionary&lt;string, object&gt;, List&lt;object&gt;, string, long, double, bool or null.</summary>
         public static object ParseJson(string json)
         {

@@ -1,3 +1,6 @@
+using System.Collections.Generic;
+using MisaFen;
+
 namespace Multiplayer
 {
     public enum ChatChannel
@@ -12,4 +15,25 @@ namespace Multiplayer
     }
 
     public delegate void SuccessCallback(MisaFen.ResponseFlag flag);
+
+    /// <summary>
+    /// Builds the server op for each call the game makes: its route, the session and the parameters.
+    /// </summary>
+    public static class Multiplayer
+    {
+        public static TFServerOp GetOpenAlliances(SessionManager.Session session, MessageCallback callback)
+        {
+            return new TFServerOp(ICUrls.GET_OPEN_ALLIANCES_URL, session, new Dictionary<string, object>(), callback);
+        }
+
+        public static TFServerOp GetAllAlliancesByName(SessionManager.Session session, string name, MessageCallback callback)
+        {
+            return new TFServerOp(ICUrls.GET_ALL_ALLIANCES_BY_NAME_URL, session, new Dictionary<string, object> { { "name", name } }, callback);
+        }
+
+        public static TFServerOp DoesAllianceExist(SessionManager.Session session, string allianceId, MessageCallback callback = null)
+        {
+            return new TFServerOp(ICUrls.DOES_ALLIANCE_EXIST, session, new Dictionary<string, object> { { "alliance_id", allianceId } }, callback);
+        }
+    }
 }

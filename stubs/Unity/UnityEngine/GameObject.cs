@@ -9,7 +9,7 @@ namespace UnityEngine
     {
         internal readonly List<Component> m_Components = new List<Component>();
         internal bool m_ActiveSelf;
-        /// <summary>A placeholder made for a GameObject field: it gives the components asked of it.</summary>
+        /// <summary>A placeholder made for a field: it gives the components asked of it.</summary>
         internal bool m_Blank;
         /// <summary>A loaded prefab: not in the scene, so it gets no messages.</summary>
         internal bool m_Asset;
@@ -102,17 +102,14 @@ namespace UnityEngine
             Component c = (Component)Activator.CreateInstance(componentType, true);
             Attach(c);
             int before = m_Transform.childCount;
-            if (m_Blank || IsAsset)
+            Engine.s_Hold++;
+            try
             {
-                Engine.s_Hold++;
-                try
-                {
-                    Resources.FillPlaceholders(c);
-                }
-                finally
-                {
-                    Engine.s_Hold--;
-                }
+                Resources.FillPlaceholders(c);
+            }
+            finally
+            {
+                Engine.s_Hold--;
             }
             if (!IsAsset && activeInHierarchy && Engine.s_Hold == 0)
             {

@@ -1,6 +1,9 @@
-// Stand-in for the Unity engine (Resources and asset types): not the engine itself. Prefabs and art
-// are not here: a prefab name loads a blank placeholder that carries the MonoBehaviour whose
-// prefab-name constant equals the name, and art loads as a blank asset named after its path.
+// Stand-in for the Unity engine (Resources and asset types): not the engine itself. Prefabs, scenes
+// and art are not here: a prefab name loads a blank placeholder that carries the MonoBehaviour whose
+// prefab-name constant equals the name, and art loads as a blank asset named after its path. Each
+// null serialized field of an engine type, in a loaded prefab or in a component added at run time
+// (standing in for what a scene wires in the Inspector), gets a blank placeholder object, which
+// gives any component asked of it.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -75,7 +78,7 @@ namespace UnityEngine
             if (!s_Loaded.TryGetValue(key, out Object asset) || asset == null)
             {
                 asset = type == typeof(Sprite) ? Sprite.Create(new Texture2D(4, 4) { name = path }, new Rect(0f, 0f, 4f, 4f), Vector2.zero)
-                    : type == typeof(Texture) ? new Texture2D(4, 4)
+                    : type == typeof(Texture) || type == typeof(Texture2D) ? new Texture2D(4, 4)
                     : (Object)Activator.CreateInstance(type, true);
                 asset.name = path;
                 s_Loaded[key] = asset;
@@ -193,7 +196,7 @@ namespace UnityEngine
 
         private static Object MakePlaceholder(Component owner, string name, Type type, HashSet<Type> chain)
         {
-            GameObject child = new GameObject(name, true, type == typeof(GameObject));
+            GameObject child = new GameObject(name, true, true);
             child.transform.SetParent(owner.transform, false);
             if (type == typeof(GameObject))
             {

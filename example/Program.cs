@@ -1,0 +1,41 @@
+// The engine's part: a console host. Usage: Example <screen> [Method | field=text]...
+// It pushes the screen through UIManager as the game does, applies each argument in order and prints
+// every active text and image of the screens and popups.
+using System;
+using System.IO;
+using MisaFen;
+
+public static class Program
+{
+    public static int Main(string[] args)
+    {
+        if (args.Length == 0)
+        {
+            Console.Error.WriteLine("Usage: Example <screen> [Method | field=text]...");
+            return 1;
+        }
+        if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH")))
+        {
+            string saveFolder = Path.Combine(Path.GetTempPath(), "example-save-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(saveFolder);
+            File.Copy(Path.Combine(AppContext.BaseDirectory, "SampleSave", PlayerInfoScript.SaveFileName), Path.Combine(saveFolder, PlayerInfoScript.SaveFileName));
+            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", saveFolder);
+        }
+        Host.Start();
+        UIScreen screen = Host.Push(args[0]);
+        if (screen == null)
+        {
+            Console.Error.WriteLine("No screen was pushed.");
+            return 1;
+        }
+        for (int i = 1; i < args.Length; i++)
+        {
+            Host.Apply(screen, args[i]);
+        }
+        foreach (string line in Host.Describe())
+        {
+            Console.WriteLine(line);
+        }
+        return 0;
+    }
+}

@@ -1,0 +1,25 @@
+using MisaFen;
+
+/// <summary>
+/// The bottom menu bar of the front end.
+/// </summary>
+public class BottomMenuController : Singleton<BottomMenuController>
+{
+    /// <summary>
+    /// The faction menu: the player's faction when there is one, else the faction search.
+    /// </summary>
+    public void OnClickAllianceMenu()
+    {
+        AllianceData alliance = Singleton<AllianceManager>.Instance.PlayerAlliance;
+        if (alliance.hasRealAllianceName())
+        {
+            UIScreen.ScreenInfo info = new UIScreen.ScreenInfo();
+            info.Add("faction", alliance);
+            Singleton<UIManager>.Instance.QueuePush("frontEnd_allianceDetail", info);
+        }
+        else
+        {
+            Singleton<UIManager>.Instance.QueuePush(FactionSearchController.PREFAB_NAME, null);
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace TMPro
+{
+    public class KFFTextMeshProUGUI : TextMeshProUGUI
+    {
+    }
+
+    public class LORNETIATextMeshProUGUI : KFFTextMeshProUGUI
+    {
+    }
+}

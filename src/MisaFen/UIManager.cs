@@ -1,0 +1,134 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace MisaFen
+{
+    /// <summary>
+    /// Keeps the stack of front-end screens. Pushes and pops are queued and run one at a time from Update.
+    /// </summary>
+    public class UIManager : Singleton<UIManager>
+    {
+        private class ScreenOp
+        {
+            public UIScreen prefab;
+            public UIScreen.ScreenInfo info;
+            public UIScreen popScreen;
+        }
+
+        private readonly Queue<ScreenOp> mQueue = new Queue<ScreenOp>();
+
+        public readonly List<UIScreen> frontEndScreenStack = new List<UIScreen>();
+
+        public event Action<UIScreen> onScreenPostPushed;
+
+        public bool isScreenBusy { get; private set; }
+
+        public int QueueCount
+        {
+            get { return mQueue.Count; }
+        }
+
+        /// <summary>
+        /// Queues the screen whose prefab has this name. A name with no prefab is logged and dropped.
+        /// </summary>
+        public void QueuePush(string prefabName, UIScreen.ScreenInfo info)
+        {
+            UIScreen prefab = UIPrefabs.GetPrefab<UIScreen>(prefabName);
+            if (prefab == null)
+            {
+                Debug.Log("UIManager: no screen '" + prefabName + "' to push");
+                return;
+            }
+            QueuePush(prefab, info);
+        }
+
+        public void QueuePush(UIScreen prefab, UIScreen.ScreenInfo info = null)
+        {
+            mQueue.Enqueue(new ScreenOp { prefab = prefab, info = info });
+        }
+
+        public void QueuePop(UIScreen screen)
+        {
+            mQueue.Enqueue(new ScreenOp { popScreen = screen });
+        }
+
+        public UIScreen TopScreen()
+        {
+            return frontEndScreenStack.Count > 0 ? frontEndScreenStack[frontEndScreenStack.Count - 1] : null;
+        }
+
+        /// <summary>
+        /// The topmost screen on the stack of type T, or null.
+        /// </summary>
+        public T GetScreen<T>() where T : UIScreen
+        {
+            for (int i = frontEndScreenStack.Count - 1; i >= 0; i--)
+            {
+                if (frontEndScreenStack[i] is T screen)
+                {
+                    return screen;
+                }
+            }
+            return null;
+        }
+
+        private void Update()
+        {
+            if (!isScreenBusy && mQueue.Count > 0)
+            {
+                StartCoroutine(RunOp(mQueue.Dequeue()));
+            }
+        }
+
+        private IEnumerator RunOp(ScreenOp op)
+        {
+            isScreenBusy = true;
+            if (op.popScreen != null)
+            {
+                yield return PopScreen(op.popScreen);
+            }
+            else if (op.prefab != null)
+            {
+                yield return PushScreen(op.prefab, op.info);
+            }
+            isScreenBusy = false;
+        }
+
+        private IEnumerator PushScreen(UIScreen prefab, UIScreen.ScreenInfo info)
+        {
+            UIScreen below = TopScreen();
+            if (below != null)
+            {
+                below.OnLostFocus();
+            }
+            UIScreen screen = Instantiate(prefab, transform);
+            frontEndScreenStack.Add(screen);
+            screen.Setup();
+            yield return screen.PushRoutine(info);
+            screen.PostPush();
+            if (onScreenPostPushed != null)
+            {
+                onScreenPostPushed(screen);
+            }
+            screen.OnFocus();
+        }
+
+        private IEnumerator PopScreen(UIScreen screen)
+        {
+            if (!frontEndScreenStack.Contains(screen))
+            {
+                yield break;
+            }
+            yield return screen.PopRoutine();
+            frontEndScreenStack.Remove(screen);
+            Destroy(screen.gameObject);
+            UIScreen top = TopScreen();
+            if (top != null)
+            {
+                top.OnFocus();
+            }
+        }
+    }
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// A row of a scroller whose rows come in several kinds of view.
+/// </summary>
+public class MultiViewScrollerData : ScrollerDataBase
+{
+}

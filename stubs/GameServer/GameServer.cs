@@ -1,0 +1,211 @@
+// Stand-in for the game's server: not the real server. A small HTTP server on 127.0.0.1 that answers
+// each route the client sends, computing every answer from in-memory state seeded from a JSON file.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Text;
+using System.Text.Json.Nodes;
+using System.Threading.Tasks;
+
+public partial class GameServer : IDisposable
+{
+    // Message types of the client's ICMPMessageType that the routes answer with.
+    private const int CHECK_SESSION_TOKEN = 90;
+    private const int GET_PLAYER_ALLIANCE = 201;
+    private const int GET_OPEN_ALLIANCES = 206;
+    private const int DOES_ALLIANCE_EXIST = 250;
+    private const int GET_ALL_ALLIANCES_BY_NAME = 260;
+
+    private readonly HttpListener mListener = new HttpListener();
+    private readonly JsonObject mState;
+    private readonly Dictionary<string, Func<JsonObject, JsonObject, JsonObject>> mRoutes;
+
+    public string Url { get; }
+
+    /// <summary>Seeds the state from seedPath and listens on 127.0.0.1:port.</summary>
+    public GameServer(string seedPath, int port)
+    {
+        mState = JsonNode.Parse(File.ReadAllText(seedPath)).AsObject();
+        long now = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+        foreach (JsonNode player in Players)
+        {
+            int minutes = (int)player["last_online_minutes"];
+            player["last_online"] = minutes == 0 ? 0 : now - minutes * 60000L;
+        }
+        mRoutes = new Dictionary<string, Func<JsonObject, JsonObject, JsonObject>>
+        {
+            { "ic_multiplayer/send_session_token/", StartSession },
+            { "ic_syndicate/get_open_syndicates/", GetOpenFactions },
+            { "ic_syndicate/get_all_syndicates_by_name/", SearchFactions },
+            { "ic_syndicate/does_syndicate_exist/", FactionExists },
+        };
+        Url = "http://127.0.0.1:" + port + "/";
+        mListener.Prefixes.Add(Url);
+    }
+
+    public void Start()
+    {
+        mListener.Start();
+        Task.Run(Listen);
+    }
+
+    public void Dispose()
+    {
+        mListener.Close();
+    }
+
+    private async Task Listen()
+    {
+        while (mListener.IsListening)
+        {
+            HttpListenerContext context;
+            try
+            {
+                context = await mListener.GetContextAsync();
+            }
+            catch (Exception)
+            {
+                return;
+            }
+            Answer(context);
+        }
+    }
+
+    private void Answer(HttpListenerContext context)
+    {
+        string route = context.Request.Url.AbsolutePath.TrimStart('/');
+        JsonObject reply;
+        Func<JsonObject, JsonObject, JsonObject> handler;
+        if (mRoutes.TryGetValue(route, out handler))
+        {
+            JsonObject request;
+            using (StreamReader reader = new StreamReader(context.Request.InputStream))
+            {
+                request = JsonNode.Parse(reader.ReadToEnd()).AsObject();
+            }
+            lock (mState)
+            {
+                reply = handler(request, FindOrAddPlayer((string)request["player_id"]));
+            }
+        }
+        else
+        {
+            context.Response.StatusCode = 404;
+            reply = Reply(false, null);
+        }
+        byte[] bytes = Encoding.UTF8.GetBytes(reply.ToJsonString());
+        context.Response.ContentType = "application/json";
+        context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+        context.Response.Close();
+    }
+
+    /// <summary>A reply: whether it succeeded, its data, and the messages {type, data} for the client.</summary>
+    private static JsonObject Reply(bool success, JsonObject data, params (int type, JsonObject data)[] messages)
+    {
+        JsonArray list = new JsonArray();
+        foreach ((int type, JsonObject messageData) in messages)
+        {
+            list.Add(new JsonObject { ["type"] = type, ["data"] = messageData });
+        }
+        return new JsonObject { ["success"] = success, ["data"] = data ?? new JsonObject(), ["messages"] = list };
+    }
+
+    private JsonArray Players
+    {
+        get { return mState["players"].AsArray(); }
+    }
+
+    private JsonArray Factions
+    {
+        get { return mState["factions"].AsArray(); }
+    }
+
+    /// <summary>A player the server has not seen joins as a new player without a faction.</summary>
+    private JsonObject FindOrAddPlayer(string id)
+    {
+        JsonNode player = Players.FirstOrDefault(p => (string)p["id"] == id);
+        if (player == null)
+        {
+            player = new JsonObject { ["id"] = id, ["name"] = "Player", ["level"] = 1, ["power"] = 0, ["faction"] = null, ["role"] = 0, ["last_online"] = 0 };
+            Players.Add(player);
+        }
+        return player.AsObject();
+    }
+
+    private List<JsonNode> MembersOf(JsonNode faction)
+    {
+        return Players.Where(p => (string)p["faction"] == (string)faction["id"]).ToList();
+    }
+
+    private JsonObject FactionJson(JsonNode faction)
+    {
+        List<JsonNode> members = MembersOf(faction);
+        return new JsonObject
+        {
+            ["id"] = (string)faction["id"],
+            ["name"] = (string)faction["name"],
+            ["level"] = (int)faction["level"],
+            ["power"] = members.Sum(m => (long)m["power"]),
+            ["symbol"] = (string)faction["symbol"],
+            ["recruitment_status"] = (string)faction["recruitment_status"],
+            ["member_count"] = members.Count,
+            ["max_member_count"] = (int)faction["max_members"],
+            ["member_ids"] = new JsonArray(members.Select(m => (JsonNode)(string)m["id"]).ToArray()),
+        };
+    }
+
+    private static JsonObject MemberJson(JsonNode player)
+    {
+        return new JsonObject
+        {
+            ["id"] = (string)player["id"],
+            ["name"] = (string)player["name"],
+            ["level"] = (int)player["level"],
+            ["power"] = (long)player["power"],
+            ["role"] = (int)player["role"],
+            ["alliance_id"] = (string)player["faction"],
+            ["last_online"] = (long)player["last_online"],
+        };
+    }
+
+    private static JsonObject AllianceList(IEnumerable<JsonObject> factions)
+    {
+        return new JsonObject { ["alliances"] = new JsonArray(factions.ToArray<JsonNode>()) };
+    }
+
+    /// <summary>Starting a session answers with the player's faction and its members.</summary>
+    private JsonObject StartSession(JsonObject request, JsonObject player)
+    {
+        JsonNode faction = Factions.FirstOrDefault(f => (string)f["id"] == (string)player["faction"]);
+        JsonObject alliance = new JsonObject { ["alliance"] = faction == null ? null : FactionJson(faction) };
+        if (faction != null)
+        {
+            alliance["members"] = new JsonArray(MembersOf(faction).Select(m => (JsonNode)MemberJson(m)).ToArray());
+        }
+        return Reply(true, null, (CHECK_SESSION_TOKEN, new JsonObject()), (GET_PLAYER_ALLIANCE, alliance));
+    }
+
+    /// <summary>Factions a player can still join: not closed and not full.</summary>
+    private JsonObject GetOpenFactions(JsonObject request, JsonObject player)
+    {
+        IEnumerable<JsonObject> open = Factions.Select(FactionJson)
+            .Where(f => (string)f["recruitment_status"] != "closed" && (int)f["member_count"] < (int)f["max_member_count"]);
+        return Reply(true, null, (GET_OPEN_ALLIANCES, AllianceList(open)));
+    }
+
+    /// <summary>Every faction whose name holds the term, whatever the case.</summary>
+    private JsonObject SearchFactions(JsonObject request, JsonObject player)
+    {
+        string term = (string)request["name"] ?? string.Empty;
+        IEnumerable<JsonObject> found = Factions.Where(f => ((string)f["name"]).Contains(term, StringComparison.OrdinalIgnoreCase)).Select(FactionJson);
+        return Reply(true, null, (GET_ALL_ALLIANCES_BY_NAME, AllianceList(found)));
+    }
+
+    private JsonObject FactionExists(JsonObject request, JsonObject player)
+    {
+        bool exists = Factions.Any(f => (string)f["id"] == (string)request["alliance_id"]);
+        return Reply(true, null, (DOES_ALLIANCE_EXIST, new JsonObject { ["exists"] = exists }));
+    }
+}

@@ -1,0 +1,75 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using UnityEngine;
+
+/// <summary>
+/// A fresh engine, a fresh server stand-in on a free loopback port and a save folder for each test, the
+/// game started as the example host starts it.
+/// </summary>
+public abstract class GameTest : IDisposable
+{
+    protected readonly GameServer Server;
+    protected readonly string SaveFolder;
+    private readonly TextWriter mConsole = Console.Out;
+    private readonly StringWriter mLog = new StringWriter();
+
+    protected GameTest(string saveJson = "{ \"PlayerData\": { \"ID\": \"p_hero\" } }")
+    {
+        Engine.Reset();
+        UnityEngine.Random.InitState(7);
+        SaveFolder = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(SaveFolder);
+        if (saveJson != null)
+        {
+            File.WriteAllText(Path.Combine(SaveFolder, PlayerInfoScript.SaveFileName), saveJson);
+        }
+        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", SaveFolder);
+        TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        Server = new GameServer(Path.Combine(AppContext.BaseDirectory, "seed.json"), port);
+        Server.Start();
+        Environment.SetEnvironmentVariable("GAME_SERVER_URL", Server.Url);
+        Console.SetOut(mLog);
+        Host.Start();
+    }
+
+    /// <summary>What the game has logged so far.</summary>
+    protected string Log
+    {
+        get { return mLog.ToString(); }
+    }
+
+    /// <summary>The shown texts whose object is named name, in order.</summary>
+    protected static List<string> Shown(string name)
+    {
+        string marker = "/" + name + ": ";
+        return Host.Describe().Where(l => l.Contains(marker)).Select(l => l.Substring(l.IndexOf(marker) + marker.Length)).ToList();
+    }
+
+    protected static T Field<T>(object owner, string name)
+    {
+        for (System.Type t = owner.GetType(); t != null; t = t.BaseType)
+        {
+            System.Reflection.FieldInfo field = t.GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly);
+            if (field != null)
+            {
+                return (T)field.GetValue(owner);
+            }
+        }
+        throw new System.ArgumentException(name);
+    }
+
+    public void Dispose()
+    {
+        Console.SetOut(mConsole);
+        Engine.Reset();
+        Server.Dispose();
+        Directory.Delete(SaveFolder, true);
+    }
+}
