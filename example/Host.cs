@@ -47,8 +47,9 @@ public static class Host
     }
 
     /// <summary>
-    /// "Method" calls that public method of the screen as its button would; "field=text" sets the text
-    /// of the screen's InputField of that name. Then steps until idle.
+    /// "Method" calls that public method of the screen as its button would ("Method:value" with the one
+    /// value its button passes); "field=text" sets the text of the screen's InputField of that name.
+    /// Then steps until idle.
     /// </summary>
     public static void Apply(UIScreen screen, string argument)
     {
@@ -57,6 +58,13 @@ public static class Host
         {
             FieldInfo field = Field(screen.GetType(), argument.Substring(0, eq));
             ((InputField)field.GetValue(screen)).text = argument.Substring(eq + 1);
+        }
+        else if (argument.Contains(':'))
+        {
+            string name = argument.Substring(0, argument.IndexOf(':'));
+            MethodInfo method = Array.Find(screen.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance), m => m.Name == name && m.GetParameters().Length == 1);
+            Type parameter = method.GetParameters()[0].ParameterType;
+            method.Invoke(screen, new[] { Convert.ChangeType(argument.Substring(name.Length + 1), parameter) });
         }
         else
         {

@@ -1,4 +1,4 @@
-// The engine's part: a console host. Usage: Example <screen> [Method | field=text]...
+// The engine's part: a console host. Usage: Example <screen> [Method | Method:value | field=text]...
 // It pushes the screen through UIManager as the game does, applies each argument in order and prints
 // every active text and image of the screens and popups.
 using System;
@@ -11,7 +11,7 @@ public static class Program
     {
         if (args.Length == 0)
         {
-            Console.Error.WriteLine("Usage: Example <screen> [Method | field=text]...");
+            Console.Error.WriteLine("Usage: Example <screen> [Method | Method:value | field=text]...");
             return 1;
         }
         if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH")))

@@ -6,6 +6,19 @@ using MisaFen;
 public class BottomMenuController : Singleton<BottomMenuController>
 {
     /// <summary>
+    /// A menu opens once the player's rank reaches its unlock rank.
+    /// </summary>
+    public bool IsMenuUnlocked(MenuType menu)
+    {
+        return Singleton<PlayerInfoScript>.Instance.SaveData.PlayerData.Rank >= MiscParams.GetMenuUnlockRank(menu);
+    }
+
+    public string GetMenuUnlockLevel(MenuType menu)
+    {
+        return MiscParams.GetMenuUnlockRank(menu).ToString();
+    }
+
+    /// <summary>
     /// The faction menu: the player's faction when there is one, else the faction search.
     /// </summary>
     public void OnClickAllianceMenu()

@@ -10,6 +10,11 @@ public class KFFResourceManager : KFFSingleton<KFFResourceManager>
 {
     private int mLastLoadId;
 
+    public bool IsODLLoading(string path, Image image)
+    {
+        return false;
+    }
+
     /// <summary>
     /// Puts the texture at path on the image as a sprite and returns the load's id; onLoaded then gets
     /// the path, the texture and userData. A blank path loads nothing and calls onFailed.

@@ -13,39 +13,44 @@ public class PlayerInfoScript : Singleton<PlayerInfoScript>
 
     public WPSaveData SaveData { get; private set; }
 
+    private static string SavePath
+    {
+        get { return Path.Combine(Application.persistentDataPath, SaveFileName); }
+    }
+
     protected override void Awake()
     {
         base.Awake();
-        string path = Path.Combine(Application.persistentDataPath, SaveFileName);
-        Dictionary<string, object> dict = File.Exists(path) ? (Dictionary<string, object>)TFUtils.ParseJson(File.ReadAllText(path)) : new Dictionary<string, object>();
+        Dictionary<string, object> dict = File.Exists(SavePath) ? (Dictionary<string, object>)TFUtils.ParseJson(File.ReadAllText(SavePath)) : new Dictionary<string, object>();
         SaveData = new WPSaveData(dict);
     }
-}
 
-public class WPSaveData
-{
-    public WPPlayerData PlayerData { get; private set; }
-
-    public WPSaveData(Dictionary<string, object> dict)
-    {
-        PlayerData = new WPPlayerData(Section(dict, "PlayerData"));
-    }
-
-    private static Dictionary<string, object> Section(Dictionary<string, object> dict, string key)
-    {
-        return dict.TryGetValue(key, out object section) && section is Dictionary<string, object> d ? d : new Dictionary<string, object>();
-    }
-}
-
-public class WPPlayerData
-{
     /// <summary>
-    /// A new player gets a fresh ID.
+    /// Writes the save; onSaved runs once it is written.
     /// </summary>
-    public string ID;
-
-    public WPPlayerData(Dictionary<string, object> dict)
+    public void SaveWP(Action onSaved)
     {
-        ID = TFUtils.LoadString(dict, "ID", Guid.NewGuid().ToString("N"));
+        File.WriteAllText(SavePath, TFUtils.ToJson(SaveData.ToDict()));
+        if (onSaved != null)
+        {
+            onSaved();
+        }
+    }
+
+    /// <summary>
+    /// A countdown as days and hours, or hours and minutes, or minutes and seconds: 93784 gives "1d 2h".
+    /// </summary>
+    public static string BuildSeasonDaysString(int seconds)
+    {
+        TimeSpan span = TimeSpan.FromSeconds(Math.Max(seconds, 0));
+        if (span.Days > 0)
+        {
+            return span.Days + "d " + span.Hours + "h";
+        }
+        if (span.Hours > 0)
+        {
+            return span.Hours + "h " + span.Minutes + "m";
+        }
+        return span.Minutes + "m " + span.Seconds + "s";
     }
 }

@@ -3,6 +3,11 @@ using MisaFen;
 
 public class QuestDataManager : DataManager<QuestDataManager, QuestData>
 {
+    public QuestDataManager()
+    {
+        AddDependency(DataManagerCore<LeagueDataManager, LeagueData>.Instance);
+    }
+
     protected override string BuildFilePath()
     {
         return Path.Combine("Blueprints", "db_Quest.json");

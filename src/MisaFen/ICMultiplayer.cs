@@ -33,6 +33,13 @@ namespace MisaFen
             public TFServerOp op;
         }
 
+        /// <summary>
+        /// The tournament running when the server last said, or null.
+        /// </summary>
+        public static PVPTournamentEntry lastActiveTournamentEntry;
+
+        public static WPTournamentPlayerData lastTournamentPlayerData;
+
         private readonly List<Block> mBlocks = new List<Block>();
         private readonly List<TFServerOp> mPendingOps = new List<TFServerOp>();
         private readonly Dictionary<int, ICMessageResponse> mResponses = new Dictionary<int, ICMessageResponse>();
@@ -199,6 +206,32 @@ namespace MisaFen
                         onProcessSetMemberRankV2(member, TFUtils.LoadString(data, "prev_role", string.Empty));
                     }
                     break;
+                case ICMPMessageType.GET_TOURNAMENTS:
+                    lastActiveTournamentEntry = FindTournament(TFUtils.LoadString(data, "active_tournament_id", null));
+                    Singleton<PVPHubController>.Instance.ActiveTournament = lastActiveTournamentEntry;
+                    break;
+                case ICMPMessageType.GET_PVP:
+                    lastTournamentPlayerData = new WPTournamentPlayerData(data);
+                    break;
+                case ICMPMessageType.CLAIM_MAIL_REWARDS:
+                case ICMPMessageType.CLAIM_RULES_BASED_EVENT_MILESTONE_REWARD:
+                    object rewards;
+                    data.TryGetValue("rewards", out rewards);
+                    Singleton<MailManager>.Instance.RewardsDict = rewards as Dictionary<string, object>;
+                    if (messageType == ICMPMessageType.CLAIM_RULES_BASED_EVENT_MILESTONE_REWARD && data.ContainsKey("event_id"))
+                    {
+                        Singleton<RBEManager>.Instance.SetProgress(data);
+                    }
+                    break;
+                case ICMPMessageType.GET_RULES_BASED_EVENTS_PROGRESS:
+                    foreach (object progress in (List<object>)data["events"])
+                    {
+                        Singleton<RBEManager>.Instance.SetProgress((Dictionary<string, object>)progress);
+                    }
+                    break;
+                case ICMPMessageType.GET_BAN_STATUS:
+                    Singleton<UserSuspensionManager>.Instance.TournamentSuspended = TFUtils.LoadBool(data, "tournament_suspended", false);
+                    break;
             }
             mResponses[messageType] = new ICMessageResponse(TFUtils.LoadInt(data, "error_code", 0), true, data);
             foreach (Block block in mBlocks.ToArray())
@@ -208,6 +241,19 @@ namespace MisaFen
                     mBlocks.Remove(block);
                 }
             }
+        }
+
+        private static PVPTournamentEntry FindTournament(string tournamentId)
+        {
+            foreach (PVPScheduleData season in DataManagerCore<PVPScheduleDataManager, PVPScheduleData>.Instance.GetDatabase())
+            {
+                PVPTournamentEntry entry = season.Tournaments.Find(t => t.TournamentID == tournamentId);
+                if (entry != null)
+                {
+                    return entry;
+                }
+            }
+            return null;
         }
 
         private static void RaiseEvent<T>(Action<T> handlers, T value)

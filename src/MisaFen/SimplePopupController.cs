@@ -14,16 +14,20 @@ namespace MisaFen
         [SerializeField]
         private KFFTextMeshProUGUI MessageText;
 
+        [SerializeField]
+        private GameObject CloseButton;
+
         protected override void Awake()
         {
             base.Awake();
             gameObject.SetActive(false);
         }
 
-        public void ShowMessage(string title, string message)
+        public void ShowMessage(string title, string message, bool showCloseButton = true)
         {
             TitleText.text = title;
             MessageText.text = message;
+            CloseButton.SetActive(showCloseButton);
             gameObject.SetActive(true);
         }
 

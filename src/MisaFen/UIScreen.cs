@@ -23,6 +23,21 @@ namespace MisaFen
             }
         }
 
+        /// <summary>
+        /// Plays when the screen gains focus; its end runs OnFocusCallback.
+        /// </summary>
+        public UITweenController IntroTween;
+
+        /// <summary>
+        /// Set to skip the focus tweens once: the next OnFocus clears it without playing them.
+        /// </summary>
+        public bool PreventTweens { get; set; }
+
+        /// <summary>
+        /// Whether the screen's focus tweens have ended since it last gained focus.
+        /// </summary>
+        public bool IsFocusComplete { get; private set; }
+
         public virtual void Setup()
         {
         }
@@ -43,10 +58,30 @@ namespace MisaFen
 
         public virtual void OnFocus()
         {
+            IsFocusComplete = false;
+            if (PreventTweens)
+            {
+                PreventTweens = false;
+            }
+            else
+            {
+                FocusTweens();
+            }
+        }
+
+        public void FocusTweens()
+        {
+            IntroTween.PlayWithCallback(OnFocusCallback);
+        }
+
+        public void OnFocusCallback()
+        {
+            IsFocusComplete = true;
         }
 
         public virtual void OnLostFocus()
         {
+            IsFocusComplete = false;
         }
 
         public virtual void Back()

@@ -17,6 +17,16 @@ public partial class GameServer : IDisposable
     private const int GET_OPEN_ALLIANCES = 206;
     private const int DOES_ALLIANCE_EXIST = 250;
     private const int GET_ALL_ALLIANCES_BY_NAME = 260;
+    private const int CLAIM_MAIL_REWARDS = 310;
+    private const int GET_TOURNAMENTS = 2001;
+    private const int GET_PVP = 2050;
+    private const int GET_BAN_STATUS = 3110;
+    private const int GET_RULES_BASED_EVENTS_PROGRESS = 3401;
+    private const int CLAIM_RULES_BASED_EVENT_MILESTONE_REWARD = 3403;
+    // The client's WhiplashErrorCode values the routes refuse with.
+    private const int MAILNOTFOUND = -40;
+    private const int NOTREADY = -2903;
+    private const int ALREADYFINISHED = -2904;
 
     private readonly HttpListener mListener = new HttpListener();
     private readonly JsonObject mState;
@@ -40,6 +50,11 @@ public partial class GameServer : IDisposable
             { "ic_syndicate/get_open_syndicates/", GetOpenFactions },
             { "ic_syndicate/get_all_syndicates_by_name/", SearchFactions },
             { "ic_syndicate/does_syndicate_exist/", FactionExists },
+            { "wp_tournament/r6/get_tournaments/", GetTournaments },
+            { "wp_tournament/r6/get_pvp/", GetPvp },
+            { "ic_mail/claim_mail_rewards/", ClaimMailRewards },
+            { "ic_mail/read_mail/", ReadMail },
+            { "wp_rules_events/claim_milestone_reward/", ClaimEventMilestone },
         };
         Url = "http://127.0.0.1:" + port + "/";
         mListener.Prefixes.Add(Url);
@@ -112,14 +127,36 @@ public partial class GameServer : IDisposable
         return new JsonObject { ["success"] = success, ["data"] = data ?? new JsonObject(), ["messages"] = list };
     }
 
+    private JsonArray List(string name)
+    {
+        return mState[name].AsArray();
+    }
+
     private JsonArray Players
     {
-        get { return mState["players"].AsArray(); }
+        get { return List("players"); }
     }
 
     private JsonArray Factions
     {
-        get { return mState["factions"].AsArray(); }
+        get { return List("factions"); }
+    }
+
+    /// <summary>A reply refusing the call with one of the client's error codes, in a message of type.</summary>
+    private static JsonObject Refuse(int type, int errorCode)
+    {
+        return Reply(false, null, (type, new JsonObject { ["error_code"] = errorCode }));
+    }
+
+    /// <summary>Adds rewards (currency to amount) to the player's currencies.</summary>
+    private static void Grant(JsonObject player, JsonObject rewards, JsonObject total)
+    {
+        JsonObject currencies = (player["currencies"] ??= new JsonObject()).AsObject();
+        foreach (KeyValuePair<string, JsonNode> reward in rewards)
+        {
+            currencies[reward.Key] = ((int?)currencies[reward.Key] ?? 0) + (int)reward.Value;
+            total[reward.Key] = ((int?)total[reward.Key] ?? 0) + (int)reward.Value;
+        }
     }
 
     /// <summary>A player the server has not seen joins as a new player without a faction.</summary>
@@ -175,7 +212,10 @@ public partial class GameServer : IDisposable
         return new JsonObject { ["alliances"] = new JsonArray(factions.ToArray<JsonNode>()) };
     }
 
-    /// <summary>Starting a session answers with the player's faction and its members.</summary>
+    /// <summary>
+    /// Starting a session answers with the player's faction and its members, tournament suspension and
+    /// event progress.
+    /// </summary>
     private JsonObject StartSession(JsonObject request, JsonObject player)
     {
         JsonNode faction = Factions.FirstOrDefault(f => (string)f["id"] == (string)player["faction"]);
@@ -184,7 +224,10 @@ public partial class GameServer : IDisposable
         {
             alliance["members"] = new JsonArray(MembersOf(faction).Select(m => (JsonNode)MemberJson(m)).ToArray());
         }
-        return Reply(true, null, (CHECK_SESSION_TOKEN, new JsonObject()), (GET_PLAYER_ALLIANCE, alliance));
+        JsonArray events = new JsonArray(List("rbe_progress").Where(p => (string)p["player"] == (string)player["id"]).Select(p => p.DeepClone()).ToArray());
+        return Reply(true, null, (CHECK_SESSION_TOKEN, new JsonObject()), (GET_PLAYER_ALLIANCE, alliance),
+            (GET_BAN_STATUS, new JsonObject { ["tournament_suspended"] = (bool?)player["tournament_suspended"] ?? false }),
+            (GET_RULES_BASED_EVENTS_PROGRESS, new JsonObject { ["events"] = events }));
     }
 
     /// <summary>Factions a player can still join: not closed and not full.</summary>

@@ -1,0 +1,5 @@
+public enum ItemNumberOrientation
+{
+    Below,
+    Above
+}

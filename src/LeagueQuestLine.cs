@@ -1,0 +1,5 @@
+public enum LeagueQuestLine
+{
+    MainRoad,
+    Event
+}

@@ -1,0 +1,24 @@
+using System.Collections.Generic;
+using MisaFen;
+
+/// <summary>
+/// One reward: an amount of a currency or item, with the icon that shows it.
+/// </summary>
+public class RewardEntry
+{
+    public string ID;
+    public int Amount;
+    public string IconTexture;
+
+    public RewardEntry(Dictionary<string, object> dict)
+    {
+        ID = TFUtils.LoadString(dict, "ID", string.Empty);
+        Amount = TFUtils.LoadInt(dict, "Amount", 0);
+        IconTexture = TFUtils.LoadString(dict, "Icon", "UI/Icons/Icon_" + ID);
+    }
+
+    public static List<RewardEntry> ParseList(Dictionary<string, object> dict, string key)
+    {
+        return dict.TryGetValue(key, out object list) && list is List<object> l ? l.ConvertAll(o => new RewardEntry((Dictionary<string, object>)o)) : new List<RewardEntry>();
+    }
+}

@@ -1,0 +1,4 @@
+public enum StackCountType
+{
+    Stack_PVP
+}

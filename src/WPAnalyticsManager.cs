@@ -1,0 +1,16 @@
+using System.Collections.Generic;
+using MisaFen;
+
+/// <summary>
+/// Stand-in for the analytics and marketing service behind the game's events: it records each event
+/// and sends nothing.
+/// </summary>
+public class WPAnalyticsManager : Singleton<WPAnalyticsManager>
+{
+    public readonly List<string> RecordedEvents = new List<string>();
+
+    public void TriggerInterstitialForLeanPlum(string trigger, string param1, string param2)
+    {
+        RecordedEvents.Add(trigger);
+    }
+}

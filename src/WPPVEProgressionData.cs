@@ -1,0 +1,93 @@
+using System;
+using System.Collections.Generic;
+using MisaFen;
+
+/// <summary>
+/// The player's way through the quests: stars per quest, the last quest played, features unlocked
+/// and not yet shown, and the fight cards joined.
+/// </summary>
+public class WPPVEProgressionData
+{
+    public string LastActiveQuest;
+
+    private readonly Dictionary<string, int> mQuestStars = new Dictionary<string, int>();
+    private readonly List<string> mUnlockFeatures;
+
+    public List<string> JoinedFightCards { get; private set; }
+
+    private readonly Dictionary<string, object> mFightCardWrestlers;
+
+    public WPPVEProgressionData(Dictionary<string, object> dict)
+    {
+        LastActiveQuest = TFUtils.LoadString(dict, "LastActiveQuest", string.Empty);
+        foreach (KeyValuePair<string, object> pair in WPSaveData.Section(dict, "QuestStars"))
+        {
+            mQuestStars[pair.Key] = Convert.ToInt32(pair.Value);
+        }
+        mUnlockFeatures = WPSaveData.StringList(dict, "UnlockFeatures");
+        JoinedFightCards = WPSaveData.StringList(dict, "JoinedFightCards");
+        mFightCardWrestlers = WPSaveData.Section(dict, "FightCardWrestlers");
+    }
+
+    /// <summary>
+    /// The wrestlers booked on a league's fight card, by ID.
+    /// </summary>
+    public List<string> GetFightCardWrestlers(string leagueId)
+    {
+        return WPSaveData.StringList(mFightCardWrestlers, leagueId);
+    }
+
+    public Dictionary<string, object> ToDict()
+    {
+        Dictionary<string, object> stars = new Dictionary<string, object>();
+        foreach (KeyValuePair<string, int> pair in mQuestStars)
+        {
+            stars[pair.Key] = pair.Value;
+        }
+        return new Dictionary<string, object>
+        {
+            { "LastActiveQuest", LastActiveQuest },
+            { "QuestStars", stars },
+            { "UnlockFeatures", mUnlockFeatures },
+            { "JoinedFightCards", JoinedFightCards },
+            { "FightCardWrestlers", mFightCardWrestlers },
+        };
+    }
+
+    /// <summary>
+    /// The stars won on a quest at a difficulty, 0 to 3.
+    /// </summary>
+    public void GetQuestStarCount(ContentKind difficulty, QuestData quest, out int stars)
+    {
+        mQuestStars.TryGetValue(difficulty + ":" + quest.ID, out stars);
+    }
+
+    /// <summary>
+    /// The first quest of the road (within league, when given) without a star, or the last one when all
+    /// have stars.
+    /// </summary>
+    public QuestData FindFurthestQuest(LeagueData league)
+    {
+        QuestData furthest = null;
+        foreach (QuestData quest in DataManagerCore<QuestDataManager, QuestData>.Instance.GetDatabase())
+        {
+            if (quest.League == null || quest.Difficulty != ContentKind.Normal || (league != null && quest.League != league))
+            {
+                continue;
+            }
+            furthest = quest;
+            int stars;
+            GetQuestStarCount(ContentKind.Normal, quest, out stars);
+            if (stars == 0)
+            {
+                break;
+            }
+        }
+        return furthest;
+    }
+
+    public void ClearAllUnlockFeatures()
+    {
+        mUnlockFeatures.Clear();
+    }
+}

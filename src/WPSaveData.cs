@@ -1,0 +1,43 @@
+using System.Collections.Generic;
+
+/// <summary>
+/// The player's save, section by section.
+/// </summary>
+public class WPSaveData
+{
+    public WPPlayerData PlayerData { get; private set; }
+
+    public WPResourceData ResourcesData { get; private set; }
+
+    public WPPVEProgressionData PVEProgressionData { get; private set; }
+
+    public WPSaveData(Dictionary<string, object> dict)
+    {
+        PlayerData = new WPPlayerData(Section(dict, "PlayerData"));
+        ResourcesData = new WPResourceData(Section(dict, "ResourcesData"));
+        PVEProgressionData = new WPPVEProgressionData(Section(dict, "PVEProgressionData"));
+    }
+
+    public Dictionary<string, object> ToDict()
+    {
+        return new Dictionary<string, object>
+        {
+            { "PlayerData", PlayerData.ToDict() },
+            { "ResourcesData", ResourcesData.ToDict() },
+            { "PVEProgressionData", PVEProgressionData.ToDict() },
+        };
+    }
+
+    /// <summary>
+    /// The dictionary under key, or an empty one.
+    /// </summary>
+    public static Dictionary<string, object> Section(Dictionary<string, object> dict, string key)
+    {
+        return dict.TryGetValue(key, out object section) && section is Dictionary<string, object> d ? d : new Dictionary<string, object>();
+    }
+
+    public static List<string> StringList(Dictionary<string, object> dict, string key)
+    {
+        return dict.TryGetValue(key, out object list) && list is List<object> l ? l.ConvertAll(o => (string)o) : new List<string>();
+    }
+}

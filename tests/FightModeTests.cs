@@ -1,0 +1,94 @@
+using System.Collections.Generic;
+using MisaFen;
+using Xunit;
+
+public class FightModeTests : GameTest
+{
+    private const string HeroSave = "{ \"PlayerData\": { \"ID\": \"p_hero\", \"Rank\": 12, \"CompletedTutorialBlocks\": [ \"FTUE\" ] }, "
+        + "\"PVEProgressionData\": { \"QuestStars\": { \"Normal:FTUE_1\": 3, \"Normal:Quest_1_1\": 3, \"Normal:Quest_1_2\": 2 } } }";
+
+    private readonly FightModeSelectController_R3 mHub;
+
+    public FightModeTests() : base(HeroSave)
+    {
+        mHub = (FightModeSelectController_R3)Host.Push(FightModeSelectController_R3.PREFAB_NAME);
+    }
+
+    private static PVPTournamentEntry Tournament(string id)
+    {
+        return DataManagerCore<PVPScheduleDataManager, PVPScheduleData>.Instance.GetDatabase().ConvertAll(s => s.Tournaments).Find(t => t.Exists(e => e.TournamentID == id)).Find(e => e.TournamentID == id);
+    }
+
+    [Fact]
+    public void HubShowsTournamentRoadAndDailyTiles()
+    {
+        Assert.Equal(new[] { "SEASON TWO" }, Shown("PvPTournamentName"));
+        Assert.Equal(new[] { "[UI/PVPOTA/Banner_Gauntlet]" }, Shown("PvPTournamentArt"));
+        Assert.Equal(new[] { "1250" }, Shown("NotorietyAmountText"));
+        Assert.Matches(@"^\d+d \d+h$", Shown("PvPTournamentTimer")[0]);
+        Assert.Equal(new[] { "5 / 12" }, Shown("CompRateRoadStarsText"));
+        Assert.Equal(new[] { "[UI/Books/Book_1]" }, Shown("PVETileImage"));
+        Assert.Equal(new[] { "RISING STARS - \nPROVING GROUNDS (NORMAL)" }, Shown("QuestName"));
+        Assert.Equal("Quest_1_3", mHub.QuickNavQuest.ID);
+        Assert.Equal(new[] { "Daily Card" }, Shown("LeagueName"));
+        Assert.False(Field<UnityEngine.GameObject>(mHub, "LockedOverlayObj").activeSelf);
+    }
+
+    [Fact]
+    public void PvpOpensTheRivalriesOnlyWhileATournamentRuns()
+    {
+        mHub.OnClickPVP();
+        Host.StepUntilIdle();
+        Assert.Contains("no screen 'frontEnd_pvp_hub'", Log);
+
+        Singleton<PVPHubController>.Instance.ActiveTournament = Tournament("T1");
+        Host.StepUntilIdle();
+        Assert.Equal(new[] { "Ended" }, Shown("PvPTournamentTimer"));
+        mHub.OnClickPVP();
+        Host.StepUntilIdle();
+        Assert.Equal(new[] { "No tournament" }, Shown("TitleText"));
+    }
+
+    [Fact]
+    public void PveQuickNavAndDailyTileOpenTheirScreens()
+    {
+        mHub.OnClickPVE();
+        mHub.OnClickPVE();
+        Host.StepUntilIdle();
+        mHub.DeactivateSelect();
+        mHub.OnClickPVE();
+        Host.StepUntilIdle();
+        Assert.Equal(2, Log.Split("no screen 'frontEnd_battle_pve'").Length - 1);
+
+        mHub.OnClickQuickNav();
+        Host.StepUntilIdle();
+        Assert.Contains("no screen 'frontEnd_map'", Log);
+        Assert.Equal("Quest_1_3", Singleton<PlayerInfoScript>.Instance.SaveData.PVEProgressionData.LastActiveQuest);
+
+        mHub.OpenTile("League_1_1");
+        Host.StepUntilIdle();
+        Assert.DoesNotContain("frontEnd_fight_card_hub", Log);
+        mHub.OpenTile("League_Daily");
+        Host.StepUntilIdle();
+        Assert.Contains("no screen 'frontEnd_fight_card_hub'", Log);
+    }
+}
+
+public class FightModeLockedTests : GameTest
+{
+    public FightModeLockedTests() : base("{ \"PlayerData\": { \"ID\": \"p_hero\", \"Rank\": 3 } }")
+    {
+    }
+
+    [Fact]
+    public void LowRankLocksPvpAndANewPlayerStartsTheRoad()
+    {
+        FightModeSelectController_R3 hub = (FightModeSelectController_R3)Host.Push(FightModeSelectController_R3.PREFAB_NAME);
+
+        Assert.True(Field<UnityEngine.GameObject>(hub, "LockedOverlayObj").activeSelf);
+        Assert.Equal(new[] { "Reach rank 5 to unlock" }, Shown("LockedText"));
+        Assert.Equal(new[] { "0 / 12" }, Shown("CompRateRoadStarsText"));
+        // Before the first-time tutorial is done, the notoriety banner stays hidden.
+        Assert.False(Field<UnityEngine.GameObject>(hub, "NotorietyDisplayObject").activeSelf);
+    }
+}
