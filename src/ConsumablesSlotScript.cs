@@ -1,7 +1,6 @@
 using EnhancedUI.EnhancedScroller;
 using System.Collections;
 using UnityEngine;
-using DG.Tweening;
 using MisaFen;
 using System.Collections.Generic;
 using TMPro;

@@ -16,9 +16,9 @@ public class FightCard
     public bool Joined { get; private set; }
 
     /// <summary>
-    /// The IDs of the wrestlers the player has booked on this card.
+    /// The wrestler booked in each slot, or null.
     /// </summary>
-    public List<string> WrestlerIDs { get; private set; }
+    public WrestlerItem[] Wrestlers { get; private set; }
 
     public FightCard(LeagueData league)
     {
@@ -36,9 +36,18 @@ public class FightCard
         Joined = Singleton<PlayerInfoScript>.Instance.SaveData.PVEProgressionData.JoinedFightCards.Contains(League.ID);
     }
 
+    /// <summary>
+    /// Reads the wrestlers booked on the card from the save, one per slot of the league.
+    /// </summary>
     public void RefreshWrestlerList()
     {
-        WrestlerIDs = Singleton<PlayerInfoScript>.Instance.SaveData.PVEProgressionData.GetFightCardWrestlers(League.ID);
+        WPSaveData save = Singleton<PlayerInfoScript>.Instance.SaveData;
+        List<string> booked = save.PVEProgressionData.GetFightCardWrestlers(League.ID);
+        Wrestlers = new WrestlerItem[League.FightCardSlots.Count];
+        for (int i = 0; i < Wrestlers.Length && i < booked.Count; i++)
+        {
+            Wrestlers[i] = save.ResourcesData.GetWrestler(booked[i]);
+        }
     }
 
     public bool HasEnded

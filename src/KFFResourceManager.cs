@@ -16,6 +16,25 @@ public class KFFResourceManager : KFFSingleton<KFFResourceManager>
     }
 
     /// <summary>
+    /// Loads finish at once, so there is never a load left to stop.
+    /// </summary>
+    public void StopLoadResourceCoroutine(int loadId)
+    {
+    }
+
+    /// <summary>
+    /// Loads finish at once, so no image ever shows the loading icon.
+    /// </summary>
+    public void RemoveOdlLoadingIcon(Image image)
+    {
+    }
+
+    public object LoadResource(string path, Type type)
+    {
+        return Resources.Load(path, type);
+    }
+
+    /// <summary>
     /// Puts the texture at path on the image as a sprite and returns the load's id; onLoaded then gets
     /// the path, the texture and userData. A blank path loads nothing and calls onFailed.
     /// </summary>

@@ -14,6 +14,7 @@ public class LeagueData : LoadableData
     public LeagueQuestLine QuestLine { get; private set; }
     public bool DailyLeague { get; private set; }
     public bool Active { get; private set; }
+    public List<FightCardSlotRequirement> FightCardSlots { get; private set; }
 
     public override void Populate(Dictionary<string, object> dict)
     {
@@ -25,5 +26,7 @@ public class LeagueData : LoadableData
         QuestLine = (LeagueQuestLine)Enum.Parse(typeof(LeagueQuestLine), TFUtils.LoadString(dict, "QuestLine", LeagueQuestLine.MainRoad.ToString()));
         DailyLeague = TFUtils.LoadBool(dict, "DailyLeague", false);
         Active = TFUtils.LoadBool(dict, "Active", true);
+        FightCardSlots = dict.TryGetValue("FightCardSlots", out object slots) && slots is List<object> list
+            ? list.ConvertAll(o => new FightCardSlotRequirement((Dictionary<string, object>)o)) : new List<FightCardSlotRequirement>();
     }
 }

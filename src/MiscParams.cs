@@ -33,6 +33,35 @@ public class MiscParams : DataManagerCore<MiscParams, DummyData>
         get { return TFUtils.LoadString(Values, "FirstPostFTUEQuest", string.Empty); }
     }
 
+    public static int HPRegenPerMinute
+    {
+        get { return TFUtils.LoadInt(Values, "HPRegenPerMinute", 1); }
+    }
+
+    /// <summary>
+    /// How many "don't warn me again" flags the player's save holds.
+    /// </summary>
+    public static int WarningCount
+    {
+        get { return TFUtils.LoadInt(Values, "WarningCount", 0); }
+    }
+
+    /// <summary>
+    /// The index of the useless-consumable warning among the player's DisableWarnings.
+    /// </summary>
+    public static int UselessConsumableWarningPos
+    {
+        get { return TFUtils.LoadInt(Values, "UselessConsumableWarningPos", 0); }
+    }
+
+    /// <summary>
+    /// The grab bag offered when the player wants more consumables.
+    /// </summary>
+    public static string GrabBagUpSell_Consumable
+    {
+        get { return TFUtils.LoadString(Values, "GrabBagUpSell_Consumable", string.Empty); }
+    }
+
     /// <summary>
     /// The player rank that unlocks a menu; 0 when it is always open.
     /// </summary>

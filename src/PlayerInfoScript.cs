@@ -13,6 +13,11 @@ public class PlayerInfoScript : Singleton<PlayerInfoScript>
 
     public WPSaveData SaveData { get; private set; }
 
+    /// <summary>
+    /// The match being set up; not saved.
+    /// </summary>
+    public GameStateData StateData { get; set; } = new GameStateData();
+
     private static string SavePath
     {
         get { return Path.Combine(Application.persistentDataPath, SaveFileName); }

@@ -7,8 +7,20 @@ public class TopMenuController : Singleton<TopMenuController>
 {
     public MenuType CurrentIcon { get; private set; }
 
+    public const string StoreScreenName = "frontEnd_store";
+
     public void UpdateTopIconSprite(MenuType menu)
     {
         CurrentIcon = menu;
+    }
+
+    /// <summary>
+    /// Opens the store on the named tab (a StoreMain.TabType).
+    /// </summary>
+    public void ShowStore(string tabName)
+    {
+        UIScreen.ScreenInfo info = new UIScreen.ScreenInfo();
+        info.Add("tab", tabName);
+        Singleton<UIManager>.Instance.QueuePush(StoreScreenName, info);
     }
 }

@@ -13,4 +13,16 @@ public class TopMenuTitleBarController : Singleton<TopMenuTitleBarController>
     {
         return titlebarEnabled;
     }
+
+    /// <summary>
+    /// The title bar's back button: the top screen goes back.
+    /// </summary>
+    public void OnClickBack()
+    {
+        UIScreen top = Singleton<UIManager>.Instance.TopScreen();
+        if (top != null)
+        {
+            top.Back();
+        }
+    }
 }

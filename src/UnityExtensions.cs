@@ -19,4 +19,17 @@ public static class UnityExtensions
             Object.Destroy(child.gameObject);
         }
     }
+
+    public static float GetWidth(this RectTransform rectTransform)
+    {
+        return rectTransform.rect.width;
+    }
+
+    /// <summary>
+    /// Seconds since the Unix epoch.
+    /// </summary>
+    public static uint UnixTimestamp(System.DateTime time)
+    {
+        return (uint)(time - new System.DateTime(1970, 1, 1, 0, 0, 0, System.DateTimeKind.Utc)).TotalSeconds;
+    }
 }

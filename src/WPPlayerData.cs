@@ -18,12 +18,29 @@ public class WPPlayerData
 
     public string ActiveTutorialBlock;
 
+    /// <summary>
+    /// The consumable IDs in the three equip slots; "" for an empty slot.
+    /// </summary>
+    public List<string> SelectedConsumableIDs;
+
+    /// <summary>
+    /// The "don't warn me again" flags, by warning (see MiscParams for each warning's index).
+    /// </summary>
+    public bool[] DisableWarnings;
+
     public WPPlayerData(Dictionary<string, object> dict)
     {
         ID = TFUtils.LoadString(dict, "ID", Guid.NewGuid().ToString("N"));
         Rank = TFUtils.LoadInt(dict, "Rank", 1);
         CompletedTutorialBlocks = WPSaveData.StringList(dict, "CompletedTutorialBlocks");
         ActiveTutorialBlock = TFUtils.LoadString(dict, "ActiveTutorialBlock", string.Empty);
+        SelectedConsumableIDs = WPSaveData.StringList(dict, "SelectedConsumableIDs");
+        DisableWarnings = new bool[MiscParams.WarningCount];
+        List<object> warnings = dict.TryGetValue("DisableWarnings", out object w) ? w as List<object> : null;
+        for (int i = 0; warnings != null && i < warnings.Count && i < DisableWarnings.Length; i++)
+        {
+            DisableWarnings[i] = (bool)warnings[i];
+        }
     }
 
     public Dictionary<string, object> ToDict()
@@ -34,6 +51,8 @@ public class WPPlayerData
             { "Rank", Rank },
             { "CompletedTutorialBlocks", CompletedTutorialBlocks },
             { "ActiveTutorialBlock", ActiveTutorialBlock },
+            { "SelectedConsumableIDs", SelectedConsumableIDs },
+            { "DisableWarnings", DisableWarnings },
         };
     }
 }

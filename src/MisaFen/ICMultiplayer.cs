@@ -229,6 +229,9 @@ namespace MisaFen
                         Singleton<RBEManager>.Instance.SetProgress((Dictionary<string, object>)progress);
                     }
                     break;
+                case ICMPMessageType.GRABBAG_PURCHASABLE:
+                    Singleton<MisaFen.Managers.Gacha.GrabBagManager>.Instance.SetPurchasableBags(data);
+                    break;
                 case ICMPMessageType.GET_BAN_STATUS:
                     Singleton<UserSuspensionManager>.Instance.TournamentSuspended = TFUtils.LoadBool(data, "tournament_suspended", false);
                     break;

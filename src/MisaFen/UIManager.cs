@@ -74,6 +74,11 @@ namespace MisaFen
             return null;
         }
 
+        public T TryGetScreen<T>() where T : UIScreen
+        {
+            return GetScreen<T>();
+        }
+
         private void Update()
         {
             if (!isScreenBusy && mQueue.Count > 0)
@@ -104,6 +109,7 @@ namespace MisaFen
                 below.OnLostFocus();
             }
             UIScreen screen = Instantiate(prefab, transform);
+            screen.screenShortName = prefab.name;
             frontEndScreenStack.Add(screen);
             screen.Setup();
             yield return screen.PushRoutine(info);

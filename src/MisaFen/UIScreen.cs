@@ -21,7 +21,45 @@ namespace MisaFen
             {
                 mValues[key] = value;
             }
+
+            public bool KeyExists(string key)
+            {
+                return mValues.ContainsKey(key);
+            }
+
+            /// <summary>
+            /// The value under key; a missing key is logged and gives default(T).
+            /// </summary>
+            public T Get<T>(string key)
+            {
+                if (!mValues.ContainsKey(key))
+                {
+                    Debug.LogError("ScreenInfo: no value for '" + key + "'");
+                }
+                return TryGet<T>(key);
+            }
+
+            /// <summary>
+            /// The value under key, or default(T) when it is missing or of another type.
+            /// </summary>
+            public T TryGet<T>(string key)
+            {
+                object value;
+                return mValues.TryGetValue(key, out value) && value is T t ? t : default(T);
+            }
         }
+
+        /// <summary>
+        /// The name of the prefab the screen was pushed from.
+        /// </summary>
+        public string screenShortName;
+
+        /// <summary>
+        /// The screen's content, hidden while the screen is set to hide on losing focus.
+        /// </summary>
+        public GameObject FocusRoot;
+
+        public bool hideOnFocusLost;
 
         /// <summary>
         /// Plays when the screen gains focus; its end runs OnFocusCallback.
@@ -82,6 +120,15 @@ namespace MisaFen
         public virtual void OnLostFocus()
         {
             IsFocusComplete = false;
+            if (hideOnFocusLost)
+            {
+                SetFocusRootState(false);
+            }
+        }
+
+        public void SetFocusRootState(bool shown)
+        {
+            FocusRoot.SetActive(shown);
         }
 
         public virtual void Back()

@@ -18,6 +18,17 @@ namespace UnityEngine.UI
 
     public class Image : Graphic
     {
+        public enum Type
+        {
+            Simple,
+            Sliced,
+            Tiled,
+            Filled
+        }
+
+        [SerializeField]
+        private Type m_Type;
+
         [SerializeField]
         private Sprite m_Sprite;
         [SerializeField]
@@ -27,6 +38,12 @@ namespace UnityEngine.UI
         {
             get { return m_Sprite; }
             set { m_Sprite = value; }
+        }
+
+        public Type type
+        {
+            get { return m_Type; }
+            set { m_Type = value; }
         }
 
         public float fillAmount
@@ -62,6 +79,18 @@ namespace UnityEngine.UI
 
     public class Button : Selectable
     {
+    }
+
+    public class Toggle : Selectable
+    {
+        [SerializeField]
+        private bool m_IsOn;
+
+        public bool isOn
+        {
+            get { return m_IsOn; }
+            set { m_IsOn = value; }
+        }
     }
 
     public class InputField : Selectable

@@ -85,14 +85,17 @@ namespace UnityEngine
         /// <summary>Destroys every object in the scene and sets the clock back, as a fresh start.</summary>
         public static void Reset()
         {
-            foreach (GameObject go in s_Objects.ToArray())
+            // OnDestroy may create objects (a singleton asked for on the way out): destroy them too.
+            while (s_Objects.Count > 0)
             {
-                if (go.transform.parent == null)
+                foreach (GameObject go in s_Objects.ToArray())
                 {
-                    go.DestroyNow();
+                    if (go.transform.parent == null)
+                    {
+                        go.DestroyNow();
+                    }
                 }
             }
-            s_Objects.Clear();
             s_DestroyQueue.Clear();
             Time.Restart();
         }

@@ -1,0 +1,12 @@
+/// <summary>
+/// A row of the owned-consumables list.
+/// </summary>
+public class ConsumableTileCell : ScrollerDataBase
+{
+    public ConsumableData Data;
+
+    public ConsumableTileCell(ConsumableData data)
+    {
+        Data = data;
+    }
+}

@@ -1,0 +1,6 @@
+public enum ConsumableTileMode
+{
+    EquipSlot,
+    PrepInventory,
+    PrepDisplay
+}

@@ -1,0 +1,10 @@
+public enum GemType
+{
+    None,
+    Red,
+    Blue,
+    Green,
+    Yellow,
+    Purple,
+    Black
+}

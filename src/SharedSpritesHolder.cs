@@ -1,0 +1,56 @@
+using MisaFen;
+using UnityEngine;
+
+/// <summary>
+/// Sprites and colours many screens share: class icons (Black, Blue, Green, Purple, Red, Yellow),
+/// gem colours and wrestler portraits.
+/// </summary>
+public class SharedSpritesHolder : Singleton<SharedSpritesHolder>
+{
+    private static readonly GemType[] ClassOrder = { GemType.Black, GemType.Blue, GemType.Green, GemType.Purple, GemType.Red, GemType.Yellow };
+
+    public Sprite[] ClassIcons;
+
+    protected override void Awake()
+    {
+        base.Awake();
+        ClassIcons = System.Array.ConvertAll(ClassOrder, gem => Resources.Load<Sprite>("UI/ClassIcons/Class" + gem));
+    }
+
+    public Sprite GetWrestlerPortrait(WrestlerItem wrestler)
+    {
+        return GetWrestlerPortrait(wrestler.PortraitTexture);
+    }
+
+    public Sprite GetWrestlerPortrait(string portraitId)
+    {
+        return Resources.Load<Sprite>("UI/Wrestlers/" + portraitId);
+    }
+
+    public Sprite GetClassIcon(GemType gem)
+    {
+        int index = System.Array.IndexOf(ClassOrder, gem);
+        return index < 0 ? null : ClassIcons[index];
+    }
+
+    public Color GetGemColor(GemType gem)
+    {
+        switch (gem)
+        {
+            case GemType.Red:
+                return new Color(0.86f, 0.2f, 0.2f);
+            case GemType.Blue:
+                return new Color(0.2f, 0.4f, 0.9f);
+            case GemType.Green:
+                return new Color(0.3f, 0.75f, 0.25f);
+            case GemType.Yellow:
+                return new Color(0.95f, 0.8f, 0.2f);
+            case GemType.Purple:
+                return new Color(0.55f, 0.3f, 0.8f);
+            case GemType.Black:
+                return new Color(0.2f, 0.2f, 0.2f);
+            default:
+                return Color.white;
+        }
+    }
+}

@@ -1,0 +1,173 @@
+using System;
+using System.Collections.Generic;
+using MisaFen;
+using UnityEngine;
+
+/// <summary>
+/// A wrestler the player owns (or an opponent fields): a form at a level, with its moves, gear and
+/// weapon. HP lost comes back at MiscParams.HPRegenPerMinute from HPUpdatedTime (Unix seconds; 0 when
+/// nothing is coming back); a wrestler at 0 HP is injured.
+/// </summary>
+public class WrestlerItem
+{
+    public WrestlerData Form { get; private set; }
+
+    public string UniqueId { get; private set; }
+
+    public int Level { get; private set; }
+
+    public int GearLevel { get; private set; }
+
+    public AbilityItem[] AbilitySet { get; private set; }
+
+    public uint HPUpdatedTime { get; private set; }
+
+    public bool InFightCard { get; set; }
+
+    public bool InFactionFeud { get; set; }
+
+    private int mCurrentHP;
+    private WeaponItem mWeapon;
+
+    public WrestlerItem(WrestlerData form, int level)
+    {
+        Form = form;
+        UniqueId = Guid.NewGuid().ToString("N");
+        Level = Math.Max(level, 1);
+        AbilitySet = form.AbilityIDs.ConvertAll(id => new AbilityItem(DataManagerCore<AbilityDataManager, AbilityData>.Instance.GetData(id), false, false)).ToArray();
+        mCurrentHP = HP;
+    }
+
+    /// <summary>
+    /// A wrestler from the save: {UniqueId, FormID, Level, GearLevel, CurrentHP, HPUpdatedTime,
+    /// AbilityLevels, Weapon}.
+    /// </summary>
+    public WrestlerItem(Dictionary<string, object> dict)
+        : this(DataManagerCore<WrestlerDataManager, WrestlerData>.Instance.GetData(TFUtils.LoadString(dict, "FormID", string.Empty)), TFUtils.LoadInt(dict, "Level", 1))
+    {
+        UniqueId = TFUtils.LoadString(dict, "UniqueId", UniqueId);
+        GearLevel = TFUtils.LoadInt(dict, "GearLevel", 0);
+        mCurrentHP = TFUtils.LoadInt(dict, "CurrentHP", HP);
+        HPUpdatedTime = (uint)TFUtils.LoadLong(dict, "HPUpdatedTime", 0L);
+        List<object> levels = dict.TryGetValue("AbilityLevels", out object l) ? l as List<object> : null;
+        for (int i = 0; levels != null && i < levels.Count && i < AbilitySet.Length; i++)
+        {
+            AbilitySet[i] = new AbilityItem(AbilitySet[i].Form, false, false, Convert.ToInt32(levels[i]));
+        }
+        if (dict.TryGetValue("Weapon", out object weapon) && weapon is Dictionary<string, object> w)
+        {
+            mWeapon = new WeaponItem(w);
+        }
+    }
+
+    public Dictionary<string, object> ToDict()
+    {
+        return new Dictionary<string, object>
+        {
+            { "UniqueId", UniqueId },
+            { "FormID", Form.ID },
+            { "Level", Level },
+            { "GearLevel", GearLevel },
+            { "CurrentHP", mCurrentHP },
+            { "HPUpdatedTime", HPUpdatedTime },
+            { "AbilityLevels", Array.ConvertAll(AbilitySet, a => a.AbilityLevel) },
+            { "Weapon", mWeapon == null ? null : mWeapon.ToDict() },
+        };
+    }
+
+    /// <summary>
+    /// Base HP grows by a tenth per level and by a twentieth per gear level.
+    /// </summary>
+    public int HP
+    {
+        get { return Form.BaseHP + Form.BaseHP * (Level - 1) / 10 + Form.BaseHP * GearLevel / 20; }
+    }
+
+    public int Talent
+    {
+        get { return Form.BaseTalent + Form.BaseTalent * (Level - 1) / 10 + Form.BaseTalent * GearLevel / 20; }
+    }
+
+    /// <summary>
+    /// The HP saved at HPUpdatedTime, without what has come back since.
+    /// </summary>
+    public int CurrentHP
+    {
+        get { return mCurrentHP; }
+        set { SetCurrentHP(value); }
+    }
+
+    /// <summary>
+    /// HP now: what was saved plus what has come back since, up to full.
+    /// </summary>
+    public int GetCurrentHP()
+    {
+        if (HPUpdatedTime == 0)
+        {
+            return mCurrentHP;
+        }
+        long minutes = (UnityExtensions.UnixTimestamp(TFUtils.ServerTimeUtc) - HPUpdatedTime) / 60;
+        return (int)Math.Min(HP, mCurrentHP + minutes * MiscParams.HPRegenPerMinute);
+    }
+
+    /// <summary>
+    /// Sets HP now; below full, it comes back from now on.
+    /// </summary>
+    public void SetCurrentHP(int hp)
+    {
+        mCurrentHP = Mathf.Clamp(hp, 0, HP);
+        HPUpdatedTime = mCurrentHP < HP ? UnityExtensions.UnixTimestamp(TFUtils.ServerTimeUtc) : 0u;
+    }
+
+    /// <summary>
+    /// Minutes until HP is full again; 0 at full.
+    /// </summary>
+    public int GetTimeUntilFullHealth()
+    {
+        int missing = HP - GetCurrentHP();
+        return missing <= 0 ? 0 : (missing + MiscParams.HPRegenPerMinute - 1) / MiscParams.HPRegenPerMinute;
+    }
+
+    public bool IsInjured()
+    {
+        return GetCurrentHP() <= 0;
+    }
+
+    public bool isDefeatedFF()
+    {
+        return InFactionFeud && IsInjured();
+    }
+
+    public GemType GetMainGemType()
+    {
+        return Form.GemType;
+    }
+
+    public Color GetClassColor()
+    {
+        return Singleton<SharedSpritesHolder>.Instance.GetGemColor(GetMainGemType());
+    }
+
+    public string PortraitTexture
+    {
+        get { return Form.PortraitTexture; }
+    }
+
+    public string PortraitTextureODL
+    {
+        get { return "UI/WrestlersPortrait/" + Form.PortraitTexture; }
+    }
+
+    public string PortraitTextureBig
+    {
+        get { return Form.SSGroup.PortraitTextureBig; }
+    }
+
+    /// <summary>
+    /// The weapon equipped, or null; a broken one (no durability left) only when includeBroken is set.
+    /// </summary>
+    public WeaponItem GetEquippedWeapon(bool includeBroken)
+    {
+        return mWeapon != null && (includeBroken || mWeapon.Durability > 0) ? mWeapon : null;
+    }
+}

@@ -1,0 +1,8 @@
+public enum WrestlerSlotMode
+{
+    PVE,
+    OffensiveSS,
+    DefensiveSS,
+    OpponentSS,
+    Scramble
+}
