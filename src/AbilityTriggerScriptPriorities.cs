@@ -675,10 +675,6 @@ public class AbilityTriggerScriptPriorities
         }
 
         GemMatch gemMatch = new GemMatch(false);
-        // The full grid is appended after the filtered cells, so the draw pool holds each matching
-        // cell twice and every other cell once. A cell can therefore be added to the match more
-        // than once, and non-matching colours can be drawn.
-        gridCells.AddRange(gb.GetGridCells());
 
         // A negative gemCount means no limit: the loop runs until the pool is empty.
         for (int i = 0; gridCells.Count > 0 && (gemCount < 0 || i < gemCount); ++i)
@@ -1182,10 +1178,6 @@ public class AbilityTriggerScriptPriorities
             }
         }
 
-        // As in CalcPriorityForDestroyGems, the full grid is appended to the filtered cells. Drawn
-        // cells can repeat or fall outside the filter, and the null-block check below covers grid
-        // cells with no block.
-        gridCells.AddRange(gb.GetGridCells());
         for (int i = 0; gridCells.Count > 0 && (gemCount < 0 || i < gemCount); ++i)
         {
             int idx = LORNETIARandom.GetRandomIndex(gridCells.Count);
@@ -1261,8 +1253,6 @@ public class AbilityTriggerScriptPriorities
                 }
             }
         }
-
-        gridCells.AddRange(gb.GetGridCells());
 
         int count = 0;
         // At most five gems are sampled whatever gemCount is. The score is the average per gem,
@@ -1725,9 +1715,8 @@ public class AbilityTriggerScriptPriorities
 
         cachedAIPrioritys.Sort(CompareSortItems);
 
-        // The loop below runs once and adds index 0 again, so the result counts the best area
-        // twice plus the top move. An empty list throws here.
-        priority = cachedAIPrioritys[0].priority;
+        // Only the best area counts, plus the top move.
+        priority = 0;
         for (int i = 0, l = 1; i < l; ++i)
         {
             if (i >= cachedAIPrioritys.Count) break;

@@ -1,4 +1,3 @@
-using DOTweenAlias;
 using UnityEngine;
 using System.Collections.Generic;
 

@@ -24,4 +24,8 @@ namespace UnityEngine
     public class MeshRenderer : Renderer
     {
     }
+
+    public class Animator : Behaviour
+    {
+    }
 }

@@ -1,0 +1,14 @@
+/// <summary>
+/// What a gem modifier does.
+/// </summary>
+public class GemModifierData
+{
+    /// <summary>
+    /// Which fighter the modifier's effect lands on.
+    /// </summary>
+    public enum AffectedPlayer
+    {
+        Owner,
+        Opponent
+    }
+}

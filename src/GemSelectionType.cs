@@ -1,0 +1,8 @@
+/// <summary>
+/// How an ability picks gems among those it may take.
+/// </summary>
+public enum GemSelectionType
+{
+    Random,
+    Highest
+}

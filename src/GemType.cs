@@ -1,0 +1,1 @@
+public enum GemType { None, Red, Blue, Green, Yellow, Purple, Black }

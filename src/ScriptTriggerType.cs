@@ -1,0 +1,7 @@
+/// <summary>
+/// When an ability script's trigger fires.
+/// </summary>
+public enum ScriptTriggerType
+{
+    None
+}

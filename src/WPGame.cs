@@ -1,0 +1,29 @@
+using MisaFen;
+
+/// <summary>
+/// The match: the fighter of each side and the side whose turn it is.
+/// </summary>
+public class WPGame : Singleton<WPGame>
+{
+    private readonly PlayerState[] mPlayers = new PlayerState[2];
+
+    public PlayerType CurrentTeam { get; set; } = PlayerType.Player;
+
+    public void SetPlayer(PlayerState player)
+    {
+        mPlayers[player.Type.IntValue] = player;
+    }
+
+    public PlayerState GetPlayer(PlayerType team)
+    {
+        return mPlayers[team.IntValue];
+    }
+
+    /// <summary>
+    /// The fighter an ability's owner faces: the other side's.
+    /// </summary>
+    public PlayerState GetCurrentTarget(AbilityState ability)
+    {
+        return mPlayers[1 - ability.Owner.IntValue];
+    }
+}
