@@ -5,6 +5,25 @@ using MisaFen;
 /// </summary>
 public class BottomMenuController : Singleton<BottomMenuController>
 {
+    private MenuType mCurrentMenu = MenuType.Main;
+
+    public MenuType GetCurrentMenu()
+    {
+        return mCurrentMenu;
+    }
+
+    /// <summary>
+    /// Goes back to the home menu: every screen closes.
+    /// </summary>
+    public void BackToHomeMenu()
+    {
+        foreach (UIScreen screen in Singleton<UIManager>.Instance.frontEndScreenStack.ToArray())
+        {
+            screen.CloseScreen();
+        }
+        mCurrentMenu = MenuType.Main;
+    }
+
     /// <summary>
     /// A menu opens once the player's rank reaches its unlock rank.
     /// </summary>

@@ -52,6 +52,57 @@ public class FightCard
 
     public bool HasEnded
     {
-        get { return TFUtils.ServerTimeUtc >= EndTime; }
+        get { return GetTimeRemaining() <= 0; }
+    }
+
+    /// <summary>
+    /// Seconds until the card ends.
+    /// </summary>
+    public double GetTimeRemaining()
+    {
+        return (EndTime - TFUtils.ServerTimeUtc).TotalSeconds;
+    }
+
+    /// <summary>
+    /// The match state for a quest of the card: the booked wrestlers against the quest's opponents.
+    /// </summary>
+    public GameStateData BuildGameStateData(QuestData quest)
+    {
+        GameStateData state = new GameStateData();
+        state.IsFightCard = true;
+        state.SetActiveQuest(quest, League);
+        for (int i = 0; i < Wrestlers.Length && i < state.PlayerWrestlers.Length; i++)
+        {
+            state.PlayerWrestlers[i] = Wrestlers[i];
+        }
+        for (int i = 0; i < quest.SetLoadouts.Count && i < state.OpponentWrestlers.Length; i++)
+        {
+            state.OpponentWrestlers[i] = new WrestlerItem(quest.SetLoadouts[i]);
+        }
+        state.OpponentWrestler = state.OpponentWrestlers[0];
+        return state;
+    }
+
+    /// <summary>
+    /// The total talent of a quest's opponents (the strongest only when highestOnly is set).
+    /// </summary>
+    public int GetOpponentTalent(string questId, bool highestOnly)
+    {
+        QuestData quest = Quests.Find(q => q.ID == questId);
+        int total = 0;
+        foreach (QuestLoadoutData loadout in quest.SetLoadouts)
+        {
+            int talent = new WrestlerItem(loadout).Talent;
+            total = highestOnly ? System.Math.Max(total, talent) : total + talent;
+        }
+        return total;
+    }
+
+    /// <summary>
+    /// The prizes of the card's quests, one per quest in order.
+    /// </summary>
+    public FightCardRewardsData GetRewardTier()
+    {
+        return new FightCardRewardsData(Quests);
     }
 }

@@ -8,6 +8,20 @@ public class FightCardManager : Singleton<FightCardManager>
 {
     private List<FightCard> mCards;
 
+    public FightCard GetFightCardOfLeagueID(string leagueId)
+    {
+        return GetCurrentFightCards(false).Find(c => c.League.ID == leagueId);
+    }
+
+    /// <summary>
+    /// The loot a fight-card quest can drop, with the card it belongs to.
+    /// </summary>
+    public FightCardLootData GetFightCardLootData(QuestData quest, out FightCard fightCard)
+    {
+        fightCard = GetFightCardOfLeagueID(quest.League.ID);
+        return fightCard == null ? null : new FightCardLootData(quest);
+    }
+
     /// <summary>
     /// The cards of today, made once and again when refresh is set or a card has ended.
     /// </summary>

@@ -9,11 +9,28 @@ public class GameStateData
 
     public WrestlerItem[] OpponentWrestlers = new WrestlerItem[MaxTeamSize];
 
-    public QuestData CurrentActiveQuest { get; set; }
+    public QuestData CurrentActiveQuest { get; private set; }
+
+    public LeagueData CurrentActiveLeague { get; private set; }
+
+    /// <summary>
+    /// The headline opponent of the match.
+    /// </summary>
+    public WrestlerItem OpponentWrestler { get; set; }
+
+    public WPOpponentData PVPOpponent { get; set; }
+
+    public QuestBonusType ActiveQuestBonus { get; set; }
 
     public bool IsPVP { get; set; }
 
     public bool IsFactionFeud { get; set; }
 
     public bool IsFightCard { get; set; }
+
+    public void SetActiveQuest(QuestData quest, LeagueData league)
+    {
+        CurrentActiveQuest = quest;
+        CurrentActiveLeague = league;
+    }
 }

@@ -14,14 +14,15 @@ public class HealthInfoGroup : MonoBehaviour
     private bool mHealActive = true;
 
     /// <summary>
-    /// The wrestler of the blade this bar sits on.
+    /// The wrestler of the blade or prep slot this bar sits on.
     /// </summary>
     private WrestlerItem Wrestler
     {
         get
         {
             CharacterBladeScript blade = GetComponentInParent<CharacterBladeScript>();
-            return blade == null ? null : blade.Wrestler;
+            PVEPrepScreenWrestlerSlot slot = GetComponentInParent<PVEPrepScreenWrestlerSlot>();
+            return blade != null ? blade.Wrestler : slot != null ? slot.Wrestler : null;
         }
     }
 

@@ -23,6 +23,11 @@ public class ItemTileScript : MonoBehaviour
 
     public RewardEntry Reward { get; private set; }
 
+    public void Populate(RewardEntry reward)
+    {
+        Populate(reward, ItemNumberOrientation.Below, -1, null, null, false, false, -1);
+    }
+
     /// <summary>
     /// Shows the reward; amountOverride, when not negative, is shown in place of its amount.
     /// </summary>

@@ -12,4 +12,9 @@ public class LORNETIASoundPlayer : LORNETIASingleton<LORNETIASoundPlayer>
     {
         LastPlayed = clip;
     }
+
+    public void PlayErrorSound()
+    {
+        PlayOneShot(Resources.Load<AudioClip>("Audio/UI_Error"));
+    }
 }

@@ -15,6 +15,35 @@ public class LeagueData : LoadableData
     public bool DailyLeague { get; private set; }
     public bool Active { get; private set; }
     public List<FightCardSlotRequirement> FightCardSlots { get; private set; }
+    public QuestBonusType BonusType { get; private set; }
+    public string BonusText { get; private set; }
+    public DateTime BonusEnd { get; private set; }
+
+    /// <summary>
+    /// A fight card ("Blitz") league: a daily league whose quests are played from its card.
+    /// </summary>
+    public bool IsFightCard
+    {
+        get { return DailyLeague; }
+    }
+
+    /// <summary>
+    /// The league's quests, in blueprint order.
+    /// </summary>
+    public List<QuestData> Quests
+    {
+        get { return DataManagerCore<QuestDataManager, QuestData>.Instance.GetDatabase().FindAll(q => q.League == this); }
+    }
+
+    /// <summary>
+    /// Whether the league's bonus runs now, and which bonus it is.
+    /// </summary>
+    public void GetBonusStatus(out bool hasBonus, out QuestBonusType bonusType, out string bonusText)
+    {
+        hasBonus = BonusType != QuestBonusType.None && TFUtils.ServerTimeUtc < BonusEnd;
+        bonusType = hasBonus ? BonusType : QuestBonusType.None;
+        bonusText = hasBonus ? LORNETIALocalization.Get(BonusText) : string.Empty;
+    }
 
     public override void Populate(Dictionary<string, object> dict)
     {
@@ -26,6 +55,9 @@ public class LeagueData : LoadableData
         QuestLine = (LeagueQuestLine)Enum.Parse(typeof(LeagueQuestLine), TFUtils.LoadString(dict, "QuestLine", LeagueQuestLine.MainRoad.ToString()));
         DailyLeague = TFUtils.LoadBool(dict, "DailyLeague", false);
         Active = TFUtils.LoadBool(dict, "Active", true);
+        BonusType = (QuestBonusType)Enum.Parse(typeof(QuestBonusType), TFUtils.LoadString(dict, "BonusType", QuestBonusType.None.ToString()));
+        BonusText = TFUtils.LoadString(dict, "BonusText", string.Empty);
+        BonusEnd = DateTime.Parse(TFUtils.LoadString(dict, "BonusEnd", "2000-01-01")).ToUniversalTime();
         FightCardSlots = dict.TryGetValue("FightCardSlots", out object slots) && slots is List<object> list
             ? list.ConvertAll(o => new FightCardSlotRequirement((Dictionary<string, object>)o)) : new List<FightCardSlotRequirement>();
     }

@@ -1,6 +1,8 @@
 public enum MenuType
 {
     None,
+    Main,
     FightModal,
-    PVPHub
+    PVPHub,
+    PVPVSScreen
 }

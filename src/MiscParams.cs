@@ -33,6 +33,75 @@ public class MiscParams : DataManagerCore<MiscParams, DummyData>
         get { return TFUtils.LoadString(Values, "FirstPostFTUEQuest", string.Empty); }
     }
 
+    public static int HPPerHealthPack
+    {
+        get { return TFUtils.LoadInt(Values, "HPPerHealthPack", 1); }
+    }
+
+    /// <summary>
+    /// The level PVP opponents' wrestlers fight at.
+    /// </summary>
+    public static int PVPAILevel
+    {
+        get { return TFUtils.LoadInt(Values, "PVPAILevel", 0); }
+    }
+
+    /// <summary>
+    /// The soft currency a forced refresh of PVP opponents costs.
+    /// </summary>
+    public static int PVPCostToFindNewMatch
+    {
+        get { return TFUtils.LoadInt(Values, "PVPCostToFindNewMatch", 0); }
+    }
+
+    /// <summary>
+    /// What clearing the PVP match cooldown costs.
+    /// </summary>
+    public static CurrencyCost PVP_ReplayCost
+    {
+        get { return Values.ContainsKey("PVP_ReplayCost") ? new CurrencyCost((Dictionary<string, object>)Values["PVP_ReplayCost"]) : null; }
+    }
+
+    /// <summary>
+    /// The share of the team's full HP that may be missing before the health warning shows.
+    /// </summary>
+    public static float BattlePrepHealthWarning
+    {
+        get { return (float)System.Convert.ToDouble(Values["BattlePrepHealthWarning"]); }
+    }
+
+    /// <summary>
+    /// The share of the opponents' talent their lead may reach before the talent warning shows.
+    /// </summary>
+    public static float BattlePrepTalentWarning
+    {
+        get { return (float)System.Convert.ToDouble(Values["BattlePrepTalentWarning"]); }
+    }
+
+    /// <summary>
+    /// The rank level a team needs to bring that many trainers: TrainerRankPerCount a trainer.
+    /// </summary>
+    public static int GetPlayerLevelForRequiredTrainerCount(int trainerCount)
+    {
+        return trainerCount * TFUtils.LoadInt(Values, "TrainerRankPerCount", 0);
+    }
+
+    /// <summary>
+    /// Whether a trainer slot is still locked for the player's rank.
+    /// </summary>
+    public static bool IsTrainerSlotLocked(int slot)
+    {
+        return Singleton<PlayerInfoScript>.Instance.SaveData.PlayerData.Rank < GetPlayerLevelForRequiredTrainerCount(slot + 1);
+    }
+
+    /// <summary>
+    /// The store offer that converts hard currency into this currency (Upsell_&lt;currency&gt;), or null.
+    /// </summary>
+    public StoreData GetUpsellForCurrency(string currencyId)
+    {
+        return DataManagerCore<StoreDataManager, StoreData>.Instance.GetData(TFUtils.LoadString(Values, "Upsell_" + currencyId, null), true);
+    }
+
     public static int HPRegenPerMinute
     {
         get { return TFUtils.LoadInt(Values, "HPRegenPerMinute", 1); }

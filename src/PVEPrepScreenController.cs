@@ -2,9 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using CodeStage.AntiCheat.ObscuredTypes;
 using MisaFen;
-using MisaFen.AssetBundles;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using MisaFen;
 
 public class PVPHubController : Singleton<PVPHubController>
@@ -6,6 +7,42 @@ public class PVPHubController : Singleton<PVPHubController>
     public const string RivalriesScreenName = "frontEnd_pvp_hub";
 
     public PVPTournamentEntry ActiveTournament { get; set; }
+
+    /// <summary>
+    /// The opponents the server last offered.
+    /// </summary>
+    public List<WPOpponentData> RequestedOpponents { get; set; }
+
+    public WPOpponentData SelectedOpponent { get; set; }
+
+    /// <summary>
+    /// The opponent of the battle-log entry the player takes revenge on, or null.
+    /// </summary>
+    public WPOpponentData RevengeOpponent { get; set; }
+
+    /// <summary>
+    /// Sends the player's PVP name and defense team to the server; true when the call is on its way.
+    /// </summary>
+    public bool SetPVPData(string multiplayerName, bool sendDefense, bool sendOffense, bool blocking, MessageCallback callback)
+    {
+        WPMultiplayerData teams = Singleton<PlayerInfoScript>.Instance.SaveData.MultiplayerData;
+        Dictionary<string, object> parameters = new Dictionary<string, object> { { "name", multiplayerName } };
+        if (sendDefense)
+        {
+            parameters["defense"] = teams.DefensiveSS.FindAll(w => w != null).ConvertAll(w => w.Form.ID);
+        }
+        if (sendOffense)
+        {
+            parameters["offense"] = teams.OffensiveSS.FindAll(w => w != null).ConvertAll(w => w.Form.ID);
+        }
+        TFServerOp op = new TFServerOp(Multiplayer.ICUrls.SET_PVP, Singleton<SessionManager>.Instance.theSession, parameters, callback);
+        if (blocking)
+        {
+            Singleton<ICMultiplayer>.Instance.BlockTillMessage(ICMPMessageType.SET_PVP, null, op);
+        }
+        op.Execute();
+        return true;
+    }
 
     /// <summary>
     /// Whole seconds left in the tournament; 0 without one.

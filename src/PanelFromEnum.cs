@@ -3,5 +3,7 @@
 /// </summary>
 public enum PanelFromEnum
 {
-    PVE
+    PVE,
+    PVP_OffensiveSS,
+    PVP_DefensiveSS
 }

@@ -31,6 +31,14 @@ public class PlayerInfoScript : Singleton<PlayerInfoScript>
     }
 
     /// <summary>
+    /// Points the PVP teams at the player's wrestlers as they are now.
+    /// </summary>
+    public void UpdateMultiplayerData()
+    {
+        SaveData.MultiplayerData.Resolve(SaveData.ResourcesData);
+    }
+
+    /// <summary>
     /// Writes the save; onSaved runs once it is written.
     /// </summary>
     public void SaveWP(Action onSaved)

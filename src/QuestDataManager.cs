@@ -14,6 +14,16 @@ public class QuestDataManager : DataManager<QuestDataManager, QuestData>
     }
 
     /// <summary>
+    /// The ID of the first quest whose teams are of that size, among the special-match quests only when
+    /// specialOnly is set; null when none is.
+    /// </summary>
+    public string FindQuestNameForSpecialMatchType(XvYMatchType matchType, bool specialOnly)
+    {
+        QuestData quest = GetDatabase().Find(q => (!specialOnly || q.SpecialMatchType) && q.GetXvYMatchType().Equals(matchType));
+        return quest == null ? null : quest.ID;
+    }
+
+    /// <summary>
     /// The row of this quest ID that is of the given kind, or null.
     /// </summary>
     public QuestData GetDataWithDifficulty(string id, ContentKind difficulty)

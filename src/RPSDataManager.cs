@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using MisaFen;
 
 /// <summary>
@@ -16,6 +17,37 @@ public class RPSDataManager : DataManager<RPSDataManager, RPSData>
     public int CompareAdvantage(WrestlerData a, WrestlerData b)
     {
         return CompareAdvantage(a.GemType, b.GemType);
+    }
+
+    public int CompareAdvantage(WrestlerData a, WPOpponentWrestlerData b)
+    {
+        WrestlerData opponent = DataManagerCore<WrestlerDataManager, WrestlerData>.Instance.GetData(b.ID, true);
+        return opponent == null ? 0 : CompareAdvantage(a, opponent);
+    }
+
+    /// <summary>
+    /// By class IDs (EraAndStableData class rows).
+    /// </summary>
+    public int CompareAdvantage(string classA, string classB)
+    {
+        EraAndStableDataManager eras = DataManagerCore<EraAndStableDataManager, EraAndStableData>.Instance;
+        return CompareAdvantage(eras.GetGemTypeForClass(classA), eras.GetGemTypeForClass(classB));
+    }
+
+    /// <summary>
+    /// The sum of every class of a against every class of b: above 0 when a has the better of it.
+    /// </summary>
+    public int CompareAdvantage(List<string> classesA, List<string> classesB)
+    {
+        int total = 0;
+        foreach (string a in classesA)
+        {
+            foreach (string b in classesB)
+            {
+                total += CompareAdvantage(a, b);
+            }
+        }
+        return total;
     }
 
     public int CompareAdvantage(GemType a, GemType b)

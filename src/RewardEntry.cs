@@ -17,6 +17,20 @@ public class RewardEntry
         IconTexture = TFUtils.LoadString(dict, "Icon", "UI/Icons/Icon_" + ID);
     }
 
+    /// <summary>
+    /// One of a currency by its ID; an ID that names no currency is refused.
+    /// </summary>
+    public RewardEntry(string stringID, string amountText, string iconTexture)
+    {
+        if (DataManagerCore<CurrencyDataManager, CurrencyData>.Instance.GetData(stringID, true) == null)
+        {
+            throw new System.ArgumentException("No reward " + stringID);
+        }
+        ID = stringID;
+        Amount = string.IsNullOrEmpty(amountText) ? 1 : int.Parse(amountText);
+        IconTexture = iconTexture ?? "UI/Icons/Icon_" + ID;
+    }
+
     public static List<RewardEntry> ParseList(Dictionary<string, object> dict, string key)
     {
         return dict.TryGetValue(key, out object list) && list is List<object> l ? l.ConvertAll(o => new RewardEntry((Dictionary<string, object>)o)) : new List<RewardEntry>();

@@ -1,5 +1,6 @@
 using MisaFen;
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
 /// Sprites and colours many screens share: class icons (Black, Blue, Green, Purple, Red, Yellow),
@@ -31,6 +32,35 @@ public class SharedSpritesHolder : Singleton<SharedSpritesHolder>
     {
         int index = System.Array.IndexOf(ClassOrder, gem);
         return index < 0 ? null : ClassIcons[index];
+    }
+
+    /// <summary>
+    /// The index of a gem's class among the class icons, -1 for none.
+    /// </summary>
+    public int GetGemTypeIndex(GemType gem)
+    {
+        return System.Array.IndexOf(ClassOrder, gem);
+    }
+
+    /// <summary>
+    /// The name of a class icon in the text sprite sheet, for "&lt;sprite name&gt;" tags.
+    /// </summary>
+    public string GetTMPClassIconName(GemType gem)
+    {
+        return gem == GemType.None ? null : "Class" + gem;
+    }
+
+    /// <summary>
+    /// Loads the gem of class index gemIndex, in a superstar style, into image.
+    /// </summary>
+    public void SetClassGemSpriteODL(Image image, int gemIndex, string style)
+    {
+        Singleton<LORNETIAResourceManager>.Instance.LoadOnDemandLooseTextureToImage("UI/Gems/Gem_" + ClassOrder[gemIndex] + "_" + style, image);
+    }
+
+    public Sprite GetSSEnhanceTypeIcon(EnhanceInfo.InfoType type)
+    {
+        return Resources.Load<Sprite>("UI/Enhance/" + type);
     }
 
     public Color GetGemColor(GemType gem)

@@ -27,6 +27,28 @@ public class TutorialController : Singleton<TutorialController>
         return Player.ActiveTutorialBlock == blockId;
     }
 
+    /// <summary>
+    /// Starts a tutorial block not done yet.
+    /// </summary>
+    public void StartTutorialBlock(string blockId)
+    {
+        if (!IsBlockComplete(blockId))
+        {
+            Player.ActiveTutorialBlock = blockId;
+        }
+    }
+
+    /// <summary>
+    /// Starts the block when no other block is running.
+    /// </summary>
+    public void StartTutorialIfPrevStateComplete(string blockId)
+    {
+        if (!IsAnyTutorialActive())
+        {
+            StartTutorialBlock(blockId);
+        }
+    }
+
     public bool IsAnyTutorialActive()
     {
         return !string.IsNullOrEmpty(Player.ActiveTutorialBlock);

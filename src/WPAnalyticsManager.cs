@@ -7,7 +7,32 @@ using MisaFen;
 /// </summary>
 public class WPAnalyticsManager : Singleton<WPAnalyticsManager>
 {
+    public enum ProposalLocationType
+    {
+        roster
+    }
+
+    /// <summary>
+    /// Where an offer to buy was made, for the analytics of offers.
+    /// </summary>
+    public class ProposalContext
+    {
+        public ProposalLocationType Location;
+        public string Reason;
+
+        public ProposalContext(ProposalLocationType location, string reason)
+        {
+            Location = location;
+            Reason = reason;
+        }
+    }
+
     public readonly List<string> RecordedEvents = new List<string>();
+
+    public void TrackBattleStart()
+    {
+        RecordedEvents.Add("battle_start");
+    }
 
     public void TriggerInterstitialForLeanPlum(string trigger, string param1, string param2)
     {

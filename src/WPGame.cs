@@ -7,6 +7,15 @@ public class WPGame : Singleton<WPGame>
 {
     private readonly PlayerState[] mPlayers = new PlayerState[2];
 
+    /// <summary>
+    /// How many wrestlers the player brings to the match being set up: the active quest's team size.
+    /// </summary>
+    public static int GetPlayerWrestlerCount()
+    {
+        QuestData quest = Singleton<PlayerInfoScript>.Instance.StateData.CurrentActiveQuest;
+        return quest == null ? 1 : quest.PlayerTeamSize;
+    }
+
     public PlayerType CurrentTeam { get; set; } = PlayerType.Player;
 
     public void SetPlayer(PlayerState player)

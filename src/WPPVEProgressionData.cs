@@ -15,6 +15,13 @@ public class WPPVEProgressionData
 
     public List<string> JoinedFightCards { get; private set; }
 
+    /// <summary>
+    /// The quests the player has started, and the quests and leagues still marked new.
+    /// </summary>
+    private readonly List<string> mCompletedQuests;
+    private readonly List<string> mNewQuests;
+    private readonly List<string> mNewLeagues;
+
     private readonly Dictionary<string, object> mFightCardWrestlers;
 
     public WPPVEProgressionData(Dictionary<string, object> dict)
@@ -27,6 +34,41 @@ public class WPPVEProgressionData
         mUnlockFeatures = WPSaveData.StringList(dict, "UnlockFeatures");
         JoinedFightCards = WPSaveData.StringList(dict, "JoinedFightCards");
         mFightCardWrestlers = WPSaveData.Section(dict, "FightCardWrestlers");
+        mCompletedQuests = WPSaveData.StringList(dict, "CompletedQuests");
+        mNewQuests = WPSaveData.StringList(dict, "NewQuests");
+        mNewLeagues = WPSaveData.StringList(dict, "NewLeagues");
+    }
+
+    public bool IsQuestCompleted(QuestData quest)
+    {
+        return mCompletedQuests.Contains(quest.ID);
+    }
+
+    /// <summary>
+    /// Records a quest played (at least stars stars); its stars only go up.
+    /// </summary>
+    public void AddQuestToCompList(int progressIndex, QuestData quest, int stars)
+    {
+        if (!mCompletedQuests.Contains(quest.ID))
+        {
+            mCompletedQuests.Add(quest.ID);
+        }
+        int current;
+        GetQuestStarCount(quest.Difficulty, quest, out current);
+        mQuestStars[quest.Difficulty + ":" + quest.ID] = System.Math.Max(current, stars);
+    }
+
+    public void RemoveQuestFromNewList(int progressIndex, QuestData quest, string flag)
+    {
+        mNewQuests.Remove(quest.ID);
+    }
+
+    public void RemoveLeagueFromNewList(int progressIndex, LeagueData league, string flag)
+    {
+        if (league != null)
+        {
+            mNewLeagues.Remove(league.ID);
+        }
     }
 
     /// <summary>
@@ -51,6 +93,9 @@ public class WPPVEProgressionData
             { "UnlockFeatures", mUnlockFeatures },
             { "JoinedFightCards", JoinedFightCards },
             { "FightCardWrestlers", mFightCardWrestlers },
+            { "CompletedQuests", mCompletedQuests },
+            { "NewQuests", mNewQuests },
+            { "NewLeagues", mNewLeagues },
         };
     }
 

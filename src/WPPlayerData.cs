@@ -9,7 +9,21 @@ public class WPPlayerData
     /// </summary>
     public string ID;
 
+    public string Name;
+
+    /// <summary>
+    /// The name the player goes by in PVP; empty until chosen.
+    /// </summary>
+    public string MultiplayerPlayerName;
+
     public int Rank;
+
+    public int RankXP;
+
+    /// <summary>
+    /// The rank XP before the match being played, for the result screen.
+    /// </summary>
+    public int PreMatchRankXP;
 
     /// <summary>
     /// The tutorial blocks done; "FTUE" is the first-time user experience.
@@ -31,7 +45,10 @@ public class WPPlayerData
     public WPPlayerData(Dictionary<string, object> dict)
     {
         ID = TFUtils.LoadString(dict, "ID", Guid.NewGuid().ToString("N"));
+        Name = TFUtils.LoadString(dict, "Name", "Player");
+        MultiplayerPlayerName = TFUtils.LoadString(dict, "MultiplayerPlayerName", string.Empty);
         Rank = TFUtils.LoadInt(dict, "Rank", 1);
+        RankXP = TFUtils.LoadInt(dict, "RankXP", 0);
         CompletedTutorialBlocks = WPSaveData.StringList(dict, "CompletedTutorialBlocks");
         ActiveTutorialBlock = TFUtils.LoadString(dict, "ActiveTutorialBlock", string.Empty);
         SelectedConsumableIDs = WPSaveData.StringList(dict, "SelectedConsumableIDs");
@@ -43,12 +60,20 @@ public class WPPlayerData
         }
     }
 
+    public RankXpLevelData RankXpLevelData
+    {
+        get { return new RankXpLevelData(Rank); }
+    }
+
     public Dictionary<string, object> ToDict()
     {
         return new Dictionary<string, object>
         {
             { "ID", ID },
+            { "Name", Name },
+            { "MultiplayerPlayerName", MultiplayerPlayerName },
             { "Rank", Rank },
+            { "RankXP", RankXP },
             { "CompletedTutorialBlocks", CompletedTutorialBlocks },
             { "ActiveTutorialBlock", ActiveTutorialBlock },
             { "SelectedConsumableIDs", SelectedConsumableIDs },

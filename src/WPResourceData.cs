@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using MisaFen;
 
 /// <summary>
 /// What the player owns: wrestlers, and currencies by ID (health packs among them).
@@ -11,6 +12,11 @@ public class WPResourceData
     public List<WrestlerItem> Wrestlers { get; private set; }
 
     /// <summary>
+    /// The form IDs of the player's current lineup, by slot.
+    /// </summary>
+    private readonly List<string> mCurrentWrestlerIDs;
+
+    /// <summary>
     /// Raised when one of the player's wrestlers changes.
     /// </summary>
     public event Action<WrestlerItem> onWrestlerUpdated;
@@ -18,15 +24,76 @@ public class WPResourceData
     public WPResourceData(Dictionary<string, object> dict)
     {
         Wrestlers = dict.TryGetValue("Wrestlers", out object list) && list is List<object> l ? l.ConvertAll(o => new WrestlerItem((Dictionary<string, object>)o)) : new List<WrestlerItem>();
+        mCurrentWrestlerIDs = WPSaveData.StringList(dict, "CurrentWrestlers");
         foreach (KeyValuePair<string, object> pair in WPSaveData.Section(dict, "Currencies"))
         {
             mCurrencies[pair.Key] = Convert.ToInt32(pair.Value);
         }
     }
 
-    public WrestlerItem GetWrestler(string uniqueId)
+    /// <summary>
+    /// The player's wrestler of this form, or null.
+    /// </summary>
+    public WrestlerItem GetWrestler(string formId)
     {
-        return Wrestlers.Find(w => w.UniqueId == uniqueId);
+        return Wrestlers.Find(w => w.Form.ID == formId);
+    }
+
+    public WrestlerItem GetWrestlerBySSGroupID(string groupId)
+    {
+        return Wrestlers.Find(w => w.Form.GroupID == groupId);
+    }
+
+    /// <summary>
+    /// The wrestler leading the current lineup, else the first the player owns.
+    /// </summary>
+    public WrestlerItem GetCurrentWrestler()
+    {
+        WrestlerItem current = mCurrentWrestlerIDs.Count > 0 ? GetWrestler(mCurrentWrestlerIDs[0]) : null;
+        return current ?? (Wrestlers.Count > 0 ? Wrestlers[0] : null);
+    }
+
+    /// <summary>
+    /// Puts the wrestler (or no one) in a slot of the current lineup, and of the match being set up.
+    /// </summary>
+    public void SetCurrentWrestler(WrestlerItem wrestler, int slot)
+    {
+        while (mCurrentWrestlerIDs.Count <= slot)
+        {
+            mCurrentWrestlerIDs.Add(null);
+        }
+        mCurrentWrestlerIDs[slot] = wrestler == null ? null : wrestler.Form.ID;
+        WrestlerItem[] team = Singleton<PlayerInfoScript>.Instance.StateData.PlayerWrestlers;
+        if (slot < team.Length)
+        {
+            team[slot] = wrestler;
+        }
+    }
+
+    public int HealthPack
+    {
+        get { return GetCurrencyAmount("HealthPack"); }
+    }
+
+    public int HardCurrency
+    {
+        get { return GetCurrencyAmount("HardCurrency"); }
+    }
+
+    public int SoftCurrency
+    {
+        get { return GetCurrencyAmount("SoftCurrency"); }
+    }
+
+    /// <summary>
+    /// Sets the amounts the server holds ({currency: amount}).
+    /// </summary>
+    public void SetCurrencies(Dictionary<string, object> currencies)
+    {
+        foreach (KeyValuePair<string, object> pair in currencies)
+        {
+            mCurrencies[pair.Key] = Convert.ToInt32(pair.Value);
+        }
     }
 
     /// <summary>
@@ -58,6 +125,6 @@ public class WPResourceData
         {
             currencies[pair.Key] = pair.Value;
         }
-        return new Dictionary<string, object> { { "Currencies", currencies }, { "Wrestlers", Wrestlers.ConvertAll(w => w.ToDict()) } };
+        return new Dictionary<string, object> { { "Currencies", currencies }, { "Wrestlers", Wrestlers.ConvertAll(w => w.ToDict()) }, { "CurrentWrestlers", mCurrentWrestlerIDs } };
     }
 }

@@ -11,11 +11,15 @@ public class WPSaveData
 
     public WPPVEProgressionData PVEProgressionData { get; private set; }
 
+    public WPMultiplayerData MultiplayerData { get; private set; }
+
     public WPSaveData(Dictionary<string, object> dict)
     {
         PlayerData = new WPPlayerData(Section(dict, "PlayerData"));
         ResourcesData = new WPResourceData(Section(dict, "ResourcesData"));
         PVEProgressionData = new WPPVEProgressionData(Section(dict, "PVEProgressionData"));
+        MultiplayerData = new WPMultiplayerData(Section(dict, "MultiplayerData"));
+        MultiplayerData.Resolve(ResourcesData);
     }
 
     public Dictionary<string, object> ToDict()
@@ -25,6 +29,7 @@ public class WPSaveData
             { "PlayerData", PlayerData.ToDict() },
             { "ResourcesData", ResourcesData.ToDict() },
             { "PVEProgressionData", PVEProgressionData.ToDict() },
+            { "MultiplayerData", MultiplayerData.ToDict() },
         };
     }
 

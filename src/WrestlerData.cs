@@ -11,6 +11,11 @@ public class WrestlerData : LoadableData
     public string Name { get; private set; }
     public string Title { get; private set; }
     public SSGroupData SSGroup { get; private set; }
+
+    public string GroupID
+    {
+        get { return SSGroup.ID; }
+    }
     public GemType GemType { get; private set; }
     public int Rarity { get; private set; }
     public int BaseHP { get; private set; }

@@ -26,6 +26,16 @@ public class WrestlerItem
 
     public bool InFactionFeud { get; set; }
 
+    /// <summary>
+    /// Set on wrestlers shown as they are (a feud opponent): their look may not change.
+    /// </summary>
+    public bool IsSkinLocked { get; set; }
+
+    /// <summary>
+    /// The trainers coaching the wrestler; each gives a buff before a match.
+    /// </summary>
+    public int TrainerCount { get; private set; }
+
     private int mCurrentHP;
     private WeaponItem mWeapon;
 
@@ -39,6 +49,31 @@ public class WrestlerItem
     }
 
     /// <summary>
+    /// An opponent's wrestler, at the AI's level (its own level when aiLevel is 0), with its move cards'
+    /// levels.
+    /// </summary>
+    public WrestlerItem(WPOpponentWrestlerData data, int aiLevel, bool isPlayerOwned)
+        : this(DataManagerCore<WrestlerDataManager, WrestlerData>.Instance.GetData(data.ID), aiLevel > 0 ? aiLevel : data.level)
+    {
+        for (int i = 0; i < AbilitySet.Length && i < data.cards.Length; i++)
+        {
+            if (data.cards[i] != null)
+            {
+                AbilitySet[i] = new AbilityItem(AbilitySet[i].Form, false, false, data.cards[i].level);
+            }
+        }
+    }
+
+    /// <summary>
+    /// A quest's opponent.
+    /// </summary>
+    public WrestlerItem(QuestLoadoutData loadout)
+        : this(DataManagerCore<WrestlerDataManager, WrestlerData>.Instance.GetData(loadout.WrestlerID), loadout.Level)
+    {
+        TrainerCount = loadout.Trainers;
+    }
+
+    /// <summary>
     /// A wrestler from the save: {UniqueId, FormID, Level, GearLevel, CurrentHP, HPUpdatedTime,
     /// AbilityLevels, Weapon}.
     /// </summary>
@@ -47,6 +82,7 @@ public class WrestlerItem
     {
         UniqueId = TFUtils.LoadString(dict, "UniqueId", UniqueId);
         GearLevel = TFUtils.LoadInt(dict, "GearLevel", 0);
+        TrainerCount = TFUtils.LoadInt(dict, "TrainerCount", 0);
         mCurrentHP = TFUtils.LoadInt(dict, "CurrentHP", HP);
         HPUpdatedTime = (uint)TFUtils.LoadLong(dict, "HPUpdatedTime", 0L);
         List<object> levels = dict.TryGetValue("AbilityLevels", out object l) ? l as List<object> : null;
@@ -68,6 +104,7 @@ public class WrestlerItem
             { "FormID", Form.ID },
             { "Level", Level },
             { "GearLevel", GearLevel },
+            { "TrainerCount", TrainerCount },
             { "CurrentHP", mCurrentHP },
             { "HPUpdatedTime", HPUpdatedTime },
             { "AbilityLevels", Array.ConvertAll(AbilitySet, a => a.AbilityLevel) },
@@ -111,12 +148,12 @@ public class WrestlerItem
     }
 
     /// <summary>
-    /// Sets HP now; below full, it comes back from now on.
+    /// Sets HP now; below full, it comes back from now on (not in a faction feud, where HP lost stays lost).
     /// </summary>
     public void SetCurrentHP(int hp)
     {
         mCurrentHP = Mathf.Clamp(hp, 0, HP);
-        HPUpdatedTime = mCurrentHP < HP ? UnityExtensions.UnixTimestamp(TFUtils.ServerTimeUtc) : 0u;
+        HPUpdatedTime = mCurrentHP < HP && !InFactionFeud ? UnityExtensions.UnixTimestamp(TFUtils.ServerTimeUtc) : 0u;
     }
 
     /// <summary>
@@ -126,6 +163,15 @@ public class WrestlerItem
     {
         int missing = HP - GetCurrentHP();
         return missing <= 0 ? 0 : (missing + MiscParams.HPRegenPerMinute - 1) / MiscParams.HPRegenPerMinute;
+    }
+
+    /// <summary>
+    /// Health packs that bring HP to full: each gives MiscParams.HPPerHealthPack.
+    /// </summary>
+    public int GetRequiredHealthPackCountToMaxHealth()
+    {
+        int missing = HP - GetCurrentHP();
+        return missing <= 0 ? 0 : (missing + MiscParams.HPPerHealthPack - 1) / MiscParams.HPPerHealthPack;
     }
 
     public bool IsInjured()
@@ -141,6 +187,50 @@ public class WrestlerItem
     public GemType GetMainGemType()
     {
         return Form.GemType;
+    }
+
+    /// <summary>
+    /// The class row (EraAndStableData) of the wrestler's gem.
+    /// </summary>
+    public EraAndStableData GetClassData()
+    {
+        return DataManagerCore<EraAndStableDataManager, EraAndStableData>.Instance.GetClassData(GetMainGemType());
+    }
+
+    /// <summary>
+    /// Whether the wrestler meets a slot requirement: its form or superstar group, one of its eras or
+    /// stables, its class, or at least the rarity of a rarity row ("..._N"). A trainer count is met here;
+    /// the rank it asks is checked when booking.
+    /// </summary>
+    public bool CanHeFightThisMatch(string requirement)
+    {
+        if (string.IsNullOrEmpty(requirement) || TrainerDataManager.GetRequiredTrainerCountForMatch(requirement) > 0)
+        {
+            return true;
+        }
+        if (requirement == Form.ID || requirement == Form.GroupID || Form.EraIDs.Contains(requirement))
+        {
+            return true;
+        }
+        EraAndStableData era = DataManagerCore<EraAndStableDataManager, EraAndStableData>.Instance.GetData(requirement, true);
+        if (era == null)
+        {
+            return false;
+        }
+        if (era.ClassGem != GemType.None)
+        {
+            return era.ClassGem == GetMainGemType();
+        }
+        int rarity;
+        return era.ID.Contains("Rarity") && int.TryParse(era.ID.Substring(era.ID.LastIndexOf('_') + 1), out rarity) && Form.Rarity >= rarity;
+    }
+
+    /// <summary>
+    /// Whether the wrestler's class beats any of the opponents'.
+    /// </summary>
+    public bool HasRPSAdvantage(WrestlerItem[] opponents)
+    {
+        return Array.Exists(opponents, o => o != null && DataManagerCore<RPSDataManager, RPSData>.Instance.CompareAdvantage(Form, o.Form) > 0);
     }
 
     public Color GetClassColor()

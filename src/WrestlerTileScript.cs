@@ -11,6 +11,14 @@ public static class WrestlerTileScript
         SetRarityStars(wrestler.Form.Rarity, stars);
     }
 
+    public static void SetRarityStars(WrestlerItem wrestler, GameObject[] stars)
+    {
+        for (int i = 0; i < stars.Length; i++)
+        {
+            stars[i].SetActive(i < wrestler.Form.Rarity);
+        }
+    }
+
     public static void SetRarityStars(int rarity, Image[] stars)
     {
         for (int i = 0; i < stars.Length; i++)

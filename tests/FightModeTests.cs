@@ -70,7 +70,7 @@ public class FightModeTests : GameTest
         Assert.DoesNotContain("frontEnd_fight_card_hub", Log);
         mHub.OpenTile("League_Daily");
         Host.StepUntilIdle();
-        Assert.Contains("no screen 'frontEnd_fight_card_hub'", Log);
+        Assert.IsType<FightClubController>(Singleton<UIManager>.Instance.TopScreen());
     }
 }
 

@@ -55,6 +55,11 @@ namespace MisaFen
         public event Action<bool> onProcessDoesAllianceExist;
 
         /// <summary>
+        /// Raised when one of the player's wrestlers evolves into another form.
+        /// </summary>
+        public event Action<WrestlerItem> onEvoWrestler;
+
+        /// <summary>
         /// Holds the player until a message of this type comes back for op. handler, when given, gets the
         /// type and returns whether the wait is over; a reply without the message ends the wait too.
         /// </summary>
@@ -232,9 +237,46 @@ namespace MisaFen
                 case ICMPMessageType.GRABBAG_PURCHASABLE:
                     Singleton<MisaFen.Managers.Gacha.GrabBagManager>.Instance.SetPurchasableBags(data);
                     break;
+                case ICMPMessageType.REQUEST_OPPONENTS:
+                    if (data.ContainsKey("opponents"))
+                    {
+                        Singleton<PVPHubController>.Instance.RequestedOpponents = ((List<object>)data["opponents"]).ConvertAll(o => new WPOpponentData((Dictionary<string, object>)o));
+                    }
+                    break;
+                case ICMPMessageType.MATCH_START:
+                case ICMPMessageType.CLEAR_PVP_COOLDOWN:
+                    if (lastTournamentPlayerData != null && data.ContainsKey("pvp_cooldown_time"))
+                    {
+                        lastTournamentPlayerData.pvpCooldownTime = TFUtils.LoadInt(data, "pvp_cooldown_time", 0);
+                    }
+                    break;
+                case ICMPMessageType.HEAL_WRESTLER:
+                case ICMPMessageType.EVO_WRESTLER:
+                    WPResourceData resources = Singleton<PlayerInfoScript>.Instance.SaveData.ResourcesData;
+                    WrestlerItem wrestler = resources.GetWrestler(TFUtils.LoadString(data, "wrestler_id", string.Empty));
+                    if (wrestler != null)
+                    {
+                        wrestler.SetCurrentHP(TFUtils.LoadInt(data, "current_hp", wrestler.GetCurrentHP()));
+                        resources.UpdateWrestler(wrestler);
+                        if (messageType == ICMPMessageType.EVO_WRESTLER)
+                        {
+                            RaiseEvent(onEvoWrestler, wrestler);
+                        }
+                    }
+                    break;
+                case ICMPMessageType.GET_FACTION_FEUD:
+                    if (data.ContainsKey("feud"))
+                    {
+                        Singleton<FactionFeudManager>.Instance.SetFeud(data);
+                    }
+                    break;
                 case ICMPMessageType.GET_BAN_STATUS:
                     Singleton<UserSuspensionManager>.Instance.TournamentSuspended = TFUtils.LoadBool(data, "tournament_suspended", false);
                     break;
+            }
+            if (data != null && data.TryGetValue("currencies", out object currencies) && currencies is Dictionary<string, object> amounts)
+            {
+                Singleton<PlayerInfoScript>.Instance.SaveData.ResourcesData.SetCurrencies(amounts);
             }
             mResponses[messageType] = new ICMessageResponse(TFUtils.LoadInt(data, "error_code", 0), true, data);
             foreach (Block block in mBlocks.ToArray())

@@ -25,4 +25,15 @@ namespace MisaFen
     public class LORNETIALocalization : KFFLocalization
     {
     }
+
+    public static class LocalizationExtensions
+    {
+        /// <summary>
+        /// The text for this localization key.
+        /// </summary>
+        public static string Get(this string key)
+        {
+            return KFFLocalization.Get(key);
+        }
+    }
 }

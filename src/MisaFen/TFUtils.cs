@@ -16,7 +16,7 @@ namespace MisaFen
             get { return DateTime.UtcNow; }
         }
 
-        public static string LoadString(Dictionary<string, object> dict, string key, string defaultValue)
+        public static string LoadString(Dictionary<string, object> dict, string key, string defaultValue = null)
         {
             if (dict == null || !dict.TryGetValue(key, out object value) || value == null)
             {
@@ -38,7 +38,7 @@ namespace MisaFen
             return Convert.ToBoolean(value, CultureInfo.InvariantCulture);
         }
 
-        public static int LoadInt(Dictionary<string, object> dict, string key, int defaultValue)
+        public static int LoadInt(Dictionary<string, object> dict, string key, int defaultValue = 0)
         {
             if (dict == null || !dict.TryGetValue(key, out object value) || value == null || value as string == string.Empty)
             {

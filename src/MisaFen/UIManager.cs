@@ -25,6 +25,16 @@ namespace MisaFen
 
         public bool isScreenBusy { get; private set; }
 
+        /// <summary>
+        /// Whether consumables are on in this build; the prep screens show them only then.
+        /// </summary>
+        public bool Consumable_r11_Active = true;
+
+        /// <summary>
+        /// The first playable build, which starts battles without the server.
+        /// </summary>
+        public bool R1_FirstPlayable;
+
         public int QueueCount
         {
             get { return mQueue.Count; }
@@ -52,6 +62,18 @@ namespace MisaFen
         public void QueuePop(UIScreen screen)
         {
             mQueue.Enqueue(new ScreenOp { popScreen = screen });
+        }
+
+        /// <summary>
+        /// Pops the screens above the topmost screen of that type.
+        /// </summary>
+        public void QueuePopToScreen(Type screenType)
+        {
+            int index = frontEndScreenStack.FindLastIndex(screenType.IsInstanceOfType);
+            for (int i = frontEndScreenStack.Count - 1; i > index && index >= 0; i--)
+            {
+                QueuePop(frontEndScreenStack[i]);
+            }
         }
 
         public UIScreen TopScreen()

@@ -76,6 +76,10 @@ namespace MisaFen
         /// </summary>
         public bool IsFocusComplete { get; private set; }
 
+        protected virtual void Awake()
+        {
+        }
+
         public virtual void Setup()
         {
         }

@@ -58,6 +58,63 @@ namespace Multiplayer
             return new TFServerOp(ICUrls.READ_MAIL_URL, session, new Dictionary<string, object> { { "mail_id", mailId } }, callback);
         }
 
+        /// <summary>
+        /// Starts a PVP match against the opponent.
+        /// </summary>
+        public static TFServerOp MatchStart(SessionManager.Session session, string opponentId, MessageCallback callback)
+        {
+            return new TFServerOp(ICUrls.MATCH_START, session, new Dictionary<string, object> { { "opponent_id", opponentId } }, callback);
+        }
+
+        /// <summary>
+        /// Heals the wrestler to full, for health packs.
+        /// </summary>
+        public static TFServerOp HealWrestlerMax(SessionManager.Session session, string wrestlerId, MessageCallback callback)
+        {
+            return new TFServerOp(ICUrls.WRESTLER_HEAL_MAX_URL, session, new Dictionary<string, object> { { "wrestler_id", wrestlerId } }, callback);
+        }
+
+        public static TFServerOp StartMatch(SessionManager.Session session, string[] wrestlerIds, string matchType, string bookId, int difficulty,
+            string leagueId, string questId, string[] consumableIds, MessageCallback callback)
+        {
+            return new TFServerOp(ICUrls.START_MATCH, session, new Dictionary<string, object>
+            {
+                { "wrestler_ids", wrestlerIds },
+                { "match_type", matchType },
+                { "book_id", bookId },
+                { "difficulty", difficulty },
+                { "league_id", leagueId },
+                { "quest_id", questId },
+                { "consumable_ids", consumableIds },
+            }, callback);
+        }
+
+        /// <summary>
+        /// Asks for PVP opponents; a forced refresh picks new ones, for soft currency.
+        /// </summary>
+        public static TFServerOp RequestOpponents(SessionManager.Session session, bool forceRefresh, MessageCallback callback)
+        {
+            return new TFServerOp(ICUrls.REQUEST_OPPONENTS, session, new Dictionary<string, object> { { "force_refresh", forceRefresh } }, callback);
+        }
+
+        public static TFServerOp ClearPVPCooldown(SessionManager.Session session, MessageCallback callback)
+        {
+            return new TFServerOp(ICUrls.CLEAR_PVP_COOLDOWN, session, new Dictionary<string, object>(), callback);
+        }
+
+        /// <summary>
+        /// Claims an opposing faction member's team in a feud brawl, for the player's team.
+        /// </summary>
+        public static TFServerOp ClaimOpponent(SessionManager.Session session, string opponentMemberId, string playerTeamId, string opponentTeamId, MessageCallback callback)
+        {
+            return new TFServerOp(ICUrls.FF_CLAIM_OPPONENT, session, new Dictionary<string, object>
+            {
+                { "opponent_id", opponentMemberId },
+                { "team_id", playerTeamId },
+                { "opponent_team_id", opponentTeamId },
+            }, callback);
+        }
+
         public static TFServerOp DoesAllianceExist(SessionManager.Session session, string allianceId, MessageCallback callback = null)
         {
             return new TFServerOp(ICUrls.DOES_ALLIANCE_EXIST, session, new Dictionary<string, object> { { "alliance_id", allianceId } }, callback);

@@ -17,7 +17,18 @@ public partial class GameServer : IDisposable
     private const int GET_OPEN_ALLIANCES = 206;
     private const int DOES_ALLIANCE_EXIST = 250;
     private const int GET_ALL_ALLIANCES_BY_NAME = 260;
+    private const int VERIFY_AND_AWARD_PURCHASE = 98;
     private const int CLAIM_MAIL_REWARDS = 310;
+    private const int REQUEST_OPPONENTS = 2005;
+    private const int MATCH_START = 2007;
+    private const int SET_PVP = 2040;
+    private const int CLEAR_PVP_COOLDOWN = 2081;
+    private const int CONVERT_CURRENCY = 3012;
+    private const int GRABBAG_PURCHASABLE = 6505;
+    private const int HEAL_WRESTLER = 7006;
+    private const int START_MATCH = 8000;
+    private const int GET_FACTION_FEUD = 11000;
+    private const int FF_CLAIM_OPPONENT = 11120;
     private const int GET_TOURNAMENTS = 2001;
     private const int GET_PVP = 2050;
     private const int GET_BAN_STATUS = 3110;
@@ -25,6 +36,16 @@ public partial class GameServer : IDisposable
     private const int CLAIM_RULES_BASED_EVENT_MILESTONE_REWARD = 3403;
     // The client's WhiplashErrorCode values the routes refuse with.
     private const int MAILNOTFOUND = -40;
+    private const int INVALIDOPPONENT = -2010;
+    private const int ONMATCHCOOLDOWN = -2059;
+    private const int INSUFFICIENTFUNDS = -2090;
+    private const int INVALIDCONVERSION = -2100;
+    private const int PVEPROGRESSQUESTLOCKED = -2112;
+    private const int ALREADYEXISTS = -2900;
+    private const int NOTFOUND = -2901;
+    private const int ALREADYATFULLHEALTH = -3002;
+    private const int JAEGERINJURED = -3006;
+    private const int NOTENOUGHRESOURCES = -11;
     private const int NOTREADY = -2903;
     private const int ALREADYFINISHED = -2904;
 
@@ -33,6 +54,12 @@ public partial class GameServer : IDisposable
     private readonly Dictionary<string, Func<JsonObject, JsonObject, JsonObject>> mRoutes;
 
     public string Url { get; }
+
+    /// <summary>The server's state, as seeded and changed since.</summary>
+    public JsonObject State
+    {
+        get { return mState; }
+    }
 
     /// <summary>Seeds the state from seedPath and listens on 127.0.0.1:port.</summary>
     public GameServer(string seedPath, int port)
@@ -43,6 +70,10 @@ public partial class GameServer : IDisposable
         {
             int minutes = (int)player["last_online_minutes"];
             player["last_online"] = minutes == 0 ? 0 : now - minutes * 60000L;
+            foreach (JsonNode wrestler in player["wrestlers"]?.AsArray() ?? new JsonArray())
+            {
+                wrestler["hp_time"] = now / 1000;
+            }
         }
         mRoutes = new Dictionary<string, Func<JsonObject, JsonObject, JsonObject>>
         {
@@ -55,6 +86,16 @@ public partial class GameServer : IDisposable
             { "ic_mail/claim_mail_rewards/", ClaimMailRewards },
             { "ic_mail/read_mail/", ReadMail },
             { "wp_rules_events/claim_milestone_reward/", ClaimEventMilestone },
+            { "wp_tournament/r6/request_opponents/", RequestOpponents },
+            { "wp_tournament/r6/match_start/", StartPvpMatch },
+            { "wp_tournament/r6/clear_match_cooldown/", ClearCooldown },
+            { "wp_tournament/r6/set_pvp/", SetPvp },
+            { "wp_faction_feud/faction_feud/claim_opponent/", ClaimFeudOpponent },
+            { "wp_superstars/superstar/heal_max/", HealMax },
+            { "wp_match/match/start_match/", StartMatch },
+            { "wp_userdata/convert_user_currency/", ConvertCurrency },
+            { "ic_billing/r7/verify_and_award_purchase/", VerifyPurchase },
+            { "wp_grabbag/get_purchasable_bags/", PurchasableBags },
         };
         Url = "http://127.0.0.1:" + port + "/";
         mListener.Prefixes.Add(Url);
@@ -148,6 +189,27 @@ public partial class GameServer : IDisposable
         return Reply(false, null, (type, new JsonObject { ["error_code"] = errorCode }));
     }
 
+    private JsonObject Config
+    {
+        get { return mState["config"].AsObject(); }
+    }
+
+    private static int Currency(JsonObject player, string currency)
+    {
+        return (int?)player["currencies"]?[currency] ?? 0;
+    }
+
+    /// <summary>Takes amount of a currency from the player; false, taking nothing, when the player has less.</summary>
+    private static bool Spend(JsonObject player, string currency, int amount)
+    {
+        if (Currency(player, currency) < amount)
+        {
+            return false;
+        }
+        player["currencies"][currency] = Currency(player, currency) - amount;
+        return true;
+    }
+
     /// <summary>Adds rewards (currency to amount) to the player's currencies.</summary>
     private static void Grant(JsonObject player, JsonObject rewards, JsonObject total)
     {
@@ -227,7 +289,8 @@ public partial class GameServer : IDisposable
         JsonArray events = new JsonArray(List("rbe_progress").Where(p => (string)p["player"] == (string)player["id"]).Select(p => p.DeepClone()).ToArray());
         return Reply(true, null, (CHECK_SESSION_TOKEN, new JsonObject()), (GET_PLAYER_ALLIANCE, alliance),
             (GET_BAN_STATUS, new JsonObject { ["tournament_suspended"] = (bool?)player["tournament_suspended"] ?? false }),
-            (GET_RULES_BASED_EVENTS_PROGRESS, new JsonObject { ["events"] = events }));
+            (GET_RULES_BASED_EVENTS_PROGRESS, new JsonObject { ["events"] = events }),
+            (GET_FACTION_FEUD, FeudJson(player)));
     }
 
     /// <summary>Factions a player can still join: not closed and not full.</summary>

@@ -2,7 +2,11 @@
 // the handlers directly, as a tap would.
 namespace UnityEngine.EventSystems
 {
-    public class PointerEventData
+    public class BaseEventData
+    {
+    }
+
+    public class PointerEventData : BaseEventData
     {
     }
 

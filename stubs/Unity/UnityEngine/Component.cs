@@ -136,6 +136,13 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>
+        /// Coroutines started by name only: those started from an IEnumerator go on.
+        /// </summary>
+        public void StopCoroutine(string methodName)
+        {
+        }
+
         public void StopAllCoroutines()
         {
             foreach (Coroutine co in m_Coroutines.ToArray())

@@ -132,16 +132,26 @@ namespace UnityEngine
 
         public Component GetComponent(Type type)
         {
+            Component found = FindComponent(type);
+            if (found != null)
+            {
+                return found;
+            }
+            if (m_Blank && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && type != typeof(Component) && type != typeof(Behaviour) && type != typeof(MonoBehaviour))
+            {
+                return AddComponent(type);
+            }
+            return null;
+        }
+
+        private Component FindComponent(Type type)
+        {
             foreach (Component c in m_Components)
             {
                 if (type.IsInstanceOfType(c))
                 {
                     return c;
                 }
-            }
-            if (m_Blank && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && type != typeof(Component) && type != typeof(Behaviour) && type != typeof(MonoBehaviour))
-            {
-                return AddComponent(type);
             }
             return null;
         }
@@ -189,10 +199,10 @@ namespace UnityEngine
         {
             for (Transform t = m_Transform; t != null; t = t.m_Parent)
             {
-                T found = t.gameObject.GetComponent<T>();
+                Component found = t.gameObject.FindComponent(typeof(T));
                 if (found != null)
                 {
-                    return found;
+                    return (T)(object)found;
                 }
             }
             return default(T);

@@ -1,0 +1,6 @@
+/// <summary>
+/// The boosts panel of a prep screen.
+/// </summary>
+public class BoostsController
+{
+}

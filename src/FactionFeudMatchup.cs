@@ -1,0 +1,43 @@
+using System.Collections.Generic;
+using MisaFen;
+
+/// <summary>
+/// One faction's side of a feud: its members.
+/// </summary>
+public class FactionFeudMatchup
+{
+    public FactionFeudMember[] members;
+
+    public FactionFeudMatchup(Dictionary<string, object> dict)
+    {
+        members = ((List<object>)dict["members"]).ConvertAll(o => new FactionFeudMember((Dictionary<string, object>)o)).ToArray();
+    }
+
+    public FactionFeudMember GetMemberByID(string memberId)
+    {
+        return System.Array.Find(members, m => m.ID == memberId);
+    }
+
+    /// <summary>
+    /// The member of this side that attacks team teamId.
+    /// </summary>
+    public FactionFeudMember GetClaimedMemberByTeamId(string teamId)
+    {
+        FactionFeudMember.ClaimData claim = Singleton<FactionFeudManager>.Instance.Claims.Find(c => c.targetTeamId == teamId);
+        return claim == null ? null : GetMemberByID(claim.memberId);
+    }
+
+    /// <summary>
+    /// The member of this side that member memberId attacks.
+    /// </summary>
+    public FactionFeudMember GetClaimedMemberByMemberId(string memberId)
+    {
+        return GetMemberByID(GetMemberIDClaimedByMemberID(memberId));
+    }
+
+    public string GetMemberIDClaimedByMemberID(string memberId)
+    {
+        FactionFeudMember.ClaimData claim = Singleton<FactionFeudManager>.Instance.Claims.Find(c => c.memberId == memberId && GetMemberByID(c.targetMemberId) != null);
+        return claim == null ? null : claim.targetMemberId;
+    }
+}

@@ -1,0 +1,17 @@
+using System.Collections.Generic;
+using MisaFen;
+
+/// <summary>
+/// The leagues' quest maps.
+/// </summary>
+public class LeagueManager : Singleton<LeagueManager>
+{
+    /// <summary>
+    /// The map node at index of a league's map: its index-th quest, or null.
+    /// </summary>
+    public MapNodeTemplateData GetLeagueMapTemplateData(string leagueId, int index)
+    {
+        List<QuestData> quests = DataManagerCore<LeagueDataManager, LeagueData>.Instance.GetData(leagueId).Quests;
+        return index < quests.Count ? new MapNodeTemplateData { Quest = quests[index] } : null;
+    }
+}

@@ -1,0 +1,5 @@
+public enum PrepType
+{
+    Match_1v1,
+    Match_2v2
+}

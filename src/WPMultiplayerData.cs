@@ -1,0 +1,71 @@
+using System.Collections.Generic;
+using MisaFen;
+
+/// <summary>
+/// The player's PVP teams: offense and defense, by slot (null for an empty slot). The save keeps form IDs.
+/// </summary>
+public class WPMultiplayerData
+{
+    public const int MaxTeamSize = 5;
+
+    private readonly List<string> mOffensiveIDs;
+    private readonly List<string> mDefensiveIDs;
+
+    public List<WrestlerItem> OffensiveSS { get; private set; }
+
+    public List<WrestlerItem> DefensiveSS { get; private set; }
+
+    public WPMultiplayerData(Dictionary<string, object> dict)
+    {
+        mOffensiveIDs = WPSaveData.StringList(dict, "OffensiveSS");
+        mDefensiveIDs = WPSaveData.StringList(dict, "DefensiveSS");
+    }
+
+    /// <summary>
+    /// Resolves the teams' IDs to the player's own wrestlers.
+    /// </summary>
+    public void Resolve(WPResourceData resources)
+    {
+        OffensiveSS = mOffensiveIDs.ConvertAll(resources.GetWrestler);
+        DefensiveSS = mDefensiveIDs.ConvertAll(resources.GetWrestler);
+    }
+
+    public Dictionary<string, object> ToDict()
+    {
+        return new Dictionary<string, object>
+        {
+            { "OffensiveSS", IDs(OffensiveSS) },
+            { "DefensiveSS", IDs(DefensiveSS) },
+        };
+    }
+
+    private static List<string> IDs(List<WrestlerItem> team)
+    {
+        return team.ConvertAll(w => w == null ? null : w.Form.ID);
+    }
+
+    public void SetDefensiveSS(WrestlerItem wrestler, int slot)
+    {
+        while (DefensiveSS.Count <= slot)
+        {
+            DefensiveSS.Add(null);
+        }
+        DefensiveSS[slot] = wrestler;
+    }
+
+    /// <summary>
+    /// A PVP team has one to MaxTeamSize wrestlers.
+    /// </summary>
+    public static bool isPVPTeamSizeValid(int count)
+    {
+        return count >= 1 && count <= MaxTeamSize;
+    }
+
+    /// <summary>
+    /// Whether the offense (or the defense) has a valid size.
+    /// </summary>
+    public bool isPVPTeamSizeValid(bool offensive)
+    {
+        return isPVPTeamSizeValid((offensive ? OffensiveSS : DefensiveSS).FindAll(w => w != null).Count);
+    }
+}

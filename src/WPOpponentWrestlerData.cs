@@ -1,0 +1,26 @@
+using System.Collections.Generic;
+using MisaFen;
+
+/// <summary>
+/// A wrestler of a PVP opponent's team: its form, level and move cards.
+/// </summary>
+public class WPOpponentWrestlerData
+{
+    public string ID;
+    public int level;
+    public WPOpponentItemInfo[] cards = new WPOpponentItemInfo[0];
+
+    public WPOpponentWrestlerData()
+    {
+    }
+
+    public WPOpponentWrestlerData(Dictionary<string, object> dict)
+    {
+        ID = TFUtils.LoadString(dict, "id", string.Empty);
+        level = TFUtils.LoadInt(dict, "level", 1);
+        if (dict.TryGetValue("cards", out object cardList) && cardList is List<object> list)
+        {
+            cards = list.ConvertAll(o => new WPOpponentItemInfo((Dictionary<string, object>)o)).ToArray();
+        }
+    }
+}
