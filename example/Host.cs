@@ -38,6 +38,24 @@ public static class Host
         return !ui.isScreenBusy && ui.QueueCount == 0 && !Singleton<ICMultiplayer>.Instance.HasPendingOps && !Singleton<ICMultiplayer>.Instance.IsBlocked();
     }
 
+    /// <summary>
+    /// Screen info from "key=value,..." as a caller would build it: a number is an int, true or false a
+    /// bool, a quest ID its quest, anything else the text.
+    /// </summary>
+    public static UIScreen.ScreenInfo Info(string values)
+    {
+        UIScreen.ScreenInfo info = new UIScreen.ScreenInfo();
+        foreach (string pair in values.Split(','))
+        {
+            string[] kv = pair.Split('=', 2);
+            int number;
+            bool flag;
+            QuestData quest = DataManagerCore<QuestDataManager, QuestData>.Instance.GetData(kv[1], true);
+            info.Add(kv[0], int.TryParse(kv[1], out number) ? number : bool.TryParse(kv[1], out flag) ? flag : quest != null ? quest : (object)kv[1]);
+        }
+        return info;
+    }
+
     /// <summary>Pushes a screen by name as the game does, and steps until it is shown.</summary>
     public static UIScreen Push(string screenName, UIScreen.ScreenInfo info = null)
     {

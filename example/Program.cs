@@ -1,4 +1,4 @@
-// The engine's part: a console host. Usage: Example <screen> [Method | Method:value | field=text]...
+// The engine's part: a console host. Usage: Example <screen>[:key=value,...] [Method | Method:value | field=text]...
 // It pushes the screen through UIManager as the game does, applies each argument in order and prints
 // every active text and image of the screens and popups.
 using System;
@@ -11,7 +11,7 @@ public static class Program
     {
         if (args.Length == 0)
         {
-            Console.Error.WriteLine("Usage: Example <screen> [Method | Method:value | field=text]...");
+            Console.Error.WriteLine("Usage: Example <screen>[:key=value,...] [Method | Method:value | field=text]...");
             return 1;
         }
         if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH")))
@@ -22,7 +22,8 @@ public static class Program
             Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", saveFolder);
         }
         Host.Start();
-        UIScreen screen = Host.Push(args[0]);
+        string[] push = args[0].Split(':', 2);
+        UIScreen screen = Host.Push(push[0], push.Length > 1 ? Host.Info(push[1]) : null);
         if (screen == null)
         {
             Console.Error.WriteLine("No screen was pushed.");

@@ -449,7 +449,7 @@ public class CharacterBladeScript : MonoBehaviour
 
   /// <summary>
   /// Counts opponents this fighter beats and loses to. A count of 1 shows only the icon, and only
-  /// counts above 1 show a number.
+  /// counts above 1 show a number. An empty blade or an empty opponent slot counts nothing.
   /// </summary>
   public void ShowRPSBuffAndNerf(WrestlerItem[] opponents)
   {
@@ -458,6 +458,10 @@ public class CharacterBladeScript : MonoBehaviour
     for (int i = 0; i < opponents.Length; i++)
     {
       WrestlerItem opp = opponents[i];
+      if (this.Wrestler == null || opp == null)
+      {
+        continue;
+      }
       int result = RPSDataManager.Instance.CompareAdvantage(this.Wrestler.Form, opp.Form);
       if (result > 0)
       {

@@ -10,6 +10,8 @@ using UnityEngine.UI;
 
 public class ConsumablesSlotScript : UIScreen
 {
+    public const string PREFAB_NAME = "frontEnd_consumables_slot";
+
     [Header("Consumable Panel")]
     public UITweenController ShowListTween;
     public UITweenController HideListTween;

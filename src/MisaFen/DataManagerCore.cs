@@ -78,7 +78,7 @@ namespace MisaFen
         }
 
         /// <summary>
-        /// The row with this ID, or null. A missing ID is logged unless suppressWarning is set.
+        /// The row with this ID, or null. A missing ID is logged unless suppressWarning is set or the ID is empty.
         /// </summary>
         public TData GetData(string id, bool suppressWarning = false)
         {
@@ -86,7 +86,7 @@ namespace MisaFen
             {
                 return data;
             }
-            if (!suppressWarning)
+            if (!suppressWarning && !string.IsNullOrEmpty(id))
             {
                 Debug.LogWarning(typeof(TManager).Name + ": no data for ID '" + id + "'");
             }
