@@ -268,12 +268,8 @@ public class CharacterBladeScript : MonoBehaviour
         UnsetGroup.SetActive(false);
       }
 
-      // isKaiju is only ever set, never cleared, so a reused blade keeps the kaiju look after it
-      // is filled with another fighter.
-      if (Wrestler.Form.ID.Contains("Kaiju"))
-      {
-        isKaiju = true;
-      }
+      // Set on each fill, so a reused blade drops the kaiju look when another fighter takes it.
+      isKaiju = Wrestler.Form.ID.Contains("Kaiju");
 
       if (isMiniMode)
       {
@@ -387,6 +383,8 @@ public class CharacterBladeScript : MonoBehaviour
       
       if (MovePipsGroup != null)
       {
+        // An empty slot hid the group, so a blade filled after being empty shows it again.
+        MovePipsGroup.SetActive(true);
         for (int i = 0; i < MovePips.Length; i++)
         {
           if (i < wrestler.AbilitySet.Length)
@@ -901,13 +899,16 @@ public class CharacterBladeScript : MonoBehaviour
   }
 
   /// <summary>
-  /// Walks the screen stack and acts on the first known screen it finds. Slot is 0-based here,
-  /// while OnBookButtonPressed takes it 1-based.
+  /// Walks the screen stack from the top down and acts on the first known screen it finds, so a
+  /// prep screen opened over a fight card books for itself. Slot is 0-based here, while
+  /// OnBookButtonPressed takes it 1-based.
   /// </summary>
   public void OnClickReplace()
   {
-    foreach (var prevScreen in UIManager.Instance.frontEndScreenStack.ToArray())
+    UIScreen[] screenStack = UIManager.Instance.frontEndScreenStack.ToArray();
+    for (int screenIndex = screenStack.Length - 1; screenIndex >= 0; screenIndex--)
     {
+      UIScreen prevScreen = screenStack[screenIndex];
       if (prevScreen != null)
       {
         switch (prevScreen.screenShortName)

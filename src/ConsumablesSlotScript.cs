@@ -97,14 +97,14 @@ public class ConsumablesSlotScript : UIScreen
 		{
 			WrestlerItem wrestlerItem = PlayerInfoScript.Instance.StateData.OpponentWrestlers[i];
 
-			// Opponent slots may be null, and those are skipped. Every opponent blade is populated
-			// with index 0, unlike player blades, which use their position.
+			// Opponent slots may be null, and those are skipped. Opponent blades are populated as
+			// opponents, so they show the opponent-only art rather than the hero's.
 			if (wrestlerItem == null)
 				continue;
 
 			GameObject bladeGO = UnityExtensions.InstantiateAsChild(bladeGridOpp, bladeTemplate);
 			CharacterBladeScript blade = bladeGO.GetComponent<CharacterBladeScript>();
-			blade.Populate(wrestlerItem, false, 0, false, null, false);
+			blade.Populate(wrestlerItem, true, i, false, null, false);
 
 			oppCount++;
 
@@ -273,17 +273,17 @@ public class ConsumablesSlotScript : UIScreen
 
     static void UselessWarningCallback(bool isToggledOn)
     {
-        // Stores the toggle state from the warning popup at index 3 of DisableWarnings; Back reads
-        // the same flag through MiscParams.UselessConsumableWarningPos, so the two only agree
-        // while that index is 3.
-        PlayerInfoScript.Instance.SaveData.PlayerData.DisableWarnings[3] = isToggledOn;
+        // Stores the toggle state from the warning popup in DisableWarnings at
+        // MiscParams.UselessConsumableWarningPos, the same flag Back reads.
+        PlayerInfoScript.Instance.SaveData.PlayerData.DisableWarnings[MiscParams.UselessConsumableWarningPos] = isToggledOn;
     }
 
     static void UselessWarningCancelCallback()
     {
-        // Clears the "don't warn again" flag for the useless-consumable warning at index 3
-        // whenever the warning is cancelled, so it shows again next time.
-        PlayerInfoScript.Instance.SaveData.PlayerData.DisableWarnings[3] = false;
+        // Clears the "don't warn again" flag for the useless-consumable warning (at
+        // MiscParams.UselessConsumableWarningPos) whenever the warning is cancelled, so it shows
+        // again next time.
+        PlayerInfoScript.Instance.SaveData.PlayerData.DisableWarnings[MiscParams.UselessConsumableWarningPos] = false;
     }
 
     public void UpdateSelectedDescription()

@@ -40,11 +40,28 @@ public class FightClubController : UIScreen
             {
                 CharacterBladeScript blade = bladeGrid.InstantiateAsChild(bladeTemplate).GetComponent<CharacterBladeScript>();
                 blade.currentFightCard = currentFightCard;
+                // A tap offers Replace / Modify, or books an empty slot.
+                blade.isDefaultClickEnabled = true;
                 mBlades.Add(blade);
             }
+            // The blade keeps its slot's requirement even while the slot is filled, so a
+            // replacement is checked against it too.
+            mBlades[i].fightCardReqData = currentFightCard.League.FightCardSlots[i];
             mBlades[i].Populate(currentFightCard.Wrestlers[i], false, i, false, currentFightCard.League.FightCardSlots[i]);
         }
         bladeTemplate.SetActive(false);
+    }
+
+    /// <summary>
+    /// Back from the roster picker: the blades show the slots as booked now.
+    /// </summary>
+    public override void OnFocus()
+    {
+        base.OnFocus();
+        if (currentFightCard != null)
+        {
+            PopulateBlades();
+        }
     }
 
     /// <summary>

@@ -126,11 +126,12 @@ public class WrestlerItem
     }
 
     /// <summary>
-    /// The HP saved at HPUpdatedTime, without what has come back since.
+    /// HP now, with what has come back since HPUpdatedTime (as GetCurrentHP), so a wrestler healed
+    /// by time reads as healed; setting it sets HP now.
     /// </summary>
     public int CurrentHP
     {
-        get { return mCurrentHP; }
+        get { return GetCurrentHP(); }
         set { SetCurrentHP(value); }
     }
 

@@ -1,0 +1,293 @@
+using System.Collections.Generic;
+using System.Linq;
+using MisaFen;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>
+/// The blade as the daily fight card (frontEnd_fight_card_hub) and the prep screen show it: Blaze
+/// booked in slot 0 (Blaze required), slot 1 empty (a Golden Era wrestler required).
+/// </summary>
+public class CharacterBladeTests : GameTest
+{
+    private readonly FightClubController mHub;
+    private readonly List<string> mTweens = new List<string>();
+
+    public CharacterBladeTests() : base(HeroSave.Json())
+    {
+        UIScreen.ScreenInfo info = new UIScreen.ScreenInfo();
+        info.Add("fightCard", Singleton<FightCardManager>.Instance.GetFightCardOfLeagueID("League_Daily"));
+        mHub = (FightClubController)Host.Push(FightClubController.PREFAB_NAME, info);
+    }
+
+    private CharacterBladeScript Blade(int slot)
+    {
+        return Field<List<CharacterBladeScript>>(mHub, "mBlades")[slot];
+    }
+
+    private static T Part<T>(CharacterBladeScript blade, string name)
+    {
+        return Field<T>(blade, name);
+    }
+
+    private static string Sprite(Image image)
+    {
+        return image.sprite == null ? null : image.sprite.name;
+    }
+
+    private void RecordTweens(CharacterBladeScript blade)
+    {
+        blade.damageTintTween.OnFinished.Add(new EventDelegate(() => mTweens.Add("damage")));
+        blade.injuredTintTween.OnFinished.Add(new EventDelegate(() => mTweens.Add("injured")));
+        blade.healingTintTween.OnFinished.Add(new EventDelegate(() => mTweens.Add("healing")));
+        blade.isAutoUpdateTintState = true;
+    }
+
+    private static SimplePopupController Popup
+    {
+        get { return Singleton<SimplePopupController>.Instance; }
+    }
+
+    [Fact]
+    public void FilledBladeShowsTheWrestler()
+    {
+        CharacterBladeScript blade = Blade(0);
+        Assert.Same(HeroSave.Owned("WR_Blaze"), blade.Wrestler);
+        Assert.Equal("UI/WrestlersPortraitBig/Blaze", Sprite(blade.CharacterPortraitImage));
+        Color frame = Part<Image>(blade, "BackgroundImage").color;
+        Assert.Equal((0.61f, 0.2f, 0.2f), (frame.r, frame.g, frame.b));
+        Assert.Equal(3, Part<Image[]>(blade, "RarityStars").Count(s => s.gameObject.activeSelf));
+        Assert.Equal("UI/ClassIcons/ClassRed", Sprite(Part<Image>(blade, "ClassIcon")));
+        Image[] pips = Part<Image[]>(blade, "MovePips");
+        Assert.True(Part<GameObject>(blade, "MovePipsGroup").activeSelf);
+        Assert.Equal(new[] { true, true, false }, pips.Take(3).Select(p => p.gameObject.activeSelf));
+        Assert.True(pips[0].color == Singleton<SharedSpritesHolder>.Instance.GetGemColor(GemType.Red));
+        Assert.Equal("1", Part<Text>(blade, "val_GearLevel").text);
+        Assert.True(Part<GameObject>(blade, "BoostedIcon").activeSelf);
+        Assert.True(blade.HeroOnlyImages[0].activeSelf);
+        Assert.False(blade.OppOnlyImages[0].activeSelf);
+        Assert.True(Part<GameObject>(blade, "SetGroup").activeSelf);
+    }
+
+    [Fact]
+    public void EmptySlotsShowTheFightCardAndQuestRequirements()
+    {
+        CharacterBladeScript golden = Blade(1);
+        Assert.Null(golden.Wrestler);
+        Assert.False(Part<GameObject>(golden, "SetGroup").activeSelf);
+        Assert.Equal("UI/Eras/Era_Golden", Sprite(Part<Image[]>(golden, "RequirmentIcons")[0]));
+        Assert.True(golden.hasRequiredInfoFightCard());
+
+        // Emptied, the Blaze slot shows the required superstar's portrait, greyed.
+        Blade(0).FightCardSetWrestler(null, false, true);
+        Assert.Equal("UI/WrestlersPortraitBig/Blaze", Sprite(Blade(0).CharacterPortraitImage));
+        Assert.True(Blade(0).CharacterPortraitImage.color == Color.gray);
+
+        PVEPrepScreenController prep = (PVEPrepScreenController)Host.Push(PVEPrepScreenController.prefabName, Host.Info("Quest=Quest_1_3"));
+        Assert.Equal("UI/Stables/Firestorm", Sprite(Part<Image[]>(prep.playerBlades[0], "RequirmentIcons")[0]));
+        CharacterBladeScript opponent = Field<List<CharacterBladeScript>>(prep, "opponentBlades")[0];
+        Assert.Equal("UI/WrestlersPortraitBig/Thorn", Sprite(opponent.CharacterPortraitImage));
+        Assert.True(opponent.OppOnlyImages[0].activeSelf);
+        Assert.False(opponent.HeroOnlyImages[0].activeSelf);
+    }
+
+    [Fact]
+    public void BladeRefilledShowsItsMovePipsAndOwnBacking()
+    {
+        Blade(1).FightCardSetWrestler(HeroSave.Owned("WR_Thorn"), false, true);
+        Assert.Equal("UI/WrestlersPortraitBig/Thorn", Sprite(Blade(1).CharacterPortraitImage));
+        Assert.True(Part<GameObject>(Blade(1), "MovePipsGroup").activeSelf);
+        Assert.False(Part<GameObject>(Blade(1), "UnsetGroup").activeSelf);
+
+        // A blade that showed a kaiju drops the kaiju backing for the next wrestler.
+        Blade(1).Populate(HeroSave.Form("WR_Kaiju_Rex"), false, 1, false, null, true);
+        Assert.Equal("UI/WrestlersPortraitBig/bg_kaiju", Sprite(Part<Image>(Blade(1), "ODLBackgroundImage")));
+        Blade(1).Populate(HeroSave.Owned("WR_Thorn"), false, 1, false, null, true);
+        Assert.Equal("UI/WrestlersPortraitBig/bg_green", Sprite(Part<Image>(Blade(1), "ODLBackgroundImage")));
+    }
+
+    [Fact]
+    public void TintFollowsTheWrestlersHealth()
+    {
+        CharacterBladeScript blade = Blade(0);
+        RecordTweens(blade);
+        WrestlerItem blaze = blade.Wrestler;
+        Host.StepUntilIdle();
+        Assert.Empty(mTweens);
+
+        blaze.CurrentHP = 100;
+        Engine.Step();
+        blaze.CurrentHP = 0;
+        Engine.Step();
+        blaze.CurrentHP = blaze.HP;
+        Engine.Step();
+        Engine.Step();
+        Assert.Equal(new[] { "damage", "injured", "healing" }, mTweens);
+    }
+
+    [Fact]
+    public void TintCountsTheHpRegainedSinceTheLastUpdate()
+    {
+        long now = System.DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+        CharacterBladeScript blade = Blade(1);
+        RecordTweens(blade);
+        // Volt (165 HP) was knocked out long ago: healed by time, its blade stays at full tint.
+        WrestlerItem healed = new WrestlerItem(new Dictionary<string, object> { { "FormID", "WR_Volt" }, { "Level", 2L }, { "CurrentHP", 0L }, { "HPUpdatedTime", now - 600 * 60 } });
+        Assert.Equal(healed.HP, healed.CurrentHP);
+        blade.Populate(healed, false, 1);
+        Engine.Step();
+        Assert.Empty(mTweens);
+
+        // Knocked out ten minutes ago: 10 HP back, hurt but no longer injured.
+        WrestlerItem recovering = new WrestlerItem(new Dictionary<string, object> { { "FormID", "WR_Volt" }, { "Level", 2L }, { "CurrentHP", 0L }, { "HPUpdatedTime", now - 600 } });
+        Assert.False(recovering.IsInjured());
+        blade.Populate(recovering, false, 1);
+        Engine.Step();
+        Assert.Equal(new[] { "damage" }, mTweens);
+
+        // Injured just now, then an empty blade: nothing more plays.
+        blade.Populate(HeroSave.Owned("WR_Volt"), false, 1);
+        Engine.Step();
+        blade.Populate(null, false, 1);
+        Engine.Step();
+        Assert.Equal(new[] { "damage", "injured" }, mTweens);
+    }
+
+    [Fact]
+    public void AdvantageCountsWinsAndLossesAndRunsTheRpsCallback()
+    {
+        CharacterBladeScript blade = Blade(0);
+        blade.ShowRPSBuffAndNerf(new[] { HeroSave.Form("WR_Thorn"), HeroSave.Form("WR_Thorn", 5), HeroSave.Form("WR_Tide"), HeroSave.Form("WR_Onyx"), null });
+        Assert.True(Part<GameObject>(blade, "RPSBuffIcon").activeSelf);
+        Assert.Equal("2", Part<Text>(blade, "RPSBuffNumText").text);
+        Assert.True(Part<GameObject>(blade, "RPSNerfIcon").activeSelf);
+        Assert.Equal(string.Empty, Part<Text>(blade, "RPSNerfNumText").text);
+
+        blade.onClickRPS = blade.ShowRPSPopup;
+        blade.OnClickRPS();
+        Host.StepUntilIdle();
+        Assert.Contains("no prefab 'all_rps_popup'", Log);
+    }
+
+    [Fact]
+    public void EvenMatchupsAndEmptySlotsCountNothing()
+    {
+        Blade(0).ShowRPSBuffAndNerf(new[] { HeroSave.Form("WR_Onyx"), HeroSave.Form("WR_Blaze"), HeroSave.Form("WR_Shade") });
+        Assert.False(Part<GameObject>(Blade(0), "RPSBuffIcon").activeSelf);
+        Assert.False(Part<GameObject>(Blade(0), "RPSNerfIcon").activeSelf);
+
+        Blade(1).ShowRPSBuffAndNerf(new[] { HeroSave.Form("WR_Thorn"), HeroSave.Form("WR_Tide") });
+        Assert.False(Part<GameObject>(Blade(1), "RPSBuffIcon").activeSelf);
+        Assert.False(Part<GameObject>(Blade(1), "RPSNerfIcon").activeSelf);
+
+        // Blue beats Red: a single loss shows the icon without a number.
+        Blade(0).ShowRPSBuffAndNerf(new[] { HeroSave.Form("WR_Tide"), null });
+        Assert.False(Part<GameObject>(Blade(0), "RPSBuffIcon").activeSelf);
+        Assert.True(Part<GameObject>(Blade(0), "RPSNerfIcon").activeSelf);
+        Assert.Equal(string.Empty, Part<Text>(Blade(0), "RPSNerfNumText").text);
+    }
+
+    [Fact]
+    public void InfoButtonsShowTheWeaponMovesAndBoostTooltips()
+    {
+        CharacterBladeScript blade = Blade(0);
+        UIToolTipController tips = Singleton<UIToolTipController>.Instance;
+        blade.OnClickWeapon();
+        Assert.Equal("WP_Chair", tips.ContentInfo.Get<WeaponItem>("weapon").ID);
+        Assert.Same(blade.weaponToolTipRoot, tips.Target);
+
+        blade.OnClickMovesInfo();
+        Assert.Same(blade.Wrestler, tips.ContentInfo.Get<WrestlerItem>("wrestler"));
+        Assert.True(tips.ContentInfo.Get<bool>("onConsumables"));
+
+        blade.OnClickBoostInfo();
+        Assert.Equal(new[] { "Firestorm members hit harder." }, Shown("ToolTipText"));
+    }
+
+    [Fact]
+    public void TapOnAFilledSlotOffersReplaceAndModify()
+    {
+        Blade(0).OnClickButton();
+        Assert.True(Popup.IsActive);
+        Assert.Equal(new[] { "Replace" }, Shown("ContextButtonTexts[0]"));
+        Assert.Equal(new[] { "Modify" }, Shown("ContextButtonTexts[1]"));
+
+        Popup.OnClickContextButton(1);
+        Host.StepUntilIdle();
+        Assert.Contains("no prefab 'frontEnd_roster_ss'", Log);
+        Assert.Equal(0.5f, Singleton<GlobalBGScreenFadeController>.Instance.DarkenAlpha);
+
+        Blade(0).OnClickButton();
+        Popup.OnClickContextButton(0);
+        Host.StepUntilIdle();
+        RosterHubController roster = Assert.IsType<RosterHubController>(Singleton<UIManager>.Instance.TopScreen());
+        // Blaze is booked already, so the picker lists the others.
+        Assert.Equal(new[] { "Tide", "Thorn", "Volt", "Shade" }, Field<List<WrestlerItem>>(roster, "mChoices").Select(w => LORNETIALocalization.Get(w.Form.Name)));
+    }
+
+    [Fact]
+    public void TapOnAnEmptySlotBooksTheWrestlerPicked()
+    {
+        Blade(1).OnClickButton();
+        Host.StepUntilIdle();
+        Assert.False(Popup.IsActive);
+        RosterHubController roster = Assert.IsType<RosterHubController>(Singleton<UIManager>.Instance.TopScreen());
+        roster.OnClickWrestler(1);
+        Host.StepUntilIdle();
+        Assert.Same(mHub, Singleton<UIManager>.Instance.TopScreen());
+        Assert.Same(HeroSave.Owned("WR_Thorn"), mHub.currentFightCard.Wrestlers[1]);
+        Assert.Equal("UI/WrestlersPortraitBig/Thorn", Sprite(Blade(1).CharacterPortraitImage));
+    }
+
+    [Fact]
+    public void CanSetWrestlerChecksTheSlotRequirement()
+    {
+        WrestlerItem blaze = HeroSave.Owned("WR_Blaze");
+        WrestlerItem thorn = HeroSave.Owned("WR_Thorn");
+        Assert.True(Blade(0).CanSetWrestler(blaze));
+        Assert.False(Blade(0).CanSetWrestler(thorn));
+        Assert.True(Blade(0).CanSetWrestler(null));
+        Assert.True(Blade(1).CanSetWrestler(thorn));
+        Assert.True(Blade(1).CanSetWrestler(HeroSave.Owned("WR_Volt")));
+        Assert.False(Blade(1).CanSetWrestler(blaze));
+
+        // A filled slot keeps its requirement: Thorn cannot take Blaze's place, so the slot clears.
+        Assert.True(Blade(0).FightCardSetWrestler(thorn, false));
+        Assert.Null(mHub.currentFightCard.Wrestlers[0]);
+
+        // Volt is injured: refused, the slot unchanged.
+        Assert.True(Blade(1).FightCardSetWrestler(HeroSave.Owned("WR_Volt"), false));
+        Assert.Null(mHub.currentFightCard.Wrestlers[1]);
+
+        Assert.True(Blade(1).FightCardSetWrestler(thorn, false));
+        Assert.True(Blade(0).FightCardSetWrestler(blaze, true, true));
+        Assert.Equal(new[] { blaze, thorn }, mHub.currentFightCard.Wrestlers);
+        // Nothing differs now, and without forceSet nothing is taken.
+        Assert.False(Blade(0).FightCardSetWrestler(blaze, false));
+        Assert.Same(blaze, Blade(0).Wrestler);
+    }
+
+    [Fact]
+    public void NoOneMeetingTheRequirementOffersTheLootInstead()
+    {
+        Singleton<PlayerInfoScript>.Instance.SaveData.ResourcesData.Wrestlers.RemoveAll(w => w.Form.EraIDs.Contains("Era_Golden"));
+        Blade(1).OnClickButton();
+        Host.StepUntilIdle();
+        Assert.Contains("no screen 'frontEnd_fight_card_modals'", Log);
+        Assert.Same(mHub, Singleton<UIManager>.Instance.TopScreen());
+    }
+
+    [Fact]
+    public void ReplaceOnAPrepScreenOverTheFightCardBooksForThePrepScreen()
+    {
+        // The stack is walked from the top: the prep screen's own booking opens, not the card's.
+        PVEPrepScreenController prep = (PVEPrepScreenController)Host.Push(PVEPrepScreenController.prefabName, Host.Info("Quest=Quest_1_2"));
+        prep.playerBlades[0].OnClickButton();
+        Popup.OnClickContextButton(0);
+        Host.StepUntilIdle();
+        RosterHubController roster = Assert.IsType<RosterHubController>(Singleton<UIManager>.Instance.TopScreen());
+        // The prep screen's booking hands no fight-card selector to the picker.
+        Assert.Null(Field<RosterInventoryController.OnWrestlerSelect>(roster, "mSelector"));
+    }
+}

@@ -1,0 +1,36 @@
+using System;
+using MisaFen;
+
+/// <summary>
+/// A save like the sample one: five wrestlers (Blaze with a weapon, Tide hurt, Volt injured just now),
+/// currencies with two consumables, Red Rage equipped, and Blaze booked on the daily fight card.
+/// </summary>
+public static class HeroSave
+{
+    public static string Json()
+    {
+        long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+        return "{ \"PlayerData\": { \"ID\": \"p_hero\", \"Name\": \"Hero\", \"Rank\": 12, \"CompletedTutorialBlocks\": [\"FTUE\"], \"SelectedConsumableIDs\": [\"CN_RedRage\"] },"
+            + " \"ResourcesData\": { \"Currencies\": { \"SoftCurrency\": 2500, \"HardCurrency\": 40, \"HealthPack\": 3, \"Consumable_RedRage\": 2, \"Consumable_Bandage\": 5 },"
+            + " \"Wrestlers\": ["
+            + "{ \"FormID\": \"WR_Blaze\", \"Level\": 5, \"GearLevel\": 1, \"CurrentHP\": 290, \"Weapon\": { \"ID\": \"WP_Chair\", \"Level\": 2, \"Durability\": 3 } },"
+            + "{ \"FormID\": \"WR_Tide\", \"Level\": 3, \"CurrentHP\": 108, \"HPUpdatedTime\": " + now + " },"
+            + "{ \"FormID\": \"WR_Thorn\", \"Level\": 4, \"CurrentHP\": 286 },"
+            + "{ \"FormID\": \"WR_Volt\", \"Level\": 2, \"CurrentHP\": 0, \"HPUpdatedTime\": " + now + " },"
+            + "{ \"FormID\": \"WR_Shade\", \"Level\": 6, \"GearLevel\": 2, \"CurrentHP\": 384 } ],"
+            + " \"CurrentWrestlers\": [\"WR_Blaze\"] },"
+            + " \"PVEProgressionData\": { \"LastActiveQuest\": \"Quest_1_2\", \"QuestStars\": { \"Normal:FTUE_1\": 3, \"Normal:Quest_1_1\": 3, \"Normal:Quest_1_2\": 2 },"
+            + " \"FightCardWrestlers\": { \"League_Daily\": [\"WR_Blaze\"] } } }";
+    }
+
+    public static WrestlerItem Owned(string formId)
+    {
+        return Singleton<PlayerInfoScript>.Instance.SaveData.ResourcesData.GetWrestler(formId);
+    }
+
+    /// <summary>A wrestler of that form at that level, as a quest's opponent is made.</summary>
+    public static WrestlerItem Form(string formId, int level = 3)
+    {
+        return new WrestlerItem(DataManagerCore<WrestlerDataManager, WrestlerData>.Instance.GetData(formId), level);
+    }
+}
