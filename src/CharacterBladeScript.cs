@@ -899,16 +899,13 @@ public class CharacterBladeScript : MonoBehaviour
   }
 
   /// <summary>
-  /// Walks the screen stack from the top down and acts on the first known screen it finds, so a
-  /// prep screen opened over a fight card books for itself. Slot is 0-based here, while
-  /// OnBookButtonPressed takes it 1-based.
+  /// Walks the screen stack and acts on the first known screen it finds. Slot is 0-based here,
+  /// while OnBookButtonPressed takes it 1-based.
   /// </summary>
   public void OnClickReplace()
   {
-    UIScreen[] screenStack = UIManager.Instance.frontEndScreenStack.ToArray();
-    for (int screenIndex = screenStack.Length - 1; screenIndex >= 0; screenIndex--)
+    foreach (var prevScreen in UIManager.Instance.frontEndScreenStack.ToArray())
     {
-      UIScreen prevScreen = screenStack[screenIndex];
       if (prevScreen != null)
       {
         switch (prevScreen.screenShortName)

@@ -97,14 +97,14 @@ public class ConsumablesSlotScript : UIScreen
 		{
 			WrestlerItem wrestlerItem = PlayerInfoScript.Instance.StateData.OpponentWrestlers[i];
 
-			// Opponent slots may be null, and those are skipped. Opponent blades are populated as
-			// opponents, so they show the opponent-only art rather than the hero's.
+			// Opponent slots may be null, and those are skipped. Every opponent blade is populated
+			// with index 0, unlike player blades, which use their position.
 			if (wrestlerItem == null)
 				continue;
 
 			GameObject bladeGO = UnityExtensions.InstantiateAsChild(bladeGridOpp, bladeTemplate);
 			CharacterBladeScript blade = bladeGO.GetComponent<CharacterBladeScript>();
-			blade.Populate(wrestlerItem, true, i, false, null, false);
+			blade.Populate(wrestlerItem, false, 0, false, null, false);
 
 			oppCount++;
 

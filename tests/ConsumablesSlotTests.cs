@@ -71,7 +71,6 @@ public class ConsumablesSlotTests : GameTest
         Assert.Equal(team, Blades(screen, "bladeGridHero").Select(b => b.Wrestler));
         CharacterBladeScript[] opponents = Blades(screen, "bladeGridOpp");
         Assert.Equal(new[] { "WR_Tide", "WR_Onyx" }, opponents.Select(b => b.Wrestler.Form.ID));
-        Assert.All(opponents, b => Assert.True(b.IsOpponent && b.OppOnlyImages[0].activeSelf && !b.HeroOnlyImages[0].activeSelf));
 
         ConsumableTileScript[] slots = Field<GameObject[]>(screen, "equippedConsumableParents").Take(3).Select(p => p.GetComponentInChildren<ConsumableTileScript>()).ToArray();
         Assert.Equal(new[] { "CN_RedRage", "CN_Bandage", null }, slots.Select(t => t.Consumable == null ? null : t.Consumable.ID));

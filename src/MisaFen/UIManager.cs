@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 namespace MisaFen
@@ -19,7 +20,10 @@ namespace MisaFen
 
         private readonly Queue<ScreenOp> mQueue = new Queue<ScreenOp>();
 
-        public readonly List<UIScreen> frontEndScreenStack = new List<UIScreen>();
+        /// <summary>
+        /// The screens pushed, the top one first.
+        /// </summary>
+        public Stack<UIScreen> frontEndScreenStack = new Stack<UIScreen>();
 
         public event Action<UIScreen> onScreenPostPushed;
 
@@ -69,16 +73,17 @@ namespace MisaFen
         /// </summary>
         public void QueuePopToScreen(Type screenType)
         {
-            int index = frontEndScreenStack.FindLastIndex(screenType.IsInstanceOfType);
-            for (int i = frontEndScreenStack.Count - 1; i > index && index >= 0; i--)
+            UIScreen[] screens = frontEndScreenStack.ToArray();
+            int index = Array.FindIndex(screens, screenType.IsInstanceOfType);
+            for (int i = 0; i < index; i++)
             {
-                QueuePop(frontEndScreenStack[i]);
+                QueuePop(screens[i]);
             }
         }
 
         public UIScreen TopScreen()
         {
-            return frontEndScreenStack.Count > 0 ? frontEndScreenStack[frontEndScreenStack.Count - 1] : null;
+            return frontEndScreenStack.Count > 0 ? frontEndScreenStack.Peek() : null;
         }
 
         /// <summary>
@@ -86,11 +91,11 @@ namespace MisaFen
         /// </summary>
         public T GetScreen<T>() where T : UIScreen
         {
-            for (int i = frontEndScreenStack.Count - 1; i >= 0; i--)
+            foreach (UIScreen screen in frontEndScreenStack)
             {
-                if (frontEndScreenStack[i] is T screen)
+                if (screen is T found)
                 {
-                    return screen;
+                    return found;
                 }
             }
             return null;
@@ -132,7 +137,7 @@ namespace MisaFen
             }
             UIScreen screen = Instantiate(prefab, transform);
             screen.screenShortName = prefab.name;
-            frontEndScreenStack.Add(screen);
+            frontEndScreenStack.Push(screen);
             screen.Setup();
             yield return screen.PushRoutine(info);
             screen.PostPush();
@@ -150,7 +155,7 @@ namespace MisaFen
                 yield break;
             }
             yield return screen.PopRoutine();
-            frontEndScreenStack.Remove(screen);
+            frontEndScreenStack = new Stack<UIScreen>(Array.FindAll(frontEndScreenStack.ToArray(), s => s != screen).Reverse());
             Destroy(screen.gameObject);
             UIScreen top = TopScreen();
             if (top != null)
