@@ -82,8 +82,9 @@ public class ConsumablesSlotTests : GameTest
         bool redOnTeam = team.Any(w => w.GetMainGemType() == GemType.Red);
         Assert.Equal(!redOnTeam, Field<GameObject>(screen, "warningButton").activeSelf);
 
-        Assert.Equal(new[] { "Bandage", "Red Rage" }, Shown("NameText").Skip(Shown("NameText").Count - 2));
-        Assert.Equal(new[] { "5", "2" }, Shown("AmountText").Skip(Shown("AmountText").Count - 2));
+        ConsumableTileScript[] owned = screen.scroller.myScroller.Container.GetComponentsInChildren<ConsumableTileScript>();
+        Assert.Equal(new[] { "Bandage", "Red Rage" }, owned.Select(t => t.NameText.text));
+        Assert.Equal(new[] { "5", "2" }, owned.Select(t => t.AmountText.text));
         Assert.False(Field<GameObject>(screen, "emptyListPrompt").activeSelf);
     }
 
