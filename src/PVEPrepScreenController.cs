@@ -636,6 +636,7 @@ public class PVEPrepScreenController : UIScreen
 
         MisaFen.Singleton<PlayerInfoScript>.Instance.StateData.IsFactionFeud = true;
         MisaFen.Singleton<PlayerInfoScript>.Instance.StateData.SetActiveQuest(DataManagerCore<QuestDataManager, QuestData>.Instance.GetData(MiscParams.FirstPostFTUEQuest), null);
+        Quest = MisaFen.Singleton<PlayerInfoScript>.Instance.StateData.CurrentActiveQuest;
         
         for(int x=0;x<MisaFen.Singleton<PlayerInfoScript>.Instance.StateData.OpponentWrestlers.Length;x++)
         {
@@ -1081,8 +1082,8 @@ public class PVEPrepScreenController : UIScreen
         }
 
         // Player blades always take default clicks. Opponent blades take them only when the form
-        // ID contains "Kaiju". Opponents must therefore not be null here.
-        bool   enabledDefaultClick = (isOpponent == false || wrestler.Form.ID.Contains("Kaiju") );
+        // ID contains "Kaiju"; an empty opponent slot (a feud opponent not chosen yet) does not.
+        bool   enabledDefaultClick = (isOpponent == false || ( wrestler != null && wrestler.Form.ID.Contains("Kaiju") ) );
         // A blade is repopulated only when the wrestler reference changes, which keeps per-frame
         // calls cheap.
         if ( list[slot].Wrestler == null || list[slot].Wrestler != wrestler  )
@@ -2411,7 +2412,7 @@ public class PVEPrepScreenController : UIScreen
         List<string>    startIDs    = new List<string>();
         for ( int i = 0; i < playerCount; ++i )
         {
-            WrestlerItem owned = MisaFen.Singleton<PlayerInfoScript>.Instance.SaveData.ResourcesData.GetWrestler( MisaFen.Singleton<PlayerInfoScript>.Instance.StateData.PlayerWrestlers[i].Form.ID );
+            WrestlerItem owned = ( MisaFen.Singleton<PlayerInfoScript>.Instance.StateData.PlayerWrestlers[i] == null ) ? null : MisaFen.Singleton<PlayerInfoScript>.Instance.SaveData.ResourcesData.GetWrestler( MisaFen.Singleton<PlayerInfoScript>.Instance.StateData.PlayerWrestlers[i].Form.ID );
             if ( owned != null )
             {
                 savedHP[i] = owned.GetCurrentHP();

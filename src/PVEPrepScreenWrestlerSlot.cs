@@ -215,12 +215,12 @@ public class PVEPrepScreenWrestlerSlot : MonoBehaviour
 
         if (WrestlerName != null)
         {
-            WrestlerName.text = wrestler.Form.Name;
+            WrestlerName.text = wrestler.Form.Name.Get();
         }
 
         if (WrestlerTitle != null)
         {
-            WrestlerTitle.text = wrestler.Form.Title;
+            WrestlerTitle.text = wrestler.Form.Title.Get();
             Color classColor = wrestler.GetClassColor();
             // White is treated as "no class colour", so the title keeps its existing colour in
             // that case.

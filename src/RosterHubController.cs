@@ -18,6 +18,7 @@ public class RosterHubController : UIScreen
 
     private readonly List<WrestlerItem> mChoices = new List<WrestlerItem>();
     private RosterInventoryController.OnWrestlerSelect mSelector;
+    private bool mBooking;
 
     public static void PushRosterHub(ScreenInfo info)
     {
@@ -27,10 +28,12 @@ public class RosterHubController : UIScreen
     public override IEnumerator PushRoutine(ScreenInfo info)
     {
         mSelector = info.TryGet<RosterInventoryController.OnWrestlerSelect>("wrestlerSelector");
+        mBooking = info.TryGet<string>("Mode") == RosterInventoryController.MenuMode.Booking.ToString();
         List<WrestlerItem> assigned = info.TryGet<List<WrestlerItem>>("AssignedSS") ?? new List<WrestlerItem>();
+        string required = info.TryGet<string>("RequiredSS");
         foreach (WrestlerItem wrestler in Singleton<PlayerInfoScript>.Instance.SaveData.ResourcesData.Wrestlers)
         {
-            if (!assigned.Contains(wrestler))
+            if (!assigned.Contains(wrestler) && (required == null || wrestler.CanHeFightThisMatch(required)))
             {
                 mChoices.Add(wrestler);
                 listRoot.InstantiateAsChild(entryTemplate.gameObject).GetComponent<KFFTextMeshProUGUI>().text = LORNETIALocalization.Get(wrestler.Form.Name);
@@ -41,13 +44,18 @@ public class RosterHubController : UIScreen
     }
 
     /// <summary>
-    /// Picks the wrestler at index in the list and closes the picker.
+    /// Picks the wrestler at index in the list and closes the picker; when booking for the prep screen,
+    /// the wrestler goes into the prep's selected slot.
     /// </summary>
     public void OnClickWrestler(int index)
     {
         if (mSelector != null)
         {
             mSelector(mChoices[index]);
+        }
+        else if (mBooking)
+        {
+            Singleton<PlayerInfoScript>.Instance.SaveData.ResourcesData.SetCurrentWrestler(mChoices[index], Singleton<UIManager>.Instance.GetScreen<PVEPrepScreenController>().SelectedSlot - 1);
         }
         CloseScreen();
     }

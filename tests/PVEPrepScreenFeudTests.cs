@@ -1,0 +1,70 @@
+using System.Linq;
+using MisaFen;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The prep screen in a faction feud: the player has claimed member p002 (Thorn and Onyx standing, Volt and
+/// Blaze defeated).
+/// </summary>
+public class PVEPrepScreenFeudTests : PVEPrepTest
+{
+    private readonly FactionFeudMember mRival;
+
+    public PVEPrepScreenFeudTests()
+    {
+        mRival = Singleton<FactionFeudManager>.Instance.curOpponentMatchup.GetMemberByID("p002");
+        mRival.Claim("t_p002_1", "p_hero", "t_hero_1");
+    }
+
+    private static PVEPrepScreenController OpenFeud(WrestlerItem opponent)
+    {
+        UIScreen.ScreenInfo info = new UIScreen.ScreenInfo();
+        info.Add(PVEPrepScreenController.infoIsPVE, false);
+        info.Add(PVEPrepScreenController.infoIsFactionFeud, true);
+        info.Add(PVEPrepScreenController.infoWrestlerToAttack, opponent);
+        return (PVEPrepScreenController)Host.Push(PVEPrepScreenController.prefabName, info);
+    }
+
+    [Fact]
+    public void FeudPrepFightsTheChosenWrestlerAndStepsThroughTheStandingOnes()
+    {
+        PVEPrepScreenController prep = OpenFeud(mRival.Find("WR_Onyx"));
+
+        Assert.Same(mRival.Find("WR_Onyx"), State.OpponentWrestlers[0]);
+        Assert.Equal(new[] { "SUPERSTARS 2/4" }, Shown("val_FeudSuperStars"));
+        Assert.False(Field<GameObject>(prep, "LootRoot").activeSelf);
+        Assert.True(Field<GameObject>(prep, "FeudWrestlerSelectionRoot").activeSelf);
+        Assert.Equal(new[] { "[UI/WrestlersPortraitBig/Onyx]" }, Shown("CharacterPortraitImage"));
+
+        prep.OnClickFactionFeudNext();
+        Host.StepUntilIdle();
+        Assert.Equal("WR_Thorn", State.OpponentWrestler.Form.ID);
+        Assert.Equal(new[] { "[UI/WrestlersPortraitBig/Thorn]" }, Shown("CharacterPortraitImage"));
+        prep.OnClickFactionFeudNext();
+        Assert.Equal("WR_Onyx", State.OpponentWrestlers[0].Form.ID);
+        prep.OnClickFactionFeudPrev();
+        Assert.Equal("WR_Thorn", State.OpponentWrestlers[0].Form.ID);
+
+        prep.OnClickStartBattle();
+        Host.StepUntilIdle();
+        Assert.Contains("LoadScene Battle", Log);
+        Assert.Equal("ff", (string)Server.State["players"][0]["match"]["type"]);
+        Assert.Equal("WR_Blaze", (string)Server.State["players"][0]["match"]["wrestler_ids"][0]);
+    }
+
+    [Fact]
+    public void WithoutAnOpponentTheSelectorOpensAndStartAsksToBook()
+    {
+        PVEPrepScreenController prep = OpenFeud(null);
+
+        Assert.Contains("no screen 'frontEnd_factionFeud_opponentSelection'", Log);
+        Assert.Equal(1, prep.GetPlayerWrestlerCount());
+        Assert.Null(State.OpponentWrestlers[0]);
+        Assert.False(prep.StartButton.GetComponent<UnityEngine.UI.Button>().interactable);
+        prep.OnClickStartBattle();
+        Host.StepUntilIdle();
+        Assert.Equal(new[] { "Book your wrestlers first." }, Shown("MessageText"));
+        Assert.DoesNotContain("LoadScene", Log);
+    }
+}
