@@ -222,8 +222,8 @@ public class CharacterBladeTests : GameTest
         Popup.OnClickContextButton(0);
         Host.StepUntilIdle();
         RosterHubController roster = Assert.IsType<RosterHubController>(Singleton<UIManager>.Instance.TopScreen());
-        // Blaze is booked already, so the picker lists the others.
-        Assert.Equal(new[] { "Tide", "Thorn", "Volt", "Shade" }, Field<List<WrestlerItem>>(roster, "mChoices").Select(w => LORNETIALocalization.Get(w.Form.Name)));
+        // The slot asks for Blaze, who is booked already, so no one else is offered.
+        Assert.Empty(Field<List<WrestlerItem>>(roster, "mChoices"));
     }
 
     [Fact]
