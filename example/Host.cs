@@ -39,6 +39,17 @@ public static class Host
     }
 
     /// <summary>
+    /// What the PVP hub fetches before it opens its screens: the running tournament and the player's PVP
+    /// standing (rating and match cooldown).
+    /// </summary>
+    public static void FetchPvp()
+    {
+        Multiplayer.Multiplayer.GetTournaments(Singleton<SessionManager>.Instance.theSession, null).Execute();
+        Multiplayer.Multiplayer.ExecuteBlockingGetPVPData(Singleton<SessionManager>.Instance.theSession, null, null);
+        StepUntilIdle();
+    }
+
+    /// <summary>
     /// Screen info from "key=value,..." as a caller would build it: a number is an int, true or false a
     /// bool, a quest ID its quest, anything else the text.
     /// </summary>

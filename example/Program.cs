@@ -23,6 +23,11 @@ public static class Program
         }
         Host.Start();
         string[] push = args[0].Split(':', 2);
+        if (push[0].StartsWith("frontEnd_pvp"))
+        {
+            // The PVP screens open from the PVP hub, which has fetched the player's standing first.
+            Host.FetchPvp();
+        }
         UIScreen screen = Host.Push(push[0], push.Length > 1 ? Host.Info(push[1]) : null);
         if (screen == null)
         {

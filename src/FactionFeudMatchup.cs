@@ -19,12 +19,12 @@ public class FactionFeudMatchup
     }
 
     /// <summary>
-    /// The member of this side that attacks team teamId.
+    /// The member of this side that team teamId attacks.
     /// </summary>
     public FactionFeudMember GetClaimedMemberByTeamId(string teamId)
     {
-        FactionFeudMember.ClaimData claim = Singleton<FactionFeudManager>.Instance.Claims.Find(c => c.targetTeamId == teamId);
-        return claim == null ? null : GetMemberByID(claim.memberId);
+        FactionFeudMember.ClaimData claim = Singleton<FactionFeudManager>.Instance.Claims.Find(c => c.teamId == teamId && GetMemberByID(c.targetMemberId) != null);
+        return claim == null ? null : GetMemberByID(claim.targetMemberId);
     }
 
     /// <summary>

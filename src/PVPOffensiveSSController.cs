@@ -1709,7 +1709,7 @@ public class PVPOffensiveSSController : UIScreen
         {
             for (int i = 0; i < mDefensiveWrestlers.Count; i++)
             {
-                Singleton<PlayerInfoScript>.Instance.SaveData.MultiplayerData.SetDefensiveSS(GetActualWrestler(mDefensiveWrestlers[i]), i);
+                Singleton<PlayerInfoScript>.Instance.SaveData.MultiplayerData.SetDefensiveSS(mDefensiveWrestlers[i] == null ? null : GetActualWrestler(mDefensiveWrestlers[i]), i);
             }
 
             Singleton<PlayerInfoScript>.Instance.SaveWP(null);
@@ -1802,7 +1802,7 @@ public class PVPOffensiveSSController : UIScreen
     public void UpdateBoostCount()
     {
         int boostCount = 0;
-        WrestlerItem[] wrestlers = Singleton<PlayerInfoScript>.Instance.StateData.PlayerWrestlers;
+        WrestlerItem[] wrestlers = GetWrestlers();
         for (int i = 0; i < wrestlers.Length; i++)
         {
             if (wrestlers[i] != null)

@@ -26,7 +26,7 @@ public class RosterHubController : UIScreen
 
     public override IEnumerator PushRoutine(ScreenInfo info)
     {
-        mSelector = info.TryGet<RosterInventoryController.OnWrestlerSelect>("wrestlerSelector");
+        mSelector = info.TryGet<RosterInventoryController.OnWrestlerSelect>("wrestlerSelector") ?? PVPSelector(info.TryGet<string>("Mode"));
         List<WrestlerItem> assigned = info.TryGet<List<WrestlerItem>>("AssignedSS") ?? new List<WrestlerItem>();
         foreach (WrestlerItem wrestler in Singleton<PlayerInfoScript>.Instance.SaveData.ResourcesData.Wrestlers)
         {
@@ -38,6 +38,28 @@ public class RosterHubController : UIScreen
         }
         entryTemplate.gameObject.SetActive(false);
         return base.PushRoutine(info);
+    }
+
+    /// <summary>
+    /// For the PVP team screen, the pick for its selected slot: a defense pick goes to the screen's team
+    /// being edited, an offense pick into the saved offense. Null in the other modes.
+    /// </summary>
+    private static RosterInventoryController.OnWrestlerSelect PVPSelector(string mode)
+    {
+        PVPOffensiveSSController pvp = Singleton<UIManager>.Instance.GetScreen<PVPOffensiveSSController>();
+        if (mode == RosterInventoryController.MenuMode.PVPDefensive.ToString())
+        {
+            return pvp.SetSelectedDefensiveSS;
+        }
+        if (mode == RosterInventoryController.MenuMode.PVPOffensive.ToString())
+        {
+            return wrestler =>
+            {
+                Singleton<PlayerInfoScript>.Instance.SaveData.MultiplayerData.SetOffensiveSS(wrestler, pvp.SelectedSlot - 1);
+                Singleton<PlayerInfoScript>.Instance.SaveWP(null);
+            };
+        }
+        return null;
     }
 
     /// <summary>

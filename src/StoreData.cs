@@ -3,7 +3,7 @@ using MisaFen;
 
 /// <summary>
 /// A store offer converting one currency into another: CurrencyCountFrom of CurrencyConvertFrom buys
-/// CurrencyCountTo of CurrencyConvertTo.
+/// CurrencyCountTo of CurrencyConvertTo (each currency given by its name's localization key).
 /// </summary>
 public class StoreData : LoadableData
 {

@@ -8,12 +8,14 @@ public class WPGame : Singleton<WPGame>
     private readonly PlayerState[] mPlayers = new PlayerState[2];
 
     /// <summary>
-    /// How many wrestlers the player brings to the match being set up: the active quest's team size.
+    /// How many wrestlers the player brings to the match being set up: the slots up to the last one
+    /// filled, at most the active quest's team size (a PVP team may be smaller than that).
     /// </summary>
     public static int GetPlayerWrestlerCount()
     {
-        QuestData quest = Singleton<PlayerInfoScript>.Instance.StateData.CurrentActiveQuest;
-        return quest == null ? 1 : quest.PlayerTeamSize;
+        GameStateData state = Singleton<PlayerInfoScript>.Instance.StateData;
+        int size = state.CurrentActiveQuest == null ? 1 : state.CurrentActiveQuest.PlayerTeamSize;
+        return System.Math.Min(size, System.Array.FindLastIndex(state.PlayerWrestlers, w => w != null) + 1);
     }
 
     public PlayerType CurrentTeam { get; set; } = PlayerType.Player;

@@ -22,12 +22,12 @@ public class WPMultiplayerData
     }
 
     /// <summary>
-    /// Resolves the teams' IDs to the player's own wrestlers.
+    /// Resolves the teams' IDs (as loaded, then as the teams now stand) to the player's own wrestlers.
     /// </summary>
     public void Resolve(WPResourceData resources)
     {
-        OffensiveSS = mOffensiveIDs.ConvertAll(resources.GetWrestler);
-        DefensiveSS = mDefensiveIDs.ConvertAll(resources.GetWrestler);
+        OffensiveSS = (OffensiveSS == null ? mOffensiveIDs : IDs(OffensiveSS)).ConvertAll(resources.GetWrestler);
+        DefensiveSS = (DefensiveSS == null ? mDefensiveIDs : IDs(DefensiveSS)).ConvertAll(resources.GetWrestler);
     }
 
     public Dictionary<string, object> ToDict()
@@ -46,11 +46,21 @@ public class WPMultiplayerData
 
     public void SetDefensiveSS(WrestlerItem wrestler, int slot)
     {
-        while (DefensiveSS.Count <= slot)
+        SetSlot(DefensiveSS, wrestler, slot);
+    }
+
+    public void SetOffensiveSS(WrestlerItem wrestler, int slot)
+    {
+        SetSlot(OffensiveSS, wrestler, slot);
+    }
+
+    private static void SetSlot(List<WrestlerItem> team, WrestlerItem wrestler, int slot)
+    {
+        while (team.Count <= slot)
         {
-            DefensiveSS.Add(null);
+            team.Add(null);
         }
-        DefensiveSS[slot] = wrestler;
+        team[slot] = wrestler;
     }
 
     /// <summary>

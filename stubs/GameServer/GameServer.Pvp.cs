@@ -15,7 +15,7 @@ public partial class GameServer
 
     private JsonObject GetPvp(JsonObject request, JsonObject player)
     {
-        JsonObject pvp = (player["pvp"] ??= new JsonObject { ["rankpoint"] = 0, ["fame"] = 0, ["pvp_cooldown_time"] = 0 }).AsObject();
+        JsonObject pvp = (player["pvp"] ??= new JsonObject { ["rankpoint"] = 0, ["fame"] = 0, ["pvp_cooldown_time"] = 0L }).AsObject();
         return Reply(true, null, (GET_PVP, (JsonObject)pvp.DeepClone()));
     }
 
@@ -137,7 +137,7 @@ public partial class GameServer
         {
             return Refuse(CLEAR_PVP_COOLDOWN, INSUFFICIENTFUNDS);
         }
-        GetPvpState(player)["pvp_cooldown_time"] = 0;
+        GetPvpState(player)["pvp_cooldown_time"] = 0L;
         return Reply(true, null, (CLEAR_PVP_COOLDOWN, new JsonObject
         {
             ["pvp_cooldown_time"] = 0,
@@ -158,7 +158,7 @@ public partial class GameServer
 
     private JsonObject GetPvpState(JsonObject player)
     {
-        return (player["pvp"] ??= new JsonObject { ["rankpoint"] = 0, ["fame"] = 0, ["pvp_cooldown_time"] = 0 }).AsObject();
+        return (player["pvp"] ??= new JsonObject { ["rankpoint"] = 0, ["fame"] = 0, ["pvp_cooldown_time"] = 0L }).AsObject();
     }
 
     private JsonNode FeudOf(JsonObject player)

@@ -147,7 +147,7 @@ namespace UnityEngine
 
         /// <summary>
         /// Gives each null serialized field of an engine type (GameObject, a component, or an array of
-        /// them) a blank object of that type, named after the field, as a child.
+        /// them) a blank object of that type, named after the field, as a child; a curve field an empty curve.
         /// </summary>
         internal static void FillPlaceholders(Component c)
         {
@@ -179,6 +179,11 @@ namespace UnityEngine
                 else if (Placeable(type, chain))
                 {
                     f.SetValue(c, MakePlaceholder(c, f.Name, type, chain));
+                }
+                else if (type == typeof(AnimationCurve))
+                {
+                    // The engine deserializes a curve field as an empty curve, never as null.
+                    f.SetValue(c, new AnimationCurve());
                 }
             }
             chain.Remove(c.GetType());
