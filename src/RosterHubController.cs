@@ -18,7 +18,6 @@ public class RosterHubController : UIScreen
 
     private readonly List<WrestlerItem> mChoices = new List<WrestlerItem>();
     private RosterInventoryController.OnWrestlerSelect mSelector;
-    private bool mBooking;
 
     public static void PushRosterHub(ScreenInfo info)
     {
@@ -27,8 +26,7 @@ public class RosterHubController : UIScreen
 
     public override IEnumerator PushRoutine(ScreenInfo info)
     {
-        mSelector = info.TryGet<RosterInventoryController.OnWrestlerSelect>("wrestlerSelector");
-        mBooking = info.TryGet<string>("Mode") == RosterInventoryController.MenuMode.Booking.ToString();
+        mSelector = info.TryGet<RosterInventoryController.OnWrestlerSelect>("wrestlerSelector") ?? ModeSelector(info.TryGet<string>("Mode"));
         List<WrestlerItem> assigned = info.TryGet<List<WrestlerItem>>("AssignedSS") ?? new List<WrestlerItem>();
         string required = info.TryGet<string>("RequiredSS");
         foreach (WrestlerItem wrestler in Singleton<PlayerInfoScript>.Instance.SaveData.ResourcesData.Wrestlers)
@@ -44,18 +42,40 @@ public class RosterHubController : UIScreen
     }
 
     /// <summary>
-    /// Picks the wrestler at index in the list and closes the picker; when booking for the prep screen,
-    /// the wrestler goes into the prep's selected slot.
+    /// Where a pick goes when the opener passes no callback: booking for the prep screen puts it in the
+    /// prep's selected slot; for the PVP team screen, a defense pick goes to the screen's team being
+    /// edited and an offense pick into the saved offense. Null in the other modes.
+    /// </summary>
+    private static RosterInventoryController.OnWrestlerSelect ModeSelector(string mode)
+    {
+        if (mode == RosterInventoryController.MenuMode.Booking.ToString())
+        {
+            return wrestler => Singleton<PlayerInfoScript>.Instance.SaveData.ResourcesData.SetCurrentWrestler(wrestler, Singleton<UIManager>.Instance.GetScreen<PVEPrepScreenController>().SelectedSlot - 1);
+        }
+        PVPOffensiveSSController pvp = Singleton<UIManager>.Instance.GetScreen<PVPOffensiveSSController>();
+        if (mode == RosterInventoryController.MenuMode.PVPDefensive.ToString())
+        {
+            return pvp.SetSelectedDefensiveSS;
+        }
+        if (mode == RosterInventoryController.MenuMode.PVPOffensive.ToString())
+        {
+            return wrestler =>
+            {
+                Singleton<PlayerInfoScript>.Instance.SaveData.MultiplayerData.SetOffensiveSS(wrestler, pvp.SelectedSlot - 1);
+                Singleton<PlayerInfoScript>.Instance.SaveWP(null);
+            };
+        }
+        return null;
+    }
+
+    /// <summary>
+    /// Picks the wrestler at index in the list and closes the picker.
     /// </summary>
     public void OnClickWrestler(int index)
     {
         if (mSelector != null)
         {
             mSelector(mChoices[index]);
-        }
-        else if (mBooking)
-        {
-            Singleton<PlayerInfoScript>.Instance.SaveData.ResourcesData.SetCurrentWrestler(mChoices[index], Singleton<UIManager>.Instance.GetScreen<PVEPrepScreenController>().SelectedSlot - 1);
         }
         CloseScreen();
     }

@@ -287,7 +287,11 @@ public class CharacterBladeTests : GameTest
         Popup.OnClickContextButton(0);
         Host.StepUntilIdle();
         RosterHubController roster = Assert.IsType<RosterHubController>(Singleton<UIManager>.Instance.TopScreen());
-        // The prep screen's booking hands no fight-card selector to the picker.
-        Assert.Null(Field<RosterInventoryController.OnWrestlerSelect>(roster, "mSelector"));
+        WrestlerItem[] card = mHub.currentFightCard.Wrestlers.ToArray();
+        WrestlerItem picked = Field<List<WrestlerItem>>(roster, "mChoices")[0];
+        roster.OnClickWrestler(0);
+        // The pick lands in the prep screen's slot; the fight card is left as it was.
+        Assert.Same(picked, Singleton<PlayerInfoScript>.Instance.StateData.PlayerWrestlers[0]);
+        Assert.Equal(card, mHub.currentFightCard.Wrestlers);
     }
 }
