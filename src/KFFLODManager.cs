@@ -1,5 +1,5 @@
 /// <summary>
-/// The device's level of detail. This build runs as a full-detail device.
+/// Stand-in for the device's level-of-detail query: this build runs as a full-detail device.
 /// </summary>
 public static class KFFLODManager
 {
