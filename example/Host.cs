@@ -102,7 +102,8 @@ public static class Host
         StepUntilIdle();
     }
 
-    private static FieldInfo Field(Type type, string name)
+    /// <summary>The instance field of that name on type or a base type, whatever its access.</summary>
+    public static FieldInfo Field(Type type, string name)
     {
         for (Type t = type; t != null; t = t.BaseType)
         {

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using MisaFen;
 
@@ -19,7 +18,7 @@ public class AbilityData : LoadableData
     public override void Populate(Dictionary<string, object> dict)
     {
         base.Populate(dict);
-        CType = (GemType)Enum.Parse(typeof(GemType), TFUtils.LoadString(dict, "CType", GemType.None.ToString()));
+        CType = TFUtils.LoadEnum(dict, "CType", GemType.None);
         AnimTrigger = TFUtils.LoadString(dict, "AnimTrigger", string.Empty);
         Cost = TFUtils.LoadInt(dict, "Cost", 0);
         Submission = TFUtils.LoadBool(dict, "Submission", false);

@@ -35,13 +35,10 @@ public class AllianceManager : Singleton<AllianceManager>
     {
         Dictionary<string, object> alliance = data["alliance"] as Dictionary<string, object>;
         PlayerAlliance = alliance == null ? new AllianceData() : new AllianceData(alliance);
-        if (data.TryGetValue("members", out object members) && members is List<object> list)
+        foreach (Dictionary<string, object> member in WPSaveData.Rows(data, "members"))
         {
-            foreach (object o in list)
-            {
-                AllianceUserData user = new AllianceUserData((Dictionary<string, object>)o);
-                mUsers[user.Id] = user;
-            }
+            AllianceUserData user = new AllianceUserData(member);
+            mUsers[user.Id] = user;
         }
     }
 

@@ -17,7 +17,7 @@ public class ConsumableData : LoadableData
         base.Populate(dict);
         ConsumableCurrency = DataManagerCore<CurrencyDataManager, CurrencyData>.Instance.GetData(TFUtils.LoadString(dict, "Currency", string.Empty), true);
         ConsumableAbility = DataManagerCore<AbilityDataManager, AbilityData>.Instance.GetData(TFUtils.LoadString(dict, "Ability", string.Empty));
-        UsefulFor = (GemType)Enum.Parse(typeof(GemType), TFUtils.LoadString(dict, "UsefulFor", GemType.None.ToString()));
+        UsefulFor = TFUtils.LoadEnum(dict, "UsefulFor", GemType.None);
     }
 
     public bool IsUseful()

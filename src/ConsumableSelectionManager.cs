@@ -13,7 +13,10 @@ public static class ConsumableSelectionManager
         get { return Singleton<PlayerInfoScript>.Instance.SaveData.PlayerData.SelectedConsumableIDs; }
     }
 
-    private static int Owned(ConsumableData data)
+    /// <summary>
+    /// How many of the consumable the player holds.
+    /// </summary>
+    public static int Owned(ConsumableData data)
     {
         return data == null || data.ConsumableCurrency == null ? 0 : Singleton<PlayerInfoScript>.Instance.SaveData.ResourcesData.GetCurrencyAmount(data.ConsumableCurrency.ID);
     }

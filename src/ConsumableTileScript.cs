@@ -30,7 +30,7 @@ public class ConsumableTileScript : MonoBehaviour
 
     private int Owned
     {
-        get { return Consumable == null || Consumable.ConsumableCurrency == null ? 0 : Singleton<PlayerInfoScript>.Instance.SaveData.ResourcesData.GetCurrencyAmount(Consumable.ConsumableCurrency.ID); }
+        get { return ConsumableSelectionManager.Owned(Consumable); }
     }
 
     /// <summary>

@@ -19,6 +19,6 @@ public class EraAndStableData : LoadableData
         base.Populate(dict);
         Name = TFUtils.LoadString(dict, "Name", string.Empty);
         LogoTexture = TFUtils.LoadString(dict, "LogoTexture", string.Empty);
-        ClassGem = (GemType)System.Enum.Parse(typeof(GemType), TFUtils.LoadString(dict, "ClassGem", GemType.None.ToString()));
+        ClassGem = TFUtils.LoadEnum(dict, "ClassGem", GemType.None);
     }
 }

@@ -36,7 +36,7 @@ public class FactionFeudManager : Singleton<FactionFeudManager>
     /// </summary>
     public void SetFeud(Dictionary<string, object> data)
     {
-        curState = (State)System.Enum.Parse(typeof(State), TFUtils.LoadString(data, "state", State.None.ToString()));
+        curState = TFUtils.LoadEnum(data, "state", State.None);
         curFactionFeud = new FactionFeudData((Dictionary<string, object>)data["feud"]);
         curAllianceMatchup = new FactionFeudMatchup((Dictionary<string, object>)data["alliance"]);
         curOpponentMatchup = new FactionFeudMatchup((Dictionary<string, object>)data["opponent"]);

@@ -27,7 +27,7 @@ public class FightCard
 
     public void Init()
     {
-        Quests = DataManagerCore<QuestDataManager, QuestData>.Instance.GetDatabase().FindAll(q => q.League == League);
+        Quests = League.Quests;
         EndTime = TFUtils.ServerTimeUtc.Date.AddDays(1);
     }
 

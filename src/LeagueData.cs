@@ -52,13 +52,12 @@ public class LeagueData : LoadableData
         BookID = TFUtils.LoadString(dict, "BookID", string.Empty);
         BookName = TFUtils.LoadString(dict, "BookName", string.Empty);
         BookTexture = TFUtils.LoadString(dict, "BookTexture", string.Empty);
-        QuestLine = (LeagueQuestLine)Enum.Parse(typeof(LeagueQuestLine), TFUtils.LoadString(dict, "QuestLine", LeagueQuestLine.MainRoad.ToString()));
+        QuestLine = TFUtils.LoadEnum(dict, "QuestLine", LeagueQuestLine.MainRoad);
         DailyLeague = TFUtils.LoadBool(dict, "DailyLeague", false);
         Active = TFUtils.LoadBool(dict, "Active", true);
-        BonusType = (QuestBonusType)Enum.Parse(typeof(QuestBonusType), TFUtils.LoadString(dict, "BonusType", QuestBonusType.None.ToString()));
+        BonusType = TFUtils.LoadEnum(dict, "BonusType", QuestBonusType.None);
         BonusText = TFUtils.LoadString(dict, "BonusText", string.Empty);
         BonusEnd = DateTime.Parse(TFUtils.LoadString(dict, "BonusEnd", "2000-01-01")).ToUniversalTime();
-        FightCardSlots = dict.TryGetValue("FightCardSlots", out object slots) && slots is List<object> list
-            ? list.ConvertAll(o => new FightCardSlotRequirement((Dictionary<string, object>)o)) : new List<FightCardSlotRequirement>();
+        FightCardSlots = WPSaveData.Rows(dict, "FightCardSlots").ConvertAll(o => new FightCardSlotRequirement(o));
     }
 }

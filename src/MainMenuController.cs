@@ -15,9 +15,9 @@ public class MainMenuController : Singleton<MainMenuController>
     {
         cell.Progress = new CircuitTileCell.StarProgress();
         WPPVEProgressionData progression = Singleton<PlayerInfoScript>.Instance.SaveData.PVEProgressionData;
-        foreach (QuestData quest in DataManagerCore<QuestDataManager, QuestData>.Instance.GetDatabase())
+        foreach (QuestData quest in cell.League.Quests)
         {
-            if (quest.League == cell.League && (includeHard || quest.Difficulty == ContentKind.Normal))
+            if (includeHard || quest.Difficulty == ContentKind.Normal)
             {
                 int stars;
                 progression.GetQuestStarCount(quest.Difficulty, quest, out stars);

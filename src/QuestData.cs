@@ -49,13 +49,13 @@ public class QuestData : LoadableData
         LevelName = TFUtils.LoadString(dict, "LevelName", string.Empty);
         PlayerTeamSize = TFUtils.LoadInt(dict, "PlayerTeamSize", 1);
         QuestRequirements = dict.ContainsKey("Requirements") ? WPSaveData.StringList(dict, "Requirements").ConvertAll(r => string.IsNullOrEmpty(r) ? null : r).ToArray() : null;
-        SetLoadouts = Rows(dict, "Loadouts").ConvertAll(o => new QuestLoadoutData(o));
+        SetLoadouts = WPSaveData.Rows(dict, "Loadouts").ConvertAll(o => new QuestLoadoutData(o));
         SetLoadout = SetLoadouts.Count > 0 ? SetLoadouts[0] : null;
-        WeightsTables = Rows(dict, "WeightsTables").ConvertAll(o => new GachaWeightTable(o));
+        WeightsTables = WPSaveData.Rows(dict, "WeightsTables").ConvertAll(o => new GachaWeightTable(o));
         GuaranteedDrop = dict.TryGetValue("GuaranteedDrop", out object drop) && drop is Dictionary<string, object> d ? new RewardEntry(d) : null;
         SpecialMatchType = TFUtils.LoadBool(dict, "SpecialMatchType", false);
         mOpponentWaves = dict.TryGetValue("OpponentWaves", out object waves) && waves is List<object> w ? w.ConvertAll(Convert.ToInt32).ToArray() : new[] { Math.Max(SetLoadouts.Count, 1) };
-        Difficulty = (ContentKind)Enum.Parse(typeof(ContentKind), TFUtils.LoadString(dict, "Difficulty", ContentKind.Normal.ToString()));
+        Difficulty = TFUtils.LoadEnum(dict, "Difficulty", ContentKind.Normal);
     }
 
     public int GetOpponentWrestlerCount(int wave)
@@ -66,10 +66,5 @@ public class QuestData : LoadableData
     public XvYMatchType GetXvYMatchType()
     {
         return new XvYMatchType(PlayerTeamSize, mOpponentWaves);
-    }
-
-    private static List<Dictionary<string, object>> Rows(Dictionary<string, object> dict, string key)
-    {
-        return dict.TryGetValue(key, out object list) && list is List<object> l ? l.ConvertAll(o => (Dictionary<string, object>)o) : new List<Dictionary<string, object>>();
     }
 }

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using MisaFen;
 
@@ -12,6 +11,6 @@ public class RPSData : LoadableData
     public override void Populate(Dictionary<string, object> dict)
     {
         base.Populate(dict);
-        Strong = (GemType)Enum.Parse(typeof(GemType), TFUtils.LoadString(dict, "Strong", GemType.None.ToString()));
+        Strong = TFUtils.LoadEnum(dict, "Strong", GemType.None);
     }
 }

@@ -33,6 +33,6 @@ public class RewardEntry
 
     public static List<RewardEntry> ParseList(Dictionary<string, object> dict, string key)
     {
-        return dict.TryGetValue(key, out object list) && list is List<object> l ? l.ConvertAll(o => new RewardEntry((Dictionary<string, object>)o)) : new List<RewardEntry>();
+        return WPSaveData.Rows(dict, key).ConvertAll(o => new RewardEntry(o));
     }
 }

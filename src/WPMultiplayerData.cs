@@ -46,21 +46,12 @@ public class WPMultiplayerData
 
     public void SetDefensiveSS(WrestlerItem wrestler, int slot)
     {
-        SetSlot(DefensiveSS, wrestler, slot);
+        WPSaveData.SetSlot(DefensiveSS, wrestler, slot);
     }
 
     public void SetOffensiveSS(WrestlerItem wrestler, int slot)
     {
-        SetSlot(OffensiveSS, wrestler, slot);
-    }
-
-    private static void SetSlot(List<WrestlerItem> team, WrestlerItem wrestler, int slot)
-    {
-        while (team.Count <= slot)
-        {
-            team.Add(null);
-        }
-        team[slot] = wrestler;
+        WPSaveData.SetSlot(OffensiveSS, wrestler, slot);
     }
 
     /// <summary>

@@ -81,15 +81,10 @@ public class WPPVEProgressionData
 
     public Dictionary<string, object> ToDict()
     {
-        Dictionary<string, object> stars = new Dictionary<string, object>();
-        foreach (KeyValuePair<string, int> pair in mQuestStars)
-        {
-            stars[pair.Key] = pair.Value;
-        }
         return new Dictionary<string, object>
         {
             { "LastActiveQuest", LastActiveQuest },
-            { "QuestStars", stars },
+            { "QuestStars", mQuestStars },
             { "UnlockFeatures", mUnlockFeatures },
             { "JoinedFightCards", JoinedFightCards },
             { "FightCardWrestlers", mFightCardWrestlers },

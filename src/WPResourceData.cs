@@ -23,12 +23,9 @@ public class WPResourceData
 
     public WPResourceData(Dictionary<string, object> dict)
     {
-        Wrestlers = dict.TryGetValue("Wrestlers", out object list) && list is List<object> l ? l.ConvertAll(o => new WrestlerItem((Dictionary<string, object>)o)) : new List<WrestlerItem>();
+        Wrestlers = WPSaveData.Rows(dict, "Wrestlers").ConvertAll(o => new WrestlerItem(o));
         mCurrentWrestlerIDs = WPSaveData.StringList(dict, "CurrentWrestlers");
-        foreach (KeyValuePair<string, object> pair in WPSaveData.Section(dict, "Currencies"))
-        {
-            mCurrencies[pair.Key] = Convert.ToInt32(pair.Value);
-        }
+        SetCurrencies(WPSaveData.Section(dict, "Currencies"));
     }
 
     /// <summary>
@@ -58,11 +55,7 @@ public class WPResourceData
     /// </summary>
     public void SetCurrentWrestler(WrestlerItem wrestler, int slot)
     {
-        while (mCurrentWrestlerIDs.Count <= slot)
-        {
-            mCurrentWrestlerIDs.Add(null);
-        }
-        mCurrentWrestlerIDs[slot] = wrestler == null ? null : wrestler.Form.ID;
+        WPSaveData.SetSlot(mCurrentWrestlerIDs, wrestler == null ? null : wrestler.Form.ID, slot);
         WrestlerItem[] team = Singleton<PlayerInfoScript>.Instance.StateData.PlayerWrestlers;
         if (slot < team.Length)
         {
@@ -120,11 +113,6 @@ public class WPResourceData
 
     public Dictionary<string, object> ToDict()
     {
-        Dictionary<string, object> currencies = new Dictionary<string, object>();
-        foreach (KeyValuePair<string, int> pair in mCurrencies)
-        {
-            currencies[pair.Key] = pair.Value;
-        }
-        return new Dictionary<string, object> { { "Currencies", currencies }, { "Wrestlers", Wrestlers.ConvertAll(w => w.ToDict()) }, { "CurrentWrestlers", mCurrentWrestlerIDs } };
+        return new Dictionary<string, object> { { "Currencies", mCurrencies }, { "Wrestlers", Wrestlers.ConvertAll(w => w.ToDict()) }, { "CurrentWrestlers", mCurrentWrestlerIDs } };
     }
 }

@@ -41,6 +41,26 @@ public class WPSaveData
         return dict.TryGetValue(key, out object section) && section is Dictionary<string, object> d ? d : new Dictionary<string, object>();
     }
 
+    /// <summary>
+    /// Puts value in a slot of a list kept by slot, padding the slots before it with empty ones.
+    /// </summary>
+    public static void SetSlot<T>(List<T> list, T value, int slot) where T : class
+    {
+        while (list.Count <= slot)
+        {
+            list.Add(null);
+        }
+        list[slot] = value;
+    }
+
+    /// <summary>
+    /// The rows of the list under key, or none.
+    /// </summary>
+    public static List<Dictionary<string, object>> Rows(Dictionary<string, object> dict, string key)
+    {
+        return dict.TryGetValue(key, out object list) && list is List<object> l ? l.ConvertAll(o => (Dictionary<string, object>)o) : new List<Dictionary<string, object>>();
+    }
+
     public static List<string> StringList(Dictionary<string, object> dict, string key)
     {
         return dict.TryGetValue(key, out object list) && list is List<object> l ? l.ConvertAll(o => (string)o) : new List<string>();

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using MisaFen;
 
@@ -30,7 +29,7 @@ public class WrestlerData : LoadableData
         Name = TFUtils.LoadString(dict, "Name", string.Empty);
         Title = TFUtils.LoadString(dict, "Title", string.Empty);
         SSGroup = DataManagerCore<SSGroupDataManager, SSGroupData>.Instance.GetData(TFUtils.LoadString(dict, "SSGroup", string.Empty));
-        GemType = (GemType)Enum.Parse(typeof(GemType), TFUtils.LoadString(dict, "GemType", GemType.None.ToString()));
+        GemType = TFUtils.LoadEnum(dict, "GemType", GemType.None);
         Rarity = TFUtils.LoadInt(dict, "Rarity", 1);
         BaseHP = TFUtils.LoadInt(dict, "BaseHP", 100);
         BaseTalent = TFUtils.LoadInt(dict, "BaseTalent", 100);

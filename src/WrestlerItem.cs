@@ -117,12 +117,20 @@ public class WrestlerItem
     /// </summary>
     public int HP
     {
-        get { return Form.BaseHP + Form.BaseHP * (Level - 1) / 10 + Form.BaseHP * GearLevel / 20; }
+        get { return Grown(Form.BaseHP); }
     }
 
+    /// <summary>
+    /// Base talent grows as HP does.
+    /// </summary>
     public int Talent
     {
-        get { return Form.BaseTalent + Form.BaseTalent * (Level - 1) / 10 + Form.BaseTalent * GearLevel / 20; }
+        get { return Grown(Form.BaseTalent); }
+    }
+
+    private int Grown(int baseValue)
+    {
+        return baseValue + baseValue * (Level - 1) / 10 + baseValue * GearLevel / 20;
     }
 
     /// <summary>

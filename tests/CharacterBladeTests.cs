@@ -26,11 +26,6 @@ public class CharacterBladeTests : GameTest
         return Field<List<CharacterBladeScript>>(mHub, "mBlades")[slot];
     }
 
-    private static T Part<T>(CharacterBladeScript blade, string name)
-    {
-        return Field<T>(blade, name);
-    }
-
     private static string Sprite(Image image)
     {
         return image.sprite == null ? null : image.sprite.name;
@@ -55,19 +50,19 @@ public class CharacterBladeTests : GameTest
         CharacterBladeScript blade = Blade(0);
         Assert.Same(HeroSave.Owned("WR_Blaze"), blade.Wrestler);
         Assert.Equal("UI/WrestlersPortraitBig/Blaze", Sprite(blade.CharacterPortraitImage));
-        Color frame = Part<Image>(blade, "BackgroundImage").color;
+        Color frame = Field<Image>(blade, "BackgroundImage").color;
         Assert.Equal((0.61f, 0.2f, 0.2f), (frame.r, frame.g, frame.b));
-        Assert.Equal(3, Part<Image[]>(blade, "RarityStars").Count(s => s.gameObject.activeSelf));
-        Assert.Equal("UI/ClassIcons/ClassRed", Sprite(Part<Image>(blade, "ClassIcon")));
-        Image[] pips = Part<Image[]>(blade, "MovePips");
-        Assert.True(Part<GameObject>(blade, "MovePipsGroup").activeSelf);
+        Assert.Equal(3, Field<Image[]>(blade, "RarityStars").Count(s => s.gameObject.activeSelf));
+        Assert.Equal("UI/ClassIcons/ClassRed", Sprite(Field<Image>(blade, "ClassIcon")));
+        Image[] pips = Field<Image[]>(blade, "MovePips");
+        Assert.True(Field<GameObject>(blade, "MovePipsGroup").activeSelf);
         Assert.Equal(new[] { true, true, false }, pips.Take(3).Select(p => p.gameObject.activeSelf));
         Assert.True(pips[0].color == Singleton<SharedSpritesHolder>.Instance.GetGemColor(GemType.Red));
-        Assert.Equal("1", Part<Text>(blade, "val_GearLevel").text);
-        Assert.True(Part<GameObject>(blade, "BoostedIcon").activeSelf);
+        Assert.Equal("1", Field<Text>(blade, "val_GearLevel").text);
+        Assert.True(Field<GameObject>(blade, "BoostedIcon").activeSelf);
         Assert.True(blade.HeroOnlyImages[0].activeSelf);
         Assert.False(blade.OppOnlyImages[0].activeSelf);
-        Assert.True(Part<GameObject>(blade, "SetGroup").activeSelf);
+        Assert.True(Field<GameObject>(blade, "SetGroup").activeSelf);
     }
 
     [Fact]
@@ -75,8 +70,8 @@ public class CharacterBladeTests : GameTest
     {
         CharacterBladeScript golden = Blade(1);
         Assert.Null(golden.Wrestler);
-        Assert.False(Part<GameObject>(golden, "SetGroup").activeSelf);
-        Assert.Equal("UI/Eras/Era_Golden", Sprite(Part<Image[]>(golden, "RequirmentIcons")[0]));
+        Assert.False(Field<GameObject>(golden, "SetGroup").activeSelf);
+        Assert.Equal("UI/Eras/Era_Golden", Sprite(Field<Image[]>(golden, "RequirmentIcons")[0]));
         Assert.True(golden.hasRequiredInfoFightCard());
 
         // Emptied, the Blaze slot shows the required superstar's portrait, greyed.
@@ -85,7 +80,7 @@ public class CharacterBladeTests : GameTest
         Assert.True(Blade(0).CharacterPortraitImage.color == Color.gray);
 
         PVEPrepScreenController prep = (PVEPrepScreenController)Host.Push(PVEPrepScreenController.prefabName, Host.Info("Quest=Quest_1_3"));
-        Assert.Equal("UI/Stables/Firestorm", Sprite(Part<Image[]>(prep.playerBlades[0], "RequirmentIcons")[0]));
+        Assert.Equal("UI/Stables/Firestorm", Sprite(Field<Image[]>(prep.playerBlades[0], "RequirmentIcons")[0]));
         CharacterBladeScript opponent = Field<List<CharacterBladeScript>>(prep, "opponentBlades")[0];
         Assert.Equal("UI/WrestlersPortraitBig/Thorn", Sprite(opponent.CharacterPortraitImage));
         Assert.True(opponent.OppOnlyImages[0].activeSelf);
@@ -97,14 +92,14 @@ public class CharacterBladeTests : GameTest
     {
         Blade(1).FightCardSetWrestler(HeroSave.Owned("WR_Thorn"), false, true);
         Assert.Equal("UI/WrestlersPortraitBig/Thorn", Sprite(Blade(1).CharacterPortraitImage));
-        Assert.True(Part<GameObject>(Blade(1), "MovePipsGroup").activeSelf);
-        Assert.False(Part<GameObject>(Blade(1), "UnsetGroup").activeSelf);
+        Assert.True(Field<GameObject>(Blade(1), "MovePipsGroup").activeSelf);
+        Assert.False(Field<GameObject>(Blade(1), "UnsetGroup").activeSelf);
 
         // A blade that showed a kaiju drops the kaiju backing for the next wrestler.
         Blade(1).Populate(HeroSave.Form("WR_Kaiju_Rex"), false, 1, false, null, true);
-        Assert.Equal("UI/WrestlersPortraitBig/bg_kaiju", Sprite(Part<Image>(Blade(1), "ODLBackgroundImage")));
+        Assert.Equal("UI/WrestlersPortraitBig/bg_kaiju", Sprite(Field<Image>(Blade(1), "ODLBackgroundImage")));
         Blade(1).Populate(HeroSave.Owned("WR_Thorn"), false, 1, false, null, true);
-        Assert.Equal("UI/WrestlersPortraitBig/bg_green", Sprite(Part<Image>(Blade(1), "ODLBackgroundImage")));
+        Assert.Equal("UI/WrestlersPortraitBig/bg_green", Sprite(Field<Image>(Blade(1), "ODLBackgroundImage")));
     }
 
     [Fact]
@@ -159,10 +154,10 @@ public class CharacterBladeTests : GameTest
     {
         CharacterBladeScript blade = Blade(0);
         blade.ShowRPSBuffAndNerf(new[] { HeroSave.Form("WR_Thorn"), HeroSave.Form("WR_Thorn", 5), HeroSave.Form("WR_Tide"), HeroSave.Form("WR_Onyx"), null });
-        Assert.True(Part<GameObject>(blade, "RPSBuffIcon").activeSelf);
-        Assert.Equal("2", Part<Text>(blade, "RPSBuffNumText").text);
-        Assert.True(Part<GameObject>(blade, "RPSNerfIcon").activeSelf);
-        Assert.Equal(string.Empty, Part<Text>(blade, "RPSNerfNumText").text);
+        Assert.True(Field<GameObject>(blade, "RPSBuffIcon").activeSelf);
+        Assert.Equal("2", Field<Text>(blade, "RPSBuffNumText").text);
+        Assert.True(Field<GameObject>(blade, "RPSNerfIcon").activeSelf);
+        Assert.Equal(string.Empty, Field<Text>(blade, "RPSNerfNumText").text);
 
         blade.onClickRPS = blade.ShowRPSPopup;
         blade.OnClickRPS();
@@ -174,18 +169,18 @@ public class CharacterBladeTests : GameTest
     public void EvenMatchupsAndEmptySlotsCountNothing()
     {
         Blade(0).ShowRPSBuffAndNerf(new[] { HeroSave.Form("WR_Onyx"), HeroSave.Form("WR_Blaze"), HeroSave.Form("WR_Shade") });
-        Assert.False(Part<GameObject>(Blade(0), "RPSBuffIcon").activeSelf);
-        Assert.False(Part<GameObject>(Blade(0), "RPSNerfIcon").activeSelf);
+        Assert.False(Field<GameObject>(Blade(0), "RPSBuffIcon").activeSelf);
+        Assert.False(Field<GameObject>(Blade(0), "RPSNerfIcon").activeSelf);
 
         Blade(1).ShowRPSBuffAndNerf(new[] { HeroSave.Form("WR_Thorn"), HeroSave.Form("WR_Tide") });
-        Assert.False(Part<GameObject>(Blade(1), "RPSBuffIcon").activeSelf);
-        Assert.False(Part<GameObject>(Blade(1), "RPSNerfIcon").activeSelf);
+        Assert.False(Field<GameObject>(Blade(1), "RPSBuffIcon").activeSelf);
+        Assert.False(Field<GameObject>(Blade(1), "RPSNerfIcon").activeSelf);
 
         // Blue beats Red: a single loss shows the icon without a number.
         Blade(0).ShowRPSBuffAndNerf(new[] { HeroSave.Form("WR_Tide"), null });
-        Assert.False(Part<GameObject>(Blade(0), "RPSBuffIcon").activeSelf);
-        Assert.True(Part<GameObject>(Blade(0), "RPSNerfIcon").activeSelf);
-        Assert.Equal(string.Empty, Part<Text>(Blade(0), "RPSNerfNumText").text);
+        Assert.False(Field<GameObject>(Blade(0), "RPSBuffIcon").activeSelf);
+        Assert.True(Field<GameObject>(Blade(0), "RPSNerfIcon").activeSelf);
+        Assert.Equal(string.Empty, Field<Text>(Blade(0), "RPSNerfNumText").text);
     }
 
     [Fact]

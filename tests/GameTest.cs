@@ -54,15 +54,7 @@ public abstract class GameTest : IDisposable
 
     protected static T Field<T>(object owner, string name)
     {
-        for (System.Type t = owner.GetType(); t != null; t = t.BaseType)
-        {
-            System.Reflection.FieldInfo field = t.GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly);
-            if (field != null)
-            {
-                return (T)field.GetValue(owner);
-            }
-        }
-        throw new System.ArgumentException(name);
+        return (T)Host.Field(owner.GetType(), name).GetValue(owner);
     }
 
     public void Dispose()

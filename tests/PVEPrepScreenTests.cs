@@ -66,7 +66,7 @@ public abstract class PVEPrepTest : GameTest
     /// <summary>Sets a field as the Inspector would.</summary>
     protected static void SetField(object owner, string name, object value)
     {
-        owner.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic).SetValue(owner, value);
+        Host.Field(owner.GetType(), name).SetValue(owner, value);
     }
 }
 

@@ -56,6 +56,12 @@ namespace MisaFen
             return Convert.ToInt64(value, CultureInfo.InvariantCulture);
         }
 
+        /// <summary>The enum value named under key; a missing key gives the default.</summary>
+        public static T LoadEnum<T>(Dictionary<string, object> dict, string key, T defaultValue) where T : struct, Enum
+        {
+            return Enum.Parse<T>(LoadString(dict, key, defaultValue.ToString()));
+        }
+
         /// <summary>Parses JSON text into Dictionary&lt;string, object&gt;, List&lt;object&gt;, string, long, double, bool or null.</summary>
         public static object ParseJson(string json)
         {

@@ -15,8 +15,7 @@ public partial class GameServer
 
     private JsonObject GetPvp(JsonObject request, JsonObject player)
     {
-        JsonObject pvp = (player["pvp"] ??= new JsonObject { ["rankpoint"] = 0, ["fame"] = 0, ["pvp_cooldown_time"] = 0L }).AsObject();
-        return Reply(true, null, (GET_PVP, (JsonObject)pvp.DeepClone()));
+        return Reply(true, null, (GET_PVP, (JsonObject)GetPvpState(player).DeepClone()));
     }
 
     /// <summary>Claims each of the player's mails not claimed yet and grants its rewards; refused when none is.</summary>

@@ -216,7 +216,7 @@ public partial class GameServer : IDisposable
         JsonObject currencies = (player["currencies"] ??= new JsonObject()).AsObject();
         foreach (KeyValuePair<string, JsonNode> reward in rewards)
         {
-            currencies[reward.Key] = ((int?)currencies[reward.Key] ?? 0) + (int)reward.Value;
+            currencies[reward.Key] = Currency(player, reward.Key) + (int)reward.Value;
             total[reward.Key] = ((int?)total[reward.Key] ?? 0) + (int)reward.Value;
         }
     }
