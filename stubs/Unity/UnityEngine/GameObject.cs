@@ -137,7 +137,7 @@ namespace UnityEngine
             {
                 return found;
             }
-            if (m_Blank && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && type != typeof(Component) && type != typeof(Behaviour) && type != typeof(MonoBehaviour))
+            if (m_Blank && Resources.IsConcreteComponent(type))
             {
                 return AddComponent(type);
             }

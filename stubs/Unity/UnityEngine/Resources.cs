@@ -195,7 +195,13 @@ namespace UnityEngine
             {
                 return true;
             }
-            return typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !chain.Contains(type)
+            return IsConcreteComponent(type) && !chain.Contains(type);
+        }
+
+        /// <summary>A component type a blank object can be given: not abstract and not a base type of the engine.</summary>
+        internal static bool IsConcreteComponent(Type type)
+        {
+            return typeof(Component).IsAssignableFrom(type) && !type.IsAbstract
                 && type != typeof(Component) && type != typeof(Behaviour) && type != typeof(MonoBehaviour);
         }
 
