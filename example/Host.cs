@@ -72,7 +72,7 @@ public static class Host
     {
         Singleton<UIManager>.Instance.QueuePush(screenName, info);
         StepUntilIdle();
-        return Singleton<UIManager>.Instance.TopScreen();
+        return Array.Find(Singleton<UIManager>.Instance.frontEndScreenStack.ToArray(), s => s.screenShortName == screenName);
     }
 
     /// <summary>

@@ -162,7 +162,7 @@ public class CharacterBladeTests : GameTest
         blade.onClickRPS = blade.ShowRPSPopup;
         blade.OnClickRPS();
         Host.StepUntilIdle();
-        Assert.Contains("no prefab 'all_rps_popup'", Log);
+        Assert.Equal("all_rps_popup", Screens()[0]);
     }
 
     [Fact]
@@ -210,7 +210,7 @@ public class CharacterBladeTests : GameTest
 
         Popup.OnClickContextButton(1);
         Host.StepUntilIdle();
-        Assert.Contains("no prefab 'frontEnd_roster_ss'", Log);
+        Assert.Equal("frontEnd_roster_ss", Screens()[0]);
         Assert.Equal(0.5f, Singleton<GlobalBGScreenFadeController>.Instance.DarkenAlpha);
 
         Blade(0).OnClickButton();
@@ -269,8 +269,7 @@ public class CharacterBladeTests : GameTest
         Singleton<PlayerInfoScript>.Instance.SaveData.ResourcesData.Wrestlers.RemoveAll(w => w.Form.EraIDs.Contains("Era_Golden"));
         Blade(1).OnClickButton();
         Host.StepUntilIdle();
-        Assert.Contains("no screen 'frontEnd_fight_card_modals'", Log);
-        Assert.Same(mHub, Singleton<UIManager>.Instance.TopScreen());
+        Assert.Equal(new[] { "frontEnd_fight_card_modals", FightClubController.PREFAB_NAME }, Screens().Take(2));
     }
 
     [Fact]

@@ -131,8 +131,7 @@ public class ConsumablesSlotTests : GameTest
         screen.OnClickGetMore();
         Host.StepUntilIdle();
         Assert.Empty(Singleton<GrabBagManager>.Instance.purchaseableGrabBags);
-        Assert.Contains("no screen 'frontEnd_store' to push", Log);
-        Assert.Same(screen, Singleton<UIManager>.Instance.TopScreen());
+        Assert.Equal(new[] { "frontEnd_store", ConsumablesSlotScript.PREFAB_NAME }, Screens().Take(2));
     }
 
     [Fact]

@@ -37,7 +37,7 @@ public class FactionRosterTests : GameTest
 
         mRoster.GetComponentsInChildren<FactionMemberTileController>()[0].OnClickTile();
         Host.StepUntilIdle();
-        Assert.Contains("no screen 'frontEnd_playerProfile'", Log);
+        Assert.Equal("frontEnd_playerProfile", Screens()[0]);
     }
 
     [Fact]

@@ -71,7 +71,9 @@ public class FactionSearchTests : GameTest
         FactionTileController[] tiles = screen.GetComponentsInChildren<FactionTileController>();
         tiles[0].OnClickTile();
         Host.StepUntilIdle();
-        Assert.Contains("no screen 'frontEnd_allianceDetail'", Log);
+        Assert.Equal("frontEnd_allianceDetail", Screens()[0]);
+        Singleton<UIManager>.Instance.TopScreen().Back();
+        Host.StepUntilIdle();
         Assert.Empty(Shown("TitleText"));
 
         // Factions removed on the server since the list was fetched.
@@ -90,7 +92,7 @@ public class FactionSearchTests : GameTest
         UIScreen screen = Host.Push(FactionSearchController.PREFAB_NAME);
         Host.Apply(screen, "OnClickCreate");
 
-        Assert.Contains("no screen 'frontEnd_allianceCreate'", Log);
+        Assert.Equal("frontEnd_allianceCreate", Screens()[0]);
     }
 
     [Fact]
@@ -104,7 +106,7 @@ public class FactionSearchTests : GameTest
         Host.StepUntilIdle();
 
         Assert.Equal("Steel Cage Crew", Singleton<AllianceManager>.Instance.PlayerAlliance.Name);
-        Assert.Contains("no screen 'frontEnd_allianceDetail'", Log);
+        Assert.Equal("frontEnd_allianceDetail", Screens()[0]);
     }
 
     [Fact]

@@ -39,7 +39,9 @@ public class FightModeTests : GameTest
     {
         mHub.OnClickPVP();
         Host.StepUntilIdle();
-        Assert.Contains("no screen 'frontEnd_pvp_hub'", Log);
+        Assert.Equal("frontEnd_pvp_hub", Screens()[0]);
+        Singleton<UIManager>.Instance.TopScreen().Back();
+        Host.StepUntilIdle();
 
         Singleton<PVPHubController>.Instance.ActiveTournament = Tournament("T1");
         Host.StepUntilIdle();
@@ -58,11 +60,11 @@ public class FightModeTests : GameTest
         mHub.DeactivateSelect();
         mHub.OnClickPVE();
         Host.StepUntilIdle();
-        Assert.Equal(2, Log.Split("no screen 'frontEnd_battle_pve'").Length - 1);
+        Assert.Equal(new[] { "frontEnd_battle_pve", "frontEnd_battle_pve", "frontEnd_battle" }, Screens());
 
         mHub.OnClickQuickNav();
         Host.StepUntilIdle();
-        Assert.Contains("no screen 'frontEnd_map'", Log);
+        Assert.Equal("frontEnd_map", Screens()[0]);
         Assert.Equal("Quest_1_3", Singleton<PlayerInfoScript>.Instance.SaveData.PVEProgressionData.LastActiveQuest);
 
         mHub.OpenTile("League_1_1");

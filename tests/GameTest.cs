@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using MisaFen;
 using UnityEngine;
 
 /// <summary>
@@ -50,6 +51,12 @@ public abstract class GameTest : IDisposable
     {
         string marker = "/" + name + ": ";
         return Host.Describe().Where(l => l.Contains(marker)).Select(l => l.Substring(l.IndexOf(marker) + marker.Length)).ToList();
+    }
+
+    /// <summary>The prefab names of the screens on the stack, the top one first.</summary>
+    protected static List<string> Screens()
+    {
+        return Singleton<UIManager>.Instance.frontEndScreenStack.Select(s => s.screenShortName).ToList();
     }
 
     protected static T Field<T>(object owner, string name)

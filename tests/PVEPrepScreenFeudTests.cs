@@ -23,7 +23,8 @@ public class PVEPrepScreenFeudTests : PVEPrepTest
         info.Add(PVEPrepScreenController.infoIsPVE, false);
         info.Add(PVEPrepScreenController.infoIsFactionFeud, true);
         info.Add(PVEPrepScreenController.infoWrestlerToAttack, opponent);
-        return (PVEPrepScreenController)Host.Push(PVEPrepScreenController.prefabName, info);
+        Host.Push(PVEPrepScreenController.prefabName, info);
+        return Singleton<UIManager>.Instance.GetScreen<PVEPrepScreenController>();
     }
 
     [Fact]
@@ -58,7 +59,7 @@ public class PVEPrepScreenFeudTests : PVEPrepTest
     {
         PVEPrepScreenController prep = OpenFeud(null);
 
-        Assert.Contains("no screen 'frontEnd_factionFeud_opponentSelection'", Log);
+        Assert.Equal("frontEnd_factionFeud_opponentSelection", Screens()[0]);
         Assert.Equal(1, prep.GetPlayerWrestlerCount());
         Assert.Null(State.OpponentWrestlers[0]);
         Assert.False(prep.StartButton.GetComponent<UnityEngine.UI.Button>().interactable);

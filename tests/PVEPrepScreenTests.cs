@@ -193,8 +193,9 @@ public class PVEPrepScreenTests : PVEPrepTest
         prep.OnRPSInfoPressed();
         prep.OnClickShowRewards();
         Host.StepUntilIdle();
-        Assert.Contains("no prefab 'all_rps_popup'", Log);
-        Assert.Contains("no prefab 'frontEnd_loot_info'", Log);
+        Assert.Equal(new[] { "frontEnd_loot_info", "all_rps_popup", PVEPrepScreenController.prefabName }, Screens().Take(3));
+        Singleton<UIManager>.Instance.TopScreen().Back();
+        Singleton<UIManager>.Instance.TopScreen().Back();
 
         prep.OnClickConsumables();
         Host.StepUntilIdle();
@@ -210,6 +211,21 @@ public class PVEPrepScreenTests : PVEPrepTest
         Assert.True(Singleton<MapCylinderController>.Instance.MapCam.enabled);
         Assert.False(Singleton<MapCylinderController>.Instance.QuestSelected);
         Assert.Equal(new[] { "WR_Blaze", "-", "-", "-", "-" }, Team(State.PlayerWrestlers));
+    }
+
+    [Fact]
+    public void ModifyOpensTheRosterScreenAndClosingItLeavesBookWorking()
+    {
+        PVEPrepScreenController prep = Open("Quest_1_2");
+        prep.GetComponentsInChildren<CharacterBladeScript>()[0].OnClickButton();
+        Popup.OnClickContextButton(1);
+        Host.StepUntilIdle();
+        Assert.Equal("frontEnd_roster_ss", Screens()[0]);
+        Singleton<UIManager>.Instance.TopScreen().Back();
+        Host.StepUntilIdle();
+
+        Book(prep, 2, "Shade");
+        Assert.Equal(new[] { "WR_Blaze", "WR_Shade" }, Team(prep.GetWrestlerList(false)));
     }
 
     [Fact]

@@ -74,7 +74,7 @@ public class PVEPrepScreenWrestlerSlotTests : PVEPrepTest
 
         slot.OnClickInfoButton(0);
         Host.StepUntilIdle();
-        Assert.Contains("no prefab 'frontEnd_roster_ss'", Log);
+        Assert.Equal("frontEnd_roster_ss", Screens()[0]);
         Assert.True(mPrep.InTransition);
         Assert.Equal(0.2f, Singleton<GlobalBGScreenFadeController>.Instance.DarkenAlpha);
     }

@@ -330,6 +330,6 @@ public class PVPOffensiveTests : GameTest
         Assert.Equal(new[] { "Volt 108", "Tide 144" }, Shown("EntryTemplate(Clone)").Skip(3));
 
         Host.Apply(screen, "OnRPSInfoPressed");
-        Assert.Contains("UIPrefabs: no prefab 'all_rps_popup'", Log);
+        Assert.Equal("all_rps_popup", Screens()[0]);
     }
 }

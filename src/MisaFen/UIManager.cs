@@ -45,17 +45,11 @@ namespace MisaFen
         }
 
         /// <summary>
-        /// Queues the screen whose prefab has this name. A name with no prefab is logged and dropped.
+        /// Queues the screen whose prefab has this name.
         /// </summary>
         public void QueuePush(string prefabName, UIScreen.ScreenInfo info)
         {
-            UIScreen prefab = UIPrefabs.GetPrefab<UIScreen>(prefabName);
-            if (prefab == null)
-            {
-                Debug.Log("UIManager: no screen '" + prefabName + "' to push");
-                return;
-            }
-            QueuePush(prefab, info);
+            QueuePush(UIPrefabs.GetPrefab<UIScreen>(prefabName), info);
         }
 
         public void QueuePush(UIScreen prefab, UIScreen.ScreenInfo info = null)

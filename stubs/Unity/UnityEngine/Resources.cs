@@ -1,9 +1,9 @@
 // Stand-in for the Unity engine (Resources and asset types): not the engine itself. Prefabs, scenes
 // and art are not here: a prefab name loads a blank placeholder that carries the MonoBehaviour whose
-// prefab-name constant equals the name, and art loads as a blank asset named after its path. Each
-// null serialized field of an engine type, in a loaded prefab or in a component added at run time
-// (standing in for what a scene wires in the Inspector), gets a blank placeholder object, which
-// gives any component asked of it.
+// prefab-name constant equals the name (a name no script carries gives any component asked of it),
+// and art loads as a blank asset named after its path. Each null serialized field of an engine type,
+// in a loaded prefab or in a component added at run time (standing in for what a scene wires in the
+// Inspector), gets a blank placeholder object, which gives any component asked of it.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -93,13 +93,14 @@ namespace UnityEngine
             {
                 return (GameObject)loaded;
             }
-            if (!PrefabTypes().TryGetValue(name, out Type type))
-            {
-                return null;
-            }
-            GameObject prefab = new GameObject(name, true, false);
+            // A name no script here carries (a screen outside the fragment) is a blank placeholder.
+            bool known = PrefabTypes().TryGetValue(name, out Type type);
+            GameObject prefab = new GameObject(name, true, !known);
             prefab.m_Asset = true;
-            prefab.AddComponent(type);
+            if (known)
+            {
+                prefab.AddComponent(type);
+            }
             s_Loaded["prefab:" + name] = prefab;
             return prefab;
         }
