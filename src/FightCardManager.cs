@@ -34,10 +34,21 @@ public class FightCardManager : Singleton<FightCardManager>
             {
                 if (league.DailyLeague && LeagueDataManager.IsLeagueActive(league))
                 {
-                    mCards.Add(new FightCard(league));
+                    mCards.Add(Fill(new FightCard(league)));
                 }
             }
         }
         return mCards;
+    }
+
+    /// <summary>
+    /// Sets the card's quests and end, and reads its join state and booked wrestlers from the save.
+    /// </summary>
+    public FightCard Fill(FightCard card)
+    {
+        card.Init();
+        card.RefreshJoinState();
+        card.RefreshWrestlerList();
+        return card;
     }
 }

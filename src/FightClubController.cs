@@ -24,10 +24,7 @@ public class FightClubController : UIScreen
 
     public override IEnumerator PushRoutine(ScreenInfo info)
     {
-        currentFightCard = info.Get<FightCard>("fightCard");
-        currentFightCard.Init();
-        currentFightCard.RefreshJoinState();
-        currentFightCard.RefreshWrestlerList();
+        currentFightCard = Singleton<FightCardManager>.Instance.Fill(info.Get<FightCard>("fightCard"));
         PopulateBlades();
         return base.PushRoutine(info);
     }

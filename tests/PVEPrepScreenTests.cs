@@ -21,7 +21,7 @@ public abstract class PVEPrepTest : GameTest
             + " \"Wrestlers\": [ { \"FormID\": \"WR_Blaze\", \"Level\": 5, \"GearLevel\": 1, \"TrainerCount\": 1 }, { \"FormID\": \"WR_Tide\", \"Level\": 3, \"CurrentHP\": 108, \"HPUpdatedTime\": " + now + " },"
             + " { \"FormID\": \"WR_Thorn\", \"Level\": 4 }, { \"FormID\": \"WR_Volt\", \"Level\": 2, \"CurrentHP\": 0, \"HPUpdatedTime\": " + now + " }, { \"FormID\": \"WR_Shade\", \"Level\": 6, \"GearLevel\": 2 } ],"
             + " \"CurrentWrestlers\": [\"WR_Blaze\"] },"
-            + " \"PVEProgressionData\": { \"QuestStars\": { \"Normal:Quest_1_1\": 3, \"Normal:Quest_1_2\": 2 } } }";
+            + " \"PVEProgressionData\": { \"QuestStars\": { \"Normal:Quest_1_1\": 3, \"Normal:Quest_1_2\": 2 }, \"FightCardWrestlers\": { \"League_Daily\": [\"WR_Blaze\", \"WR_Thorn\"] } } }";
     }
 
     protected static GameStateData State
@@ -95,6 +95,16 @@ public class PVEPrepScreenTests : PVEPrepTest
         Assert.False(Field<GameObject>(blaze, "RPSBuffIcon").activeSelf);
         Assert.False(Singleton<MapCylinderController>.Instance.MapCam.enabled);
         Assert.True(Singleton<MapCylinderController>.Instance.QuestSelected);
+    }
+
+    [Fact]
+    public void DailyCardPrepShowsItsOpponentsBookedWrestlersAndThreeLootColumns()
+    {
+        PVEPrepScreenController prep = Open("Daily_1");
+
+        Assert.Equal(new[] { "WR_Blaze", "WR_Thorn" }, Team(prep.GetWrestlerList(false)));
+        Assert.Equal(new[] { "WR_Onyx", "WR_Volt" }, Team(prep.GetWrestlerList(true)));
+        Assert.Equal(new[] { "[UI/Icons/Icon_SoftCurrency]", "[UI/Icons/Icon_HealthPack]", "[UI/Icons/Icon_Consumable_RedRage]" }, Shown("Icon").Take(3));
     }
 
     [Fact]
