@@ -44,8 +44,10 @@ public static class Host
     /// </summary>
     public static void FetchPvp()
     {
-        Multiplayer.Multiplayer.GetTournaments(Singleton<SessionManager>.Instance.theSession, null).Execute();
-        Multiplayer.Multiplayer.ExecuteBlockingGetPVPData(Singleton<SessionManager>.Instance.theSession, null, null);
+        LiveEventAdvertisementTileScript.GetPvPTournamentEvent(delegate
+        {
+            Multiplayer.Multiplayer.ExecuteBlockingGetPVPData(Singleton<SessionManager>.Instance.theSession, null, null);
+        });
         StepUntilIdle();
     }
 

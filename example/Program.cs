@@ -14,13 +14,29 @@ public static class Program
             Console.Error.WriteLine("Usage: Example <screen>[:key=value,...] [Method | Method:value | field=text]...");
             return 1;
         }
+        string saveFolder = null;
         if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH")))
         {
-            string saveFolder = Path.Combine(Path.GetTempPath(), "example-save-" + Guid.NewGuid().ToString("N"));
+            saveFolder = Path.Combine(Path.GetTempPath(), "example-save-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(saveFolder);
             File.Copy(Path.Combine(AppContext.BaseDirectory, "SampleSave", PlayerInfoScript.SaveFileName), Path.Combine(saveFolder, PlayerInfoScript.SaveFileName));
             Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", saveFolder);
         }
+        try
+        {
+            return Run(args);
+        }
+        finally
+        {
+            if (saveFolder != null)
+            {
+                Directory.Delete(saveFolder, true);
+            }
+        }
+    }
+
+    private static int Run(string[] args)
+    {
         Host.Start();
         string[] push = args[0].Split(':', 2);
         if (push[0].StartsWith("frontEnd_pvp"))
