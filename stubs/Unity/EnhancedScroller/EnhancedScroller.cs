@@ -9,24 +9,11 @@ namespace EnhancedUI.EnhancedScroller
     {
         int GetNumberOfCells(EnhancedScroller scroller);
 
-        float GetCellViewSize(EnhancedScroller scroller, int dataIndex);
-
         EnhancedScrollerCellView GetCellView(EnhancedScroller scroller, int dataIndex, int cellIndex);
     }
 
     public class EnhancedScrollerCellView : MonoBehaviour
     {
-        public string cellIdentifier;
-
-        public int cellIndex;
-
-        public int dataIndex;
-
-        public bool active;
-
-        public virtual void RefreshCellView()
-        {
-        }
     }
 
     public class EnhancedScroller : MonoBehaviour
@@ -46,7 +33,6 @@ namespace EnhancedUI.EnhancedScroller
         {
             foreach (EnhancedScrollerCellView cell in mActiveCells)
             {
-                cell.active = false;
                 cell.gameObject.SetActive(false);
                 Destroy(cell.gameObject);
             }
@@ -59,9 +45,6 @@ namespace EnhancedUI.EnhancedScroller
             for (int i = 0; i < count; i++)
             {
                 EnhancedScrollerCellView cell = Delegate.GetCellView(this, i, i);
-                cell.dataIndex = i;
-                cell.cellIndex = i;
-                cell.active = true;
                 mActiveCells.Add(cell);
             }
         }

@@ -3,11 +3,7 @@ using UnityEngine.UI;
 
 namespace TMPro
 {
-    public class TMP_Text : Text
-    {
-    }
-
-    public class TextMeshProUGUI : TMP_Text
+    public class TextMeshProUGUI : Text
     {
     }
 }

@@ -21,8 +21,6 @@ namespace UnityEngine.UI
         public enum Type
         {
             Simple,
-            Sliced,
-            Tiled,
             Filled
         }
 

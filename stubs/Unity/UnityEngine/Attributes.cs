@@ -30,17 +30,5 @@ namespace UnityEngine
         public SpaceAttribute()
         {
         }
-
-        public SpaceAttribute(float height)
-        {
-        }
-    }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public class TooltipAttribute : Attribute
-    {
-        public TooltipAttribute(string tooltip)
-        {
-        }
     }
 }

@@ -1,5 +1,4 @@
 // Stand-in for the Unity engine (Component, Behaviour, MonoBehaviour): not the engine itself.
-using System;
 using System.Collections;
 using System.Collections.Generic;
 
@@ -25,25 +24,9 @@ namespace UnityEngine
             set { m_GameObject.name = value; }
         }
 
-        public string tag
-        {
-            get { return m_GameObject.tag; }
-            set { m_GameObject.tag = value; }
-        }
-
         public T GetComponent<T>()
         {
             return m_GameObject.GetComponent<T>();
-        }
-
-        public Component GetComponent(Type type)
-        {
-            return m_GameObject.GetComponent(type);
-        }
-
-        public T[] GetComponents<T>()
-        {
-            return m_GameObject.GetComponents<T>();
         }
 
         public T GetComponentInChildren<T>(bool includeInactive = false)
@@ -91,11 +74,6 @@ namespace UnityEngine
                 }
             }
         }
-
-        public bool isActiveAndEnabled
-        {
-            get { return m_Enabled && m_GameObject != null && m_GameObject.activeInHierarchy; }
-        }
     }
 
     public class MonoBehaviour : Behaviour
@@ -125,17 +103,6 @@ namespace UnityEngine
             }
         }
 
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (Coroutine co in m_Coroutines.ToArray())
-            {
-                if (co.Runs(routine))
-                {
-                    co.Stop();
-                }
-            }
-        }
-
         /// <summary>
         /// Coroutines started by name only: those started from an IEnumerator go on.
         /// </summary>
@@ -149,22 +116,6 @@ namespace UnityEngine
             {
                 co.Stop();
             }
-        }
-
-        public void Invoke(string methodName, float time)
-        {
-            StartCoroutine(InvokeLater(methodName, time));
-        }
-
-        private IEnumerator InvokeLater(string methodName, float time)
-        {
-            yield return new WaitForSeconds(time);
-            Engine.Send(this, methodName);
-        }
-
-        public static void print(object message)
-        {
-            Debug.Log(message);
         }
     }
 }

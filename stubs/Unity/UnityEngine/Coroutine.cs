@@ -20,49 +20,10 @@ namespace UnityEngine
         }
     }
 
-    public sealed class WaitForEndOfFrame : YieldInstruction
-    {
-    }
-
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-
-        public object Current
-        {
-            get { return null; }
-        }
-
-        public bool MoveNext()
-        {
-            return keepWaiting;
-        }
-
-        public void Reset()
-        {
-        }
-    }
-
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        private readonly System.Func<bool> m_Predicate;
-
-        public WaitUntil(System.Func<bool> predicate)
-        {
-            m_Predicate = predicate;
-        }
-
-        public override bool keepWaiting
-        {
-            get { return !m_Predicate(); }
-        }
-    }
-
     public sealed class Coroutine : YieldInstruction
     {
         private readonly MonoBehaviour m_Owner;
         private readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
-        private readonly IEnumerator m_Routine;
         private float m_ResumeTime;
         private Coroutine m_WaitFor;
         private int m_LastFrame = -1;
@@ -70,16 +31,10 @@ namespace UnityEngine
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
             m_Owner = owner;
-            m_Routine = routine;
             m_Stack.Push(routine);
         }
 
         internal bool IsDone { get; private set; }
-
-        internal bool Runs(IEnumerator routine)
-        {
-            return m_Routine == routine;
-        }
 
         internal void Stop()
         {

@@ -15,20 +15,8 @@ namespace UnityEngine
         internal bool m_Asset;
         private readonly Transform m_Transform;
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         public GameObject(string name) : this(name, true, false)
         {
-        }
-
-        public GameObject(string name, params Type[] components) : this(name, true, false)
-        {
-            foreach (Type t in components)
-            {
-                AddComponent(t);
-            }
         }
 
         internal GameObject(string name, bool active, bool blank)
@@ -60,10 +48,6 @@ namespace UnityEngine
         {
             get { return m_ActiveSelf && (m_Transform.m_Parent == null || m_Transform.m_Parent.gameObject.activeInHierarchy); }
         }
-
-        public string tag { get; set; } = "Untagged";
-
-        public int layer { get; set; }
 
         internal bool IsAsset
         {

@@ -18,11 +18,6 @@ namespace UnityEngine
             set { m_Name = value; }
         }
 
-        public override string ToString()
-        {
-            return m_Name + " (" + GetType().Name + ")";
-        }
-
         private static bool IsNull(Object o)
         {
             return ReferenceEquals(o, null) || o.m_Destroyed;
@@ -69,23 +64,6 @@ namespace UnityEngine
             return (T)Instantiate((Object)original, parent);
         }
 
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
-        {
-            return (T)Instantiate((Object)original, parent);
-        }
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        {
-            T clone = (T)Instantiate((Object)original, null);
-            TransformOf(clone).position = position;
-            return clone;
-        }
-
-        public static Object Instantiate(Object original)
-        {
-            return Instantiate(original, null);
-        }
-
         public static Object Instantiate(Object original, Transform parent)
         {
             if (original == null)
@@ -118,11 +96,6 @@ namespace UnityEngine
             }
             clone.SendCreationMessages();
             return original is GameObject ? clone : map[original];
-        }
-
-        private static Transform TransformOf(Object o)
-        {
-            return o is GameObject go ? go.transform : ((Component)o).transform;
         }
 
         private static GameObject CloneHierarchy(GameObject source, Dictionary<Object, Object> map)
@@ -224,11 +197,6 @@ namespace UnityEngine
             }
         }
 
-        public static void Destroy(Object obj, float t)
-        {
-            Destroy(obj);
-        }
-
         public static void DestroyImmediate(Object obj)
         {
             if (obj is GameObject go)
@@ -243,10 +211,6 @@ namespace UnityEngine
             {
                 obj.m_Destroyed = true;
             }
-        }
-
-        public static void DontDestroyOnLoad(Object target)
-        {
         }
 
         public static T FindObjectOfType<T>() where T : Object

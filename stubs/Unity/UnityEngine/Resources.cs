@@ -27,22 +27,14 @@ namespace UnityEngine
 
     public class Sprite : Object
     {
-        public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
-
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
-            return new Sprite { texture = texture, rect = rect, name = texture != null ? texture.name : string.Empty };
+            return new Sprite { name = texture != null ? texture.name : string.Empty };
         }
     }
 
     public class AudioClip : Object
     {
-    }
-
-    public class TextAsset : Object
-    {
-        public string text { get; internal set; } = string.Empty;
     }
 
     public static class Resources
@@ -56,11 +48,6 @@ namespace UnityEngine
         public static T Load<T>(string path) where T : Object
         {
             return Load(path, typeof(T)) as T;
-        }
-
-        public static Object Load(string path)
-        {
-            return Load(path, typeof(Object));
         }
 
         public static Object Load(string path, Type type)

@@ -9,22 +9,12 @@ namespace UnityEngine
     {
         public static float time { get; private set; }
         public static float deltaTime { get; private set; }
-        public static float unscaledTime { get; private set; }
-        public static float unscaledDeltaTime { get; private set; }
-        public static float timeScale { get; set; } = 1f;
         public static int frameCount { get; private set; }
-
-        public static float realtimeSinceStartup
-        {
-            get { return unscaledTime; }
-        }
 
         internal static void Advance(float dt)
         {
             frameCount++;
-            unscaledDeltaTime = dt;
-            unscaledTime += dt;
-            deltaTime = dt * timeScale;
+            deltaTime = dt;
             time += deltaTime;
         }
 
@@ -32,9 +22,6 @@ namespace UnityEngine
         {
             time = 0f;
             deltaTime = 0f;
-            unscaledTime = 0f;
-            unscaledDeltaTime = 0f;
-            timeScale = 1f;
         }
     }
 
@@ -53,11 +40,6 @@ namespace UnityEngine
         public static void LogError(object message)
         {
             Console.Error.WriteLine("Error: " + message);
-        }
-
-        public static void LogException(Exception exception)
-        {
-            Console.Error.WriteLine(exception);
         }
     }
 
@@ -98,16 +80,6 @@ namespace UnityEngine
         public static int Range(int min, int max)
         {
             return max <= min ? min : s_Random.Next(min, max);
-        }
-
-        public static float Range(float min, float max)
-        {
-            return min + (float)s_Random.NextDouble() * (max - min);
-        }
-
-        public static float value
-        {
-            get { return (float)s_Random.NextDouble(); }
         }
     }
 }

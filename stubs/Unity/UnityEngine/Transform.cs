@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (Transform, RectTransform): not the engine itself. Positions add up
-// along the parent chain; rotation and scale do not change positions here.
+// along the parent chain; scale does not change positions here.
 using System.Collections;
 using System.Collections.Generic;
 
@@ -12,30 +12,11 @@ namespace UnityEngine
 
         public Vector3 localPosition { get; set; }
         public Vector3 localScale { get; set; } = Vector3.one;
-        public Quaternion localRotation { get; set; } = Quaternion.identity;
 
         public Vector3 position
         {
             get { return m_Parent == null ? localPosition : m_Parent.position + localPosition; }
             set { localPosition = m_Parent == null ? value : value - m_Parent.position; }
-        }
-
-        public Quaternion rotation
-        {
-            get { return localRotation; }
-            set { localRotation = value; }
-        }
-
-        public Vector3 localEulerAngles
-        {
-            get { return localRotation.eulerAngles; }
-            set { localRotation = Quaternion.Euler(value); }
-        }
-
-        public Vector3 eulerAngles
-        {
-            get { return localEulerAngles; }
-            set { localEulerAngles = value; }
         }
 
         public Transform parent
@@ -98,10 +79,8 @@ namespace UnityEngine
         {
             localPosition = source.localPosition;
             localScale = source.localScale;
-            localRotation = source.localRotation;
             if (this is RectTransform rt && source is RectTransform srt)
             {
-                rt.anchoredPosition = srt.anchoredPosition;
                 rt.sizeDelta = srt.sizeDelta;
             }
         }
@@ -130,11 +109,6 @@ namespace UnityEngine
             return current;
         }
 
-        public int GetSiblingIndex()
-        {
-            return m_Parent == null ? 0 : m_Parent.m_Children.IndexOf(this);
-        }
-
         public void SetSiblingIndex(int index)
         {
             if (m_Parent == null)
@@ -151,23 +125,6 @@ namespace UnityEngine
             SetSiblingIndex(0);
         }
 
-        public void SetAsLastSibling()
-        {
-            SetSiblingIndex(int.MaxValue);
-        }
-
-        public bool IsChildOf(Transform other)
-        {
-            for (Transform t = this; t != null; t = t.m_Parent)
-            {
-                if (t == other)
-                {
-                    return true;
-                }
-            }
-            return false;
-        }
-
         public IEnumerator GetEnumerator()
         {
             return new List<Transform>(m_Children).GetEnumerator();
@@ -176,12 +133,6 @@ namespace UnityEngine
 
     public sealed class RectTransform : Transform
     {
-        public Vector2 anchoredPosition
-        {
-            get { return localPosition; }
-            set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
-        }
-
         public Vector2 sizeDelta { get; set; } = new Vector2(100f, 100f);
 
         public Rect rect
