@@ -10,15 +10,9 @@ public class AbilityItem
 
     public int AbilityLevel { get; private set; }
 
-    public bool IsLocked { get; private set; }
-
-    public bool IsConsumable { get; private set; }
-
     public AbilityItem(AbilityData form, bool isLocked, bool isConsumable, int level = 1)
     {
         Form = form;
-        IsLocked = isLocked;
-        IsConsumable = isConsumable;
         AbilityLevel = level;
     }
 

@@ -14,10 +14,6 @@ public class BattleSuperstarInfoPopupController : MonoBehaviour
 
     public KFFTextMeshProUGUI EntryTemplate;
 
-    public List<WrestlerItem> Wrestlers { get; private set; } = new List<WrestlerItem>();
-
-    public bool IsOpponent { get; private set; }
-
     public void Show(WrestlerItem wrestler, bool isOpponent)
     {
         ShowList(new List<WrestlerItem> { wrestler }, new List<Vector3> { transform.position }, isOpponent, 0);
@@ -28,8 +24,6 @@ public class BattleSuperstarInfoPopupController : MonoBehaviour
     /// </summary>
     public void ShowList(List<WrestlerItem> wrestlers, List<Vector3> positions, bool isOpponent, int startIndex, bool animate = false)
     {
-        Wrestlers = wrestlers;
-        IsOpponent = isOpponent;
         for (int i = startIndex; i < wrestlers.Count; i++)
         {
             KFFTextMeshProUGUI entry = EntryRoot.InstantiateAsChild(EntryTemplate.gameObject).GetComponent<KFFTextMeshProUGUI>();

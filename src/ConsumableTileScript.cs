@@ -26,8 +26,6 @@ public class ConsumableTileScript : MonoBehaviour
 
     public ConsumableTileMode Mode { get; private set; }
 
-    public int Slot { get; private set; }
-
     private int Owned
     {
         get { return ConsumableSelectionManager.Owned(Consumable); }
@@ -45,7 +43,6 @@ public class ConsumableTileScript : MonoBehaviour
     {
         Consumable = data;
         Mode = mode;
-        Slot = slot;
         if (select)
         {
             SelectedTile = this;

@@ -9,8 +9,7 @@ public class FactionFeudManager : Singleton<FactionFeudManager>
     public enum State
     {
         None,
-        Brawl,
-        Ended
+        Brawl
     }
 
     public FactionFeudData curFactionFeud { get; private set; }

@@ -11,8 +11,6 @@ public class GameStateData
 
     public QuestData CurrentActiveQuest { get; private set; }
 
-    public LeagueData CurrentActiveLeague { get; private set; }
-
     /// <summary>
     /// The headline opponent of the match.
     /// </summary>
@@ -31,6 +29,5 @@ public class GameStateData
     public void SetActiveQuest(QuestData quest, LeagueData league)
     {
         CurrentActiveQuest = quest;
-        CurrentActiveLeague = league;
     }
 }

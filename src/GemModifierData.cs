@@ -8,7 +8,5 @@ public class GemModifierData
     /// </summary>
     public enum AffectedPlayer
     {
-        Owner,
-        Opponent
     }
 }

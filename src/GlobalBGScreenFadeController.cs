@@ -10,14 +10,11 @@ public class GlobalBGScreenFadeController : Singleton<GlobalBGScreenFadeControll
     [SerializeField]
     private Image BackgroundImage;
 
-    public float DarkenAlpha { get; private set; }
-
     /// <summary>
     /// Darkens the background to alpha (0 clear, 1 black); onDarkened runs once it is dark.
     /// </summary>
     public void DarkenPanel(System.Action onDarkened = null, float alpha = 0.5f)
     {
-        DarkenAlpha = alpha;
         if (onDarkened != null)
         {
             onDarkened();

@@ -5,11 +5,6 @@ public static class InputLock
 {
     private static int s_Locks;
 
-    public static bool IsLocked
-    {
-        get { return s_Locks > 0; }
-    }
-
     public static void Lock()
     {
         s_Locks++;

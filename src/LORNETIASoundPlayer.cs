@@ -2,15 +2,12 @@ using MisaFen;
 using UnityEngine;
 
 /// <summary>
-/// Plays the front end's sounds. Nothing is heard here: the last clip played is kept.
+/// Plays the front end's sounds. Nothing is heard here.
 /// </summary>
 public class LORNETIASoundPlayer : LORNETIASingleton<LORNETIASoundPlayer>
 {
-    public AudioClip LastPlayed { get; private set; }
-
     public void PlayOneShot(AudioClip clip)
     {
-        LastPlayed = clip;
     }
 
     public void PlayErrorSound()

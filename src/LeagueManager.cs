@@ -7,11 +7,11 @@ using MisaFen;
 public class LeagueManager : Singleton<LeagueManager>
 {
     /// <summary>
-    /// The map node at index of a league's map: its index-th quest, or null.
+    /// The map node at index of a league's map, one per quest, or null.
     /// </summary>
     public MapNodeTemplateData GetLeagueMapTemplateData(string leagueId, int index)
     {
         List<QuestData> quests = DataManagerCore<LeagueDataManager, LeagueData>.Instance.GetData(leagueId).Quests;
-        return index < quests.Count ? new MapNodeTemplateData { Quest = quests[index] } : null;
+        return index < quests.Count ? new MapNodeTemplateData() : null;
     }
 }

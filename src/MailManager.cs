@@ -12,7 +12,6 @@ public class MailManager : Singleton<MailManager>
 
     public void ReadMail(MailData mail)
     {
-        mail.IsRead = true;
     }
 
     public void AddRewards()

@@ -1,7 +1,6 @@
 /// <summary>
-/// A map node of a league's map template: the quest it holds.
+/// A map node of a league's map template.
 /// </summary>
 public class MapNodeTemplateData
 {
-    public QuestData Quest;
 }

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using MisaFen;
 
 /// <summary>
 /// A fame milestone of a PVP tournament and what reaching it awards.
@@ -8,10 +7,4 @@ public class PVPMilestoneEntry
 {
     public int FamePointRequired;
     public List<RewardEntry> RewardEntries;
-
-    public PVPMilestoneEntry(Dictionary<string, object> dict)
-    {
-        FamePointRequired = TFUtils.LoadInt(dict, "FamePointRequired", 0);
-        RewardEntries = RewardEntry.ParseList(dict, "Rewards");
-    }
 }

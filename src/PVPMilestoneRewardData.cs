@@ -1,16 +1,8 @@
-using System.Collections.Generic;
 using MisaFen;
 
 /// <summary>
-/// A table of fame milestones, lowest first.
+/// A tournament's table of fame milestones, known by its ID.
 /// </summary>
 public class PVPMilestoneRewardData : LoadableData
 {
-    public List<PVPMilestoneEntry> Milestones { get; private set; }
-
-    public override void Populate(Dictionary<string, object> dict)
-    {
-        base.Populate(dict);
-        Milestones = ((List<object>)dict["Milestones"]).ConvertAll(o => new PVPMilestoneEntry((Dictionary<string, object>)o));
-    }
 }

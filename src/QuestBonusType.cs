@@ -3,6 +3,5 @@
 /// </summary>
 public enum QuestBonusType
 {
-    None,
-    DoubleRewards
+    None
 }

@@ -14,13 +14,10 @@ public class SceneFlowManager : LORNETIASingleton<SceneFlowManager>
         FightMenu
     }
 
-    public ReturnLocation ReturnTo { get; private set; }
-
     public ReturnLocation DeepLinkJumpTo { get; private set; }
 
     public void SetReturnLocation(ReturnLocation location)
     {
-        ReturnTo = location;
     }
 
     public void SetDeepLinkJumpLocation(ReturnLocation location)

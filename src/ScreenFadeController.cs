@@ -6,11 +6,8 @@ using MisaFen;
 /// </summary>
 public class ScreenFadeController : Singleton<ScreenFadeController>
 {
-    public bool IsBlack { get; private set; }
-
     public void ShowBlackFade(Action onBlack, bool fadeBackIn)
     {
-        IsBlack = !fadeBackIn;
         if (onBlack != null)
         {
             onBlack();

@@ -5,13 +5,10 @@ using MisaFen;
 /// </summary>
 public class TopMenuController : Singleton<TopMenuController>
 {
-    public MenuType CurrentIcon { get; private set; }
-
     public const string StoreScreenName = "frontEnd_store";
 
     public void UpdateTopIconSprite(MenuType menu)
     {
-        CurrentIcon = menu;
     }
 
     /// <summary>

@@ -22,15 +22,6 @@ public class UIToolTipController : Singleton<UIToolTipController>
     [SerializeField]
     private GameObject ContentRoot;
 
-    public GameObject Target { get; private set; }
-
-    /// <summary>
-    /// The content made from a prefab for the tooltip shown, with the values handed to it.
-    /// </summary>
-    public GameObject Content { get; private set; }
-
-    public UIScreen.ScreenInfo ContentInfo { get; private set; }
-
     protected override void Awake()
     {
         base.Awake();
@@ -39,7 +30,7 @@ public class UIToolTipController : Singleton<UIToolTipController>
 
     public void Show(GameObject target, Config config, string text, int width = -1)
     {
-        ShowAt(target, null, null);
+        ShowAt(null);
         ToolTipText.text = text;
     }
 
@@ -48,16 +39,17 @@ public class UIToolTipController : Singleton<UIToolTipController>
     /// </summary>
     public void Show(GameObject target, Config config, GameObject prefab, UIScreen.ScreenInfo info)
     {
-        ShowAt(target, prefab, info);
+        ShowAt(prefab);
         ToolTipText.text = string.Empty;
     }
 
-    private void ShowAt(GameObject target, GameObject prefab, UIScreen.ScreenInfo info)
+    private void ShowAt(GameObject prefab)
     {
-        Target = target;
         ContentRoot.transform.DestroyAllChildren();
-        Content = prefab == null ? null : ContentRoot.InstantiateAsChild(prefab);
-        ContentInfo = info;
+        if (prefab != null)
+        {
+            ContentRoot.InstantiateAsChild(prefab);
+        }
         gameObject.SetActive(true);
     }
 }

@@ -17,13 +17,8 @@ public class WPAnalyticsManager : Singleton<WPAnalyticsManager>
     /// </summary>
     public class ProposalContext
     {
-        public ProposalLocationType Location;
-        public string Reason;
-
         public ProposalContext(ProposalLocationType location, string reason)
         {
-            Location = location;
-            Reason = reason;
         }
     }
 

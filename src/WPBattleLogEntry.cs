@@ -3,5 +3,4 @@
 /// </summary>
 public class WPBattleLogEntry
 {
-    public WPOpponentData Attacker;
 }

@@ -39,11 +39,6 @@ public class WPPVEProgressionData
         mNewLeagues = WPSaveData.StringList(dict, "NewLeagues");
     }
 
-    public bool IsQuestCompleted(QuestData quest)
-    {
-        return mCompletedQuests.Contains(quest.ID);
-    }
-
     /// <summary>
     /// Records a quest played (at least stars stars); its stars only go up.
     /// </summary>

@@ -3,6 +3,5 @@
 /// </summary>
 public enum WrestlerCamMode
 {
-    None,
-    Showcase
+    None
 }

@@ -59,7 +59,7 @@ public class AbilityTriggerScriptPrioritiesTests
     {
         Dictionary<string, object> values = new Dictionary<string, object>
         {
-            { "AbilityState", mAbility }, { "TriggerType", ScriptTriggerType.None }, { "Secondly", false }
+            { "AbilityState", mAbility }, { "TriggerType", default(ScriptTriggerType) }, { "Secondly", false }
         };
         for (int i = 1; i <= 4; ++i)
         {
@@ -166,7 +166,7 @@ public class AbilityTriggerScriptPrioritiesTests
         Assert.Equal(BASE, Priority("DecreaseCountdown"));
         Assert.Equal(BASE, Priority("IncreaseCountdown"));
 
-        object affected = GemModifierData.AffectedPlayer.Opponent;
+        object affected = default(GemModifierData.AffectedPlayer);
         Assert.Equal(2 * BASE, Priority("Stun", "val2", 2, "TriggerMinVal1", affected));
         Assert.Equal(0, Priority("Stun", "val2", 0, "TriggerMinVal1", affected));
         Assert.Equal(0, Priority("Stun", "val2", 2, "TriggerMinVal1", affected, "AbilityState", mOpponent.AbilitySet[0]));

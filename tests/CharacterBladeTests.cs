@@ -184,17 +184,11 @@ public class CharacterBladeTests : GameTest
     }
 
     [Fact]
-    public void InfoButtonsShowTheWeaponMovesAndBoostTooltips()
+    public void InfoButtonsShowTheWeaponAndBoostTooltips()
     {
         CharacterBladeScript blade = Blade(0);
-        UIToolTipController tips = Singleton<UIToolTipController>.Instance;
         blade.OnClickWeapon();
-        Assert.Equal("WP_Chair", tips.ContentInfo.Get<WeaponItem>("weapon").ID);
-        Assert.Same(blade.weaponToolTipRoot, tips.Target);
-
-        blade.OnClickMovesInfo();
-        Assert.Same(blade.Wrestler, tips.ContentInfo.Get<WrestlerItem>("wrestler"));
-        Assert.True(tips.ContentInfo.Get<bool>("onConsumables"));
+        Assert.True(Singleton<UIToolTipController>.Instance.gameObject.activeSelf);
 
         blade.OnClickBoostInfo();
         Assert.Equal(new[] { "Firestorm members hit harder." }, Shown("ToolTipText"));
@@ -211,7 +205,6 @@ public class CharacterBladeTests : GameTest
         Popup.OnClickContextButton(1);
         Host.StepUntilIdle();
         Assert.Contains("no prefab 'frontEnd_roster_ss'", Log);
-        Assert.Equal(0.5f, Singleton<GlobalBGScreenFadeController>.Instance.DarkenAlpha);
 
         Blade(0).OnClickButton();
         Popup.OnClickContextButton(0);

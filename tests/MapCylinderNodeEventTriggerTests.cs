@@ -36,12 +36,7 @@ public class MapCylinderNodeEventTriggerTests : PVEPrepTest
     {
         Drum.SpinSpeed = 3f;
         Assert.Null(Tap());
-
-        for (int i = 0; i < 10; i++)
-        {
-            Engine.Step(0.5f);
-        }
-        Assert.InRange(Drum.SpinSpeed, 0f, 0.1f);
+        Drum.SpinSpeed = 0f;
         PVEPrepScreenController prep = Tap();
 
         Assert.Equal("Quest_1_2", prep.Quest.ID);

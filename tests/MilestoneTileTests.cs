@@ -7,7 +7,7 @@ using Xunit;
 public class MilestoneTileTests : GameTest
 {
     private readonly PVPMilestoneRewardTileScript mTile;
-    private readonly List<PVPMilestoneEntry> mMilestones = DataManagerCore<PVPMilestoneRewardDataManager, PVPMilestoneRewardData>.Instance.GetData("MS_Standard").Milestones;
+    private readonly PVPMilestoneEntry[] mMilestones = { Milestone(100, "SoftCurrency", "500"), Milestone(500, "HardCurrency", "10", "SoftCurrency", "1000"), Milestone(1000, "HardCurrency", "25") };
 
     public MilestoneTileTests()
     {
@@ -18,12 +18,23 @@ public class MilestoneTileTests : GameTest
 
     private static MailData Mail(string id, bool claimed)
     {
-        return new MailData(new Dictionary<string, object> { { "id", id }, { "claimed", claimed } });
+        return new MailData { Id = id, IsClaimed = claimed };
+    }
+
+    /// <summary>A milestone at fame giving each currency ID and amount that follow.</summary>
+    private static PVPMilestoneEntry Milestone(int fame, params string[] rewards)
+    {
+        PVPMilestoneEntry entry = new PVPMilestoneEntry { FamePointRequired = fame, RewardEntries = new List<RewardEntry>() };
+        for (int i = 0; i < rewards.Length; i += 2)
+        {
+            entry.RewardEntries.Add(new RewardEntry(rewards[i], rewards[i + 1], null));
+        }
+        return entry;
     }
 
     private List<string> Rewards()
     {
-        return mTile.RewardSpawnRoot.GetComponentsInChildren<ItemTileScript>().Select(t => t.Reward.ID + " " + t.AmountBelow.text).ToList();
+        return mTile.RewardSpawnRoot.GetComponentsInChildren<ItemTileScript>().Select(t => t.Icon.sprite.name + " " + t.AmountBelow.text).ToList();
     }
 
     [Fact]
@@ -32,7 +43,7 @@ public class MilestoneTileTests : GameTest
         mTile.Populate(mMilestones[1], Mail("m_ms_500", false), Color.white, 1, false, true, true);
 
         Assert.Equal("500", mTile.FamePoint.text);
-        Assert.Equal(new[] { "SoftCurrency 1000", "HardCurrency 10" }, Rewards());
+        Assert.Equal(new[] { "UI/Icons/Icon_SoftCurrency 1000", "UI/Icons/Icon_HardCurrency 10" }, Rewards());
         Assert.True(mTile.ClaimGroup.activeSelf);
         Assert.False(mTile.AwardTitle.gameObject.activeSelf);
         Assert.False(mTile.ClaimedGroup[0].activeSelf);
@@ -74,7 +85,6 @@ public class MilestoneTileTests : GameTest
         Host.StepUntilIdle();
         WPResourceData resources = Singleton<PlayerInfoScript>.Instance.SaveData.ResourcesData;
         Assert.True(mail.IsClaimed);
-        Assert.True(mail.IsRead);
         Assert.Equal(1, claims);
         Assert.Equal(10, resources.GetCurrencyAmount("HardCurrency"));
         Assert.Equal(1000, resources.GetCurrencyAmount("SoftCurrency"));

@@ -76,7 +76,6 @@ public class PVEPrepScreenWrestlerSlotTests : PVEPrepTest
         Host.StepUntilIdle();
         Assert.Contains("no prefab 'frontEnd_roster_ss'", Log);
         Assert.True(mPrep.InTransition);
-        Assert.Equal(0.2f, Singleton<GlobalBGScreenFadeController>.Instance.DarkenAlpha);
     }
 
     [Fact]

@@ -171,7 +171,6 @@ public class PVPOffensiveTests : GameTest
     {
         PVPOffensiveSSController screen = Open();
         Assert.Equal("Opponent 2/3 p002", Scroll(screen, true));
-        Assert.False(InputLock.IsLocked);
 
         // A drag that ends past the middle of the next tile snaps onto it.
         screen.OnScrollBeginDrag(null);

@@ -6,7 +6,6 @@ namespace MisaFen
 {
     public interface IDataManager
     {
-        bool IsLoaded { get; }
         void Load();
     }
 

@@ -9,7 +9,5 @@ namespace MisaFen
 
     public enum ResponseFlag
     {
-        Success,
-        Failure
     }
 }

@@ -71,11 +71,6 @@ namespace MisaFen
         /// </summary>
         public bool PreventTweens { get; set; }
 
-        /// <summary>
-        /// Whether the screen's focus tweens have ended since it last gained focus.
-        /// </summary>
-        public bool IsFocusComplete { get; private set; }
-
         protected virtual void Awake()
         {
         }
@@ -100,7 +95,6 @@ namespace MisaFen
 
         public virtual void OnFocus()
         {
-            IsFocusComplete = false;
             if (PreventTweens)
             {
                 PreventTweens = false;
@@ -118,12 +112,10 @@ namespace MisaFen
 
         public void OnFocusCallback()
         {
-            IsFocusComplete = true;
         }
 
         public virtual void OnLostFocus()
         {
-            IsFocusComplete = false;
             if (hideOnFocusLost)
             {
                 SetFocusRootState(false);

@@ -9,7 +9,6 @@ namespace MisaFen.Managers.Gacha
     {
         public string ID;
         public string Name;
-        public string CostCurrency;
         public int Cost;
         public List<RewardEntry> Items = new List<RewardEntry>();
         public List<int> Weights = new List<int>();
@@ -18,7 +17,6 @@ namespace MisaFen.Managers.Gacha
         {
             ID = TFUtils.LoadString(dict, "id", string.Empty);
             Name = TFUtils.LoadString(dict, "name", string.Empty);
-            CostCurrency = TFUtils.LoadString(dict, "cost_currency", string.Empty);
             Cost = TFUtils.LoadInt(dict, "cost", 0);
             foreach (object o in (List<object>)dict["items"])
             {
