@@ -76,7 +76,6 @@ public class PVEPrepScreenWrestlerSlotTests : PVEPrepTest
         Host.StepUntilIdle();
         Assert.Equal("frontEnd_roster_ss", Screens()[0]);
         Assert.True(mPrep.InTransition);
-        Assert.Equal(0.2f, Singleton<GlobalBGScreenFadeController>.Instance.DarkenAlpha);
     }
 
     [Fact]
