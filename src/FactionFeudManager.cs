@@ -52,4 +52,18 @@ public class FactionFeudManager : Singleton<FactionFeudManager>
             };
         });
     }
+
+    /// <summary>
+    /// Marks the player's own wrestlers that stand on the player's feud teams as in the feud; with inFeud
+    /// false, or without a feud, none.
+    /// </summary>
+    public void MarkPlayerWrestlers(bool inFeud)
+    {
+        FactionFeudMember roster = curAllianceMatchup == null ? null : curPlayerRoster;
+        foreach (WrestlerItem wrestler in Singleton<PlayerInfoScript>.Instance.SaveData.ResourcesData.Wrestlers)
+        {
+            WrestlerItem onTeam = roster == null ? null : roster.Find(wrestler.Form.ID);
+            wrestler.InFactionFeud = inFeud && onTeam != null && !onTeam.isDefeatedFF();
+        }
+    }
 }

@@ -1,9 +1,13 @@
+using MisaFen;
+
 /// <summary>
 /// The match being set up: the teams, the quest and the kind of match.
 /// </summary>
 public class GameStateData
 {
     public const int MaxTeamSize = 5;
+
+    private bool mIsFactionFeud;
 
     public WrestlerItem[] PlayerWrestlers = new WrestlerItem[MaxTeamSize];
 
@@ -24,7 +28,19 @@ public class GameStateData
 
     public bool IsPVP { get; set; }
 
-    public bool IsFactionFeud { get; set; }
+    /// <summary>
+    /// A faction feud match. While one is set up, the player's own wrestlers standing on the player's feud
+    /// teams are marked InFactionFeud, as the prep screen fills and keeps its slot from those.
+    /// </summary>
+    public bool IsFactionFeud
+    {
+        get { return mIsFactionFeud; }
+        set
+        {
+            mIsFactionFeud = value;
+            Singleton<FactionFeudManager>.Instance.MarkPlayerWrestlers(value);
+        }
+    }
 
     public bool IsFightCard { get; set; }
 

@@ -29,9 +29,10 @@ public class RosterHubController : UIScreen
         mSelector = info.TryGet<RosterInventoryController.OnWrestlerSelect>("wrestlerSelector") ?? ModeSelector(info.TryGet<string>("Mode"));
         List<WrestlerItem> assigned = info.TryGet<List<WrestlerItem>>("AssignedSS") ?? new List<WrestlerItem>();
         string required = info.TryGet<string>("RequiredSS");
+        string[] requiredAny = info.TryGet<string[]>("RequiredSSMulti");
         foreach (WrestlerItem wrestler in Singleton<PlayerInfoScript>.Instance.SaveData.ResourcesData.Wrestlers)
         {
-            if (!assigned.Contains(wrestler) && (required == null || wrestler.CanHeFightThisMatch(required)))
+            if (!assigned.Contains(wrestler) && (required == null || wrestler.CanHeFightThisMatch(required)) && (requiredAny == null || System.Array.Exists(requiredAny, wrestler.CanHeFightThisMatch)))
             {
                 mChoices.Add(wrestler);
                 listRoot.InstantiateAsChild(entryTemplate.gameObject).GetComponent<KFFTextMeshProUGUI>().text = LORNETIALocalization.Get(wrestler.Form.Name);
@@ -42,13 +43,13 @@ public class RosterHubController : UIScreen
     }
 
     /// <summary>
-    /// Where a pick goes when the opener passes no callback: booking for the prep screen puts it in the
-    /// prep's selected slot; for the PVP team screen, a defense pick goes to the screen's team being
-    /// edited and an offense pick into the saved offense. Null in the other modes.
+    /// Where a pick goes when the opener passes no callback: booking for the prep screen (a quest, a fight
+    /// card or a feud) puts it in the prep's selected slot; for the PVP team screen, a defense pick goes to
+    /// the screen's team being edited and an offense pick into the saved offense. Null in the other modes.
     /// </summary>
     private static RosterInventoryController.OnWrestlerSelect ModeSelector(string mode)
     {
-        if (mode == RosterInventoryController.MenuMode.Booking.ToString())
+        if (mode == RosterInventoryController.MenuMode.Booking.ToString() || mode == RosterInventoryController.MenuMode.FightCard.ToString() || mode == RosterInventoryController.MenuMode.FactionFeud.ToString())
         {
             return wrestler => Singleton<PlayerInfoScript>.Instance.SaveData.ResourcesData.SetCurrentWrestler(wrestler, Singleton<UIManager>.Instance.GetScreen<PVEPrepScreenController>().SelectedSlot - 1);
         }

@@ -2,7 +2,8 @@ using System.Collections.Generic;
 using MisaFen;
 
 /// <summary>
-/// The player's PVP teams: offense and defense, by slot (null for an empty slot). The save keeps form IDs.
+/// The player's PVP teams: the offense packed, the defense by slot (null for an empty slot). The save keeps
+/// form IDs.
 /// </summary>
 public class WPMultiplayerData
 {
@@ -27,6 +28,7 @@ public class WPMultiplayerData
     public void Resolve(WPResourceData resources)
     {
         OffensiveSS = (OffensiveSS == null ? mOffensiveIDs : IDs(OffensiveSS)).ConvertAll(resources.GetWrestler);
+        Pack(OffensiveSS);
         DefensiveSS = (DefensiveSS == null ? mDefensiveIDs : IDs(DefensiveSS)).ConvertAll(resources.GetWrestler);
     }
 
@@ -52,6 +54,22 @@ public class WPMultiplayerData
     public void SetOffensiveSS(WrestlerItem wrestler, int slot)
     {
         WPSaveData.SetSlot(OffensiveSS, wrestler, slot);
+        Pack(OffensiveSS);
+    }
+
+    /// <summary>
+    /// Drops the empty slots, so the team is packed: a wrestler no longer owned, or a pick past the end,
+    /// leaves no gap.
+    /// </summary>
+    private static void Pack(List<WrestlerItem> team)
+    {
+        for (int i = team.Count - 1; i >= 0; i--)
+        {
+            if (team[i] == null)
+            {
+                team.RemoveAt(i);
+            }
+        }
     }
 
     /// <summary>

@@ -228,7 +228,9 @@ public class CharacterBladeTests : GameTest
         Host.StepUntilIdle();
         Assert.False(Popup.IsActive);
         RosterHubController roster = Assert.IsType<RosterHubController>(Singleton<UIManager>.Instance.TopScreen());
-        roster.OnClickWrestler(1);
+        // Only the Golden Era wrestlers the slot asks for are offered.
+        Assert.Equal(new[] { "Thorn", "Volt" }, Shown("entryTemplate(Clone)"));
+        roster.OnClickWrestler(0);
         Host.StepUntilIdle();
         Assert.Same(mHub, Singleton<UIManager>.Instance.TopScreen());
         Assert.Same(HeroSave.Owned("WR_Thorn"), mHub.currentFightCard.Wrestlers[1]);

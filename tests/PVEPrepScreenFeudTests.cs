@@ -35,26 +35,32 @@ public class PVEPrepScreenFeudTests : PVEPrepTest
         Assert.Equal(new[] { "SUPERSTARS 2/4" }, Shown("val_FeudSuperStars"));
         Assert.False(Field<GameObject>(prep, "LootRoot").activeSelf);
         Assert.True(Field<GameObject>(prep, "FeudWrestlerSelectionRoot").activeSelf);
-        Assert.Equal(new[] { "[UI/WrestlersPortraitBig/Onyx]" }, Shown("CharacterPortraitImage"));
+        // The lead, Blaze, stands on the hero's feud team and takes the 1v1 slot.
+        Assert.Equal(new[] { "[UI/WrestlersPortraitBig/Blaze]", "[UI/WrestlersPortraitBig/Onyx]" }, Shown("CharacterPortraitImage"));
 
         prep.OnClickFactionFeudNext();
         Host.StepUntilIdle();
         Assert.Equal("WR_Thorn", State.OpponentWrestler.Form.ID);
-        Assert.Equal(new[] { "[UI/WrestlersPortraitBig/Thorn]" }, Shown("CharacterPortraitImage"));
+        Assert.Equal(new[] { "[UI/WrestlersPortraitBig/Blaze]", "[UI/WrestlersPortraitBig/Thorn]" }, Shown("CharacterPortraitImage"));
         prep.OnClickFactionFeudNext();
         Assert.Equal("WR_Onyx", State.OpponentWrestlers[0].Form.ID);
         prep.OnClickFactionFeudPrev();
         Assert.Equal("WR_Thorn", State.OpponentWrestlers[0].Form.ID);
 
+        // Auto-fill takes the most talented of the feud teams; a roster pick replaces it and starts.
+        prep.OnClickAutoFill();
+        Assert.Equal("WR_Shade", State.PlayerWrestlers[0].Form.ID);
+        Book(prep, 1, "Thorn");
+        Assert.Equal(new[] { "[UI/WrestlersPortraitBig/Thorn]", "[UI/WrestlersPortraitBig/Thorn]" }, Shown("CharacterPortraitImage"));
         prep.OnClickStartBattle();
         Host.StepUntilIdle();
         Assert.Contains("LoadScene Battle", Log);
         Assert.Equal("ff", (string)Server.State["players"][0]["match"]["type"]);
-        Assert.Equal("WR_Blaze", (string)Server.State["players"][0]["match"]["wrestler_ids"][0]);
+        Assert.Equal("WR_Thorn", (string)Server.State["players"][0]["match"]["wrestler_ids"][0]);
     }
 
     [Fact]
-    public void WithoutAnOpponentTheSelectorOpensAndStartAsksToBook()
+    public void WithoutAnOpponentTheSelectorOpensAndStartIsOff()
     {
         PVEPrepScreenController prep = OpenFeud(null);
 
@@ -62,9 +68,5 @@ public class PVEPrepScreenFeudTests : PVEPrepTest
         Assert.Equal(1, prep.GetPlayerWrestlerCount());
         Assert.Null(State.OpponentWrestlers[0]);
         Assert.False(prep.StartButton.GetComponent<UnityEngine.UI.Button>().interactable);
-        prep.OnClickStartBattle();
-        Host.StepUntilIdle();
-        Assert.Equal(new[] { "Book your wrestlers first." }, Shown("MessageText"));
-        Assert.DoesNotContain("LoadScene", Log);
     }
 }

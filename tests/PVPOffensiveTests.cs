@@ -131,6 +131,25 @@ public class PVPOffensiveTests : GameTest
     }
 
     [Fact]
+    public void AnUnownedMemberLeavesNoGapAndAPickPastTheEndJoinsOnce()
+    {
+        Singleton<PlayerInfoScript>.Instance.SaveData.ResourcesData.Wrestlers.Remove(HeroSave.Owned("WR_Thorn"));
+        PVPOffensiveSSController screen = Open();
+        Assert.Equal(new[] { "WR_Blaze", "WR_Shade", "-", "-", "-" }, Blades(screen));
+
+        Host.Apply(screen, "OnBookButtonPressed:5");
+        ((RosterHubController)Singleton<UIManager>.Instance.TopScreen()).OnClickWrestler(0);
+        Host.StepUntilIdle();
+
+        Assert.Equal(new[] { "WR_Blaze", "WR_Shade", "WR_Tide", "-", "-" }, Blades(screen));
+        // Blaze 217, Shade 320 and Tide 144, each once.
+        Assert.Equal(new[] { "681" }, Shown("TotalTalentValue"));
+        Host.Apply(screen, "OnClickMatchMake");
+        Confirm();
+        Assert.Equal(new[] { "WR_Blaze", "WR_Shade", "WR_Tide" }, Hero["match"]["wrestler_ids"].AsArray().Select(id => (string)id));
+    }
+
+    [Fact]
     public void DefenseIsEditedThenSavedAndSentToTheServer()
     {
         PVPOffensiveSSController screen = Open("isDefensive=true");
