@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using MisaFen;
+using Multiplayer;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -23,9 +24,11 @@ public class FactionRosterTests : GameTest
         return mRoster.GetComponentsInChildren<FactionMemberTileController>().Select(t => t.transform.Find(field).GetComponent<Text>().text).ToList();
     }
 
-    private static Dictionary<string, object> User(string id, string name, int power)
+    /// <summary>The player's client calls route about the user and takes the reply.</summary>
+    private static void Call(string route, string userId)
     {
-        return new Dictionary<string, object> { { "user", new Dictionary<string, object> { { "id", id }, { "name", name }, { "power", power }, { "alliance_id", "f01" } } } };
+        new TFServerOp(route, Singleton<SessionManager>.Instance.theSession, new Dictionary<string, object> { { "user_id", userId } }, null).Execute();
+        Host.StepUntilIdle();
     }
 
     [Fact]
@@ -41,24 +44,25 @@ public class FactionRosterTests : GameTest
     }
 
     [Fact]
-    public void MembershipEventsRedrawTheList()
+    public void ApprovalAndKickByAnOfficerRedrawTheListOnTheNextCall()
     {
-        Singleton<ICMultiplayer>.Instance.ProcessMessage(ICMPMessageType.ADD_ALLIANCE_MEMBER, User("p_new", "Newbie", 30000));
-        Engine.Step();
-        Assert.Equal(new[] { "Rival", "Newbie", "Hero", "Wrestler001", "Rookie" }, Rows("memberName"));
+        PostAs("p_rival", ICUrls.APPROVE_APPLY_ALLIANCE_URL, "p_new");
+        PostAs("p_rival", ICUrls.KICK_MEMBER_URL, "p_rookie");
+        Assert.Equal(4, Rows("memberName").Count);
 
-        Singleton<ICMultiplayer>.Instance.ProcessMessage(ICMPMessageType.KICK_ALLIANCE_MEMBER, new Dictionary<string, object> { { "alliance_id", "f01" }, { "user_id", "p_rookie" } });
-        Engine.Step();
-        Assert.Equal(new[] { "Rival", "Newbie", "Hero", "Wrestler001" }, Rows("memberName"));
+        Call(ICUrls.GET_OPEN_ALLIANCES_URL, null);
+        Assert.Equal(new[] { "Rival", "Hero", "Wrestler001", "Player" }, Rows("memberName"));
     }
 
     [Fact]
-    public void RemovalOfThePlayerOrFromAnotherFactionLeavesTheList()
+    public void LeavingOrARemovalFromAnotherFactionLeavesTheList()
     {
-        Singleton<ICMultiplayer>.Instance.ProcessMessage(ICMPMessageType.REMOVE_ALLIANCE_MEMBER, new Dictionary<string, object> { { "alliance_id", "f01" }, { "user_id", "p_hero" } });
+        Call(ICUrls.LEAVE_ALLIANCE_URL, null);
+        // The server sends no other faction's removals; handed over as one would come.
         Singleton<ICMultiplayer>.Instance.ProcessMessage(ICMPMessageType.REMOVE_ALLIANCE_MEMBER, new Dictionary<string, object> { { "alliance_id", "f02" }, { "user_id", "p002" } });
         Engine.Step();
 
+        Assert.DoesNotContain("p_hero", Singleton<AllianceManager>.Instance.PlayerAlliance.MemberIds);
         Assert.Equal(4, Rows("memberName").Count);
     }
 
@@ -73,13 +77,13 @@ public class FactionRosterTests : GameTest
     }
 
     [Fact]
-    public void RankChangeRepaintsOnlyThatMember()
+    public void PromotionRepaintsOnlyThatMember()
     {
-        Dictionary<string, object> renamed = User("p001", "Champ", 99000);
-        renamed["prev_role"] = "member";
-        Singleton<ICMultiplayer>.Instance.ProcessMessage(ICMPMessageType.SET_MEMBER_RANK, renamed);
+        Server.State["players"].AsArray().First(p => (string)p["id"] == "p001")["name"] = "Champ";
+        Call(ICUrls.PROMOTE_ALLIANCE_MEMBER_URL, "p001");
 
         // Repainted in place: the order and ranks stay until the list is rebuilt.
+        Assert.Equal(1, Singleton<AllianceManager>.Instance.GetAllianceUserData("p001").Role);
         Assert.Equal(new[] { "Rival", "Hero", "Champ", "Rookie" }, Rows("memberName"));
         Assert.Equal(new[] { "1", "2", "3", "4" }, Rows("rank"));
     }

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using MisaFen;
+using Multiplayer;
 using UnityEngine;
 using Xunit;
 
@@ -94,20 +95,6 @@ public class FactionSearchTests : GameTest
     }
 
     [Fact]
-    public void AcceptedJoinOpensTheFactionMenu()
-    {
-        Host.Push(FactionSearchController.PREFAB_NAME);
-        Singleton<ICMultiplayer>.Instance.ProcessMessage(ICMPMessageType.APPROVE_INVITE_TO_ALLIANCE_RECEIVED, new Dictionary<string, object>
-        {
-            { "alliance", new Dictionary<string, object> { { "id", "f02" }, { "name", "Steel Cage Crew" } } },
-        });
-        Host.StepUntilIdle();
-
-        Assert.Equal("Steel Cage Crew", Singleton<AllianceManager>.Instance.PlayerAlliance.Name);
-        Assert.Contains("no screen 'frontEnd_allianceDetail'", Log);
-    }
-
-    [Fact]
     public void TotalTalentTooltipShowsTheFullPower()
     {
         UIScreen screen = Host.Push(FactionSearchController.PREFAB_NAME);
@@ -144,6 +131,19 @@ public class FactionSearchNewPlayerTests : GameTest
         Assert.Equal(new[] { "Join a" }, Shown("titleArtText1"));
         Assert.Equal(new[] { "Faction" }, Shown("titleArtText2"));
         Assert.Equal(20, Shown("factionName").Count);
+    }
+
+    [Fact]
+    public void ApprovedJoinOpensTheFactionMenuOnTheNextCall()
+    {
+        UIScreen screen = Host.Push(FactionSearchController.PREFAB_NAME);
+        PostAs("p_hero", ICUrls.APPROVE_APPLY_ALLIANCE_URL, Singleton<SessionManager>.Instance.PlayerID);
+        Host.StepUntilIdle();
+        Assert.DoesNotContain("frontEnd_allianceDetail", Log);
+
+        Host.Apply(screen, "OnClickSearch");
+        Assert.Equal("Iron Fists", Singleton<AllianceManager>.Instance.PlayerAlliance.Name);
+        Assert.Contains("no screen 'frontEnd_allianceDetail'", Log);
     }
 }
 

@@ -3,7 +3,9 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Net.Http;
 using System.Net.Sockets;
+using MisaFen;
 using UnityEngine;
 
 /// <summary>
@@ -50,6 +52,16 @@ public abstract class GameTest : IDisposable
     {
         string marker = "/" + name + ": ";
         return Host.Describe().Where(l => l.Contains(marker)).Select(l => l.Substring(l.IndexOf(marker) + marker.Length)).ToList();
+    }
+
+    /// <summary>Another player's client calls route about the user, posting as TFServerOp does.</summary>
+    protected void PostAs(string playerId, string route, string userId)
+    {
+        string body = TFUtils.ToJson(new Dictionary<string, object> { { "player_id", playerId }, { "user_id", userId } });
+        using (HttpClient client = new HttpClient())
+        {
+            client.PostAsync(Server.Url + route, new StringContent(body)).Result.EnsureSuccessStatusCode();
+        }
     }
 
     protected static T Field<T>(object owner, string name)

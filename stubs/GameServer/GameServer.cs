@@ -11,10 +11,15 @@ using System.Threading.Tasks;
 
 public partial class GameServer : IDisposable
 {
-    // Message types of the client's ICMPMessageType that the routes answer with.
+    // Message types of the client's ICMPMessageType that the routes answer with or queue.
     private const int CHECK_SESSION_TOKEN = 90;
     private const int GET_PLAYER_ALLIANCE = 201;
+    private const int SET_MEMBER_RANK = 205;
     private const int GET_OPEN_ALLIANCES = 206;
+    private const int APPROVE_INVITE_TO_ALLIANCE_RECEIVED = 218;
+    private const int KICK_ALLIANCE_MEMBER = 221;
+    private const int ADD_ALLIANCE_MEMBER = 222;
+    private const int REMOVE_ALLIANCE_MEMBER = 223;
     private const int DOES_ALLIANCE_EXIST = 250;
     private const int GET_ALL_ALLIANCES_BY_NAME = 260;
     private const int VERIFY_AND_AWARD_PURCHASE = 98;
@@ -81,6 +86,13 @@ public partial class GameServer : IDisposable
             { "ic_syndicate/get_open_syndicates/", GetOpenFactions },
             { "ic_syndicate/get_all_syndicates_by_name/", SearchFactions },
             { "ic_syndicate/does_syndicate_exist/", FactionExists },
+            { "ic_syndicate/approve_application/", ApproveApplication },
+            { "ic_syndicate/leave_syndicate/", LeaveFaction },
+            { "ic_syndicate/kick_member/", KickMember },
+            { "ic_syndicate/promote_syndicate_member/", PromoteMember },
+            { "ic_syndicate/demote_syndicate_member/", DemoteMember },
+            { "ic_syndicate/r12/promote_syndicate_member/", PromoteMember },
+            { "ic_syndicate/r12/demote_syndicate_member/", DemoteMember },
             { "wp_tournament/r6/get_tournaments/", GetTournaments },
             { "wp_tournament/r6/get_pvp/", GetPvp },
             { "ic_mail/claim_mail_rewards/", ClaimMailRewards },
@@ -143,7 +155,9 @@ public partial class GameServer : IDisposable
             }
             lock (mState)
             {
-                reply = handler(request, FindOrAddPlayer((string)request["player_id"]));
+                JsonObject player = FindOrAddPlayer((string)request["player_id"]);
+                reply = handler(request, player);
+                Deliver(player, reply);
             }
         }
         else
@@ -227,10 +241,15 @@ public partial class GameServer : IDisposable
         JsonNode player = Players.FirstOrDefault(p => (string)p["id"] == id);
         if (player == null)
         {
-            player = new JsonObject { ["id"] = id, ["name"] = "Player", ["level"] = 1, ["power"] = 0, ["faction"] = null, ["role"] = 0, ["last_online"] = 0 };
+            player = new JsonObject { ["id"] = id, ["name"] = "Player", ["level"] = 1, ["power"] = 0L, ["faction"] = null, ["role"] = 0, ["last_online"] = 0L };
             Players.Add(player);
         }
         return player.AsObject();
+    }
+
+    private JsonNode FactionOf(JsonObject player)
+    {
+        return Factions.FirstOrDefault(f => (string)f["id"] == (string)player["faction"]);
     }
 
     private List<JsonNode> MembersOf(JsonNode faction)
@@ -274,20 +293,26 @@ public partial class GameServer : IDisposable
         return new JsonObject { ["alliances"] = new JsonArray(factions.ToArray<JsonNode>()) };
     }
 
+    /// <summary>The player's faction and its members ({alliance, members}); a null alliance without one.</summary>
+    private JsonObject PlayerAllianceJson(JsonObject player)
+    {
+        JsonNode faction = FactionOf(player);
+        JsonObject alliance = new JsonObject { ["alliance"] = faction == null ? null : FactionJson(faction) };
+        if (faction != null)
+        {
+            alliance["members"] = new JsonArray(MembersOf(faction).Select(m => (JsonNode)MemberJson(m)).ToArray());
+        }
+        return alliance;
+    }
+
     /// <summary>
     /// Starting a session answers with the player's faction and its members, tournament suspension and
     /// event progress.
     /// </summary>
     private JsonObject StartSession(JsonObject request, JsonObject player)
     {
-        JsonNode faction = Factions.FirstOrDefault(f => (string)f["id"] == (string)player["faction"]);
-        JsonObject alliance = new JsonObject { ["alliance"] = faction == null ? null : FactionJson(faction) };
-        if (faction != null)
-        {
-            alliance["members"] = new JsonArray(MembersOf(faction).Select(m => (JsonNode)MemberJson(m)).ToArray());
-        }
         JsonArray events = new JsonArray(List("rbe_progress").Where(p => (string)p["player"] == (string)player["id"]).Select(p => p.DeepClone()).ToArray());
-        return Reply(true, null, (CHECK_SESSION_TOKEN, new JsonObject()), (GET_PLAYER_ALLIANCE, alliance),
+        return Reply(true, null, (CHECK_SESSION_TOKEN, new JsonObject()), (GET_PLAYER_ALLIANCE, PlayerAllianceJson(player)),
             (GET_BAN_STATUS, new JsonObject { ["tournament_suspended"] = (bool?)player["tournament_suspended"] ?? false }),
             (GET_RULES_BASED_EVENTS_PROGRESS, new JsonObject { ["events"] = events }),
             (GET_FACTION_FEUD, FeudJson(player)));
