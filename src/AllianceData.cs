@@ -30,10 +30,7 @@ public class AllianceData
         RecruitmentStatus = TFUtils.LoadString(dict, "recruitment_status", string.Empty);
         MemberCount = TFUtils.LoadInt(dict, "member_count", 0);
         MaxMemberCount = TFUtils.LoadInt(dict, "max_member_count", 0);
-        if (dict.TryGetValue("member_ids", out object ids) && ids is List<object> list)
-        {
-            MemberIds = list.ConvertAll(o => (string)o);
-        }
+        MemberIds = WPSaveData.StringList(dict, "member_ids");
     }
 
     /// <summary>

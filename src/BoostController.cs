@@ -16,10 +16,14 @@ public class BoostController : Singleton<BoostController>
     /// </summary>
     public void UpdatePreviewBoosts(WrestlerItem[] players, WrestlerItem[] opponents, bool specialMatch)
     {
-        WrestlerItem[][] sides = { players ?? new WrestlerItem[0], opponents ?? new WrestlerItem[0] };
+        WrestlerItem[][] sides = { players, opponents };
         for (int side = 0; side < sides.Length; side++)
         {
             mPreviewBuffs[side].Clear();
+            if (sides[side] == null)
+            {
+                continue;
+            }
             foreach (WrestlerItem wrestler in sides[side])
             {
                 if (wrestler == null)

@@ -21,7 +21,11 @@ public class BoostData : LoadableData
         base.Populate(dict);
         Description = TFUtils.LoadString(dict, "Description", string.Empty);
         Targets = WPSaveData.StringList(dict, "Targets");
-        Modes = WPSaveData.StringList(dict, "Modes").ConvertAll(m => (MatchMode)Enum.Parse(typeof(MatchMode), m));
+        Modes = new List<MatchMode>();
+        foreach (string mode in WPSaveData.StringList(dict, "Modes"))
+        {
+            Modes.Add((MatchMode)Enum.Parse(typeof(MatchMode), mode));
+        }
         Individual = TFUtils.LoadBool(dict, "Individual", false);
         StartTime = DateTime.Parse(TFUtils.LoadString(dict, "Start", "2000-01-01")).ToUniversalTime();
         EndTime = DateTime.Parse(TFUtils.LoadString(dict, "End", "2100-01-01")).ToUniversalTime();

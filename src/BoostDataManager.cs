@@ -24,6 +24,11 @@ public class BoostDataManager : DataManager<BoostDataManager, BoostData>
 
     public static string GetBoostsDescription(List<BoostData> boosts)
     {
-        return string.Join("\n", boosts.ConvertAll(b => LORNETIALocalization.Get(b.Description)));
+        List<string> descriptions = new List<string>();
+        foreach (BoostData boost in boosts)
+        {
+            descriptions.Add(LORNETIALocalization.Get(boost.Description));
+        }
+        return string.Join("\n", descriptions);
     }
 }

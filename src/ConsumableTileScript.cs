@@ -67,6 +67,17 @@ public class ConsumableTileScript : MonoBehaviour
     {
         SelectedMarker.SetActive(SelectedTile == this);
         UselessMarker.SetActive(Consumable != null && !Consumable.IsUseful());
-        AmountText.text = Consumable == null ? string.Empty : (Mode == ConsumableTileMode.EquipSlot ? EquipAmount : Owned).ToString();
+        if (Consumable == null)
+        {
+            AmountText.text = string.Empty;
+        }
+        else if (Mode == ConsumableTileMode.EquipSlot)
+        {
+            AmountText.text = EquipAmount.ToString();
+        }
+        else
+        {
+            AmountText.text = Owned.ToString();
+        }
     }
 }

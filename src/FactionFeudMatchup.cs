@@ -10,7 +10,12 @@ public class FactionFeudMatchup
 
     public FactionFeudMatchup(Dictionary<string, object> dict)
     {
-        members = ((List<object>)dict["members"]).ConvertAll(o => new FactionFeudMember((Dictionary<string, object>)o)).ToArray();
+        List<object> list = (List<object>)dict["members"];
+        members = new FactionFeudMember[list.Count];
+        for (int i = 0; i < list.Count; i++)
+        {
+            members[i] = new FactionFeudMember((Dictionary<string, object>)list[i]);
+        }
     }
 
     public FactionFeudMember GetMemberByID(string memberId)

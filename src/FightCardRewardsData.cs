@@ -14,6 +14,10 @@ public class FightCardRewardsData
 
     public FightCardRewardsData(List<QuestData> quests)
     {
-        Items = quests.ConvertAll(q => new Item { stringID = q.GuaranteedDrop == null ? string.Empty : q.GuaranteedDrop.ID }).ToArray();
+        Items = new Item[quests.Count];
+        for (int i = 0; i < quests.Count; i++)
+        {
+            Items[i] = new Item { stringID = quests[i].GuaranteedDrop == null ? string.Empty : quests[i].GuaranteedDrop.ID };
+        }
     }
 }

@@ -22,7 +22,11 @@ public class HealthInfoGroup : MonoBehaviour
         {
             CharacterBladeScript blade = GetComponentInParent<CharacterBladeScript>();
             PVEPrepScreenWrestlerSlot slot = GetComponentInParent<PVEPrepScreenWrestlerSlot>();
-            return blade != null ? blade.Wrestler : slot != null ? slot.Wrestler : null;
+            if (blade != null)
+            {
+                return blade.Wrestler;
+            }
+            return slot != null ? slot.Wrestler : null;
         }
     }
 

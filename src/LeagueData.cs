@@ -58,6 +58,10 @@ public class LeagueData : LoadableData
         BonusType = TFUtils.LoadEnum(dict, "BonusType", QuestBonusType.None);
         BonusText = TFUtils.LoadString(dict, "BonusText", string.Empty);
         BonusEnd = DateTime.Parse(TFUtils.LoadString(dict, "BonusEnd", "2000-01-01")).ToUniversalTime();
-        FightCardSlots = WPSaveData.Rows(dict, "FightCardSlots").ConvertAll(o => new FightCardSlotRequirement(o));
+        FightCardSlots = new List<FightCardSlotRequirement>();
+        foreach (Dictionary<string, object> row in WPSaveData.Rows(dict, "FightCardSlots"))
+        {
+            FightCardSlots.Add(new FightCardSlotRequirement(row));
+        }
     }
 }

@@ -29,11 +29,11 @@ public class PVPHubController : Singleton<PVPHubController>
         Dictionary<string, object> parameters = new Dictionary<string, object> { { "name", multiplayerName } };
         if (sendDefense)
         {
-            parameters["defense"] = teams.DefensiveSS.FindAll(w => w != null).ConvertAll(w => w.Form.ID);
+            parameters["defense"] = FormIDs(teams.DefensiveSS);
         }
         if (sendOffense)
         {
-            parameters["offense"] = teams.OffensiveSS.FindAll(w => w != null).ConvertAll(w => w.Form.ID);
+            parameters["offense"] = FormIDs(teams.OffensiveSS);
         }
         TFServerOp op = new TFServerOp(Multiplayer.ICUrls.SET_PVP, Singleton<SessionManager>.Instance.theSession, parameters, callback);
         if (blocking)
@@ -42,6 +42,22 @@ public class PVPHubController : Singleton<PVPHubController>
         }
         op.Execute();
         return true;
+    }
+
+    /// <summary>
+    /// The form IDs of a team's wrestlers, empty slots left out.
+    /// </summary>
+    private static List<string> FormIDs(List<WrestlerItem> team)
+    {
+        List<string> ids = new List<string>();
+        foreach (WrestlerItem wrestler in team)
+        {
+            if (wrestler != null)
+            {
+                ids.Add(wrestler.Form.ID);
+            }
+        }
+        return ids;
     }
 
     /// <summary>

@@ -48,13 +48,47 @@ public class QuestData : LoadableData
         League = DataManagerCore<LeagueDataManager, LeagueData>.Instance.GetData(TFUtils.LoadString(dict, "League", null), true);
         LevelName = TFUtils.LoadString(dict, "LevelName", string.Empty);
         PlayerTeamSize = TFUtils.LoadInt(dict, "PlayerTeamSize", 1);
-        QuestRequirements = dict.ContainsKey("Requirements") ? WPSaveData.StringList(dict, "Requirements").ConvertAll(r => string.IsNullOrEmpty(r) ? null : r).ToArray() : null;
-        SetLoadouts = WPSaveData.Rows(dict, "Loadouts").ConvertAll(o => new QuestLoadoutData(o));
+        QuestRequirements = null;
+        if (dict.ContainsKey("Requirements"))
+        {
+            List<string> requirements = WPSaveData.StringList(dict, "Requirements");
+            QuestRequirements = new string[requirements.Count];
+            for (int i = 0; i < requirements.Count; i++)
+            {
+                QuestRequirements[i] = string.IsNullOrEmpty(requirements[i]) ? null : requirements[i];
+            }
+        }
+        SetLoadouts = new List<QuestLoadoutData>();
+        foreach (Dictionary<string, object> row in WPSaveData.Rows(dict, "Loadouts"))
+        {
+            SetLoadouts.Add(new QuestLoadoutData(row));
+        }
         SetLoadout = SetLoadouts.Count > 0 ? SetLoadouts[0] : null;
-        WeightsTables = WPSaveData.Rows(dict, "WeightsTables").ConvertAll(o => new GachaWeightTable(o));
-        GuaranteedDrop = dict.TryGetValue("GuaranteedDrop", out object drop) && drop is Dictionary<string, object> d ? new RewardEntry(d) : null;
+        WeightsTables = new List<GachaWeightTable>();
+        foreach (Dictionary<string, object> row in WPSaveData.Rows(dict, "WeightsTables"))
+        {
+            WeightsTables.Add(new GachaWeightTable(row));
+        }
+        object drop;
+        dict.TryGetValue("GuaranteedDrop", out drop);
+        Dictionary<string, object> dropRow = drop as Dictionary<string, object>;
+        GuaranteedDrop = dropRow == null ? null : new RewardEntry(dropRow);
         SpecialMatchType = TFUtils.LoadBool(dict, "SpecialMatchType", false);
-        mOpponentWaves = dict.TryGetValue("OpponentWaves", out object waves) && waves is List<object> w ? w.ConvertAll(Convert.ToInt32).ToArray() : new[] { Math.Max(SetLoadouts.Count, 1) };
+        object waves;
+        dict.TryGetValue("OpponentWaves", out waves);
+        List<object> waveList = waves as List<object>;
+        if (waveList == null)
+        {
+            mOpponentWaves = new int[] { Math.Max(SetLoadouts.Count, 1) };
+        }
+        else
+        {
+            mOpponentWaves = new int[waveList.Count];
+            for (int i = 0; i < waveList.Count; i++)
+            {
+                mOpponentWaves[i] = Convert.ToInt32(waveList[i]);
+            }
+        }
         Difficulty = TFUtils.LoadEnum(dict, "Difficulty", ContentKind.Normal);
     }
 

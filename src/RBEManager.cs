@@ -23,11 +23,22 @@ public class RBEManager : Singleton<RBEManager>
     public void SetProgress(Dictionary<string, object> progress)
     {
         string eventId = TFUtils.LoadString(progress, "event_id", string.Empty);
-        RBEUser user = GetRBEUser(eventId) ?? new RBEUser { EventID = eventId };
-        user.Score = TFUtils.LoadInt(progress, "score", user.Score);
-        if (progress.TryGetValue("claimed", out object claimed) && claimed is List<object> list)
+        RBEUser user = GetRBEUser(eventId);
+        if (user == null)
         {
-            user.ClaimedIndexes = list.ConvertAll(o => System.Convert.ToInt32(o));
+            user = new RBEUser { EventID = eventId };
+        }
+        user.Score = TFUtils.LoadInt(progress, "score", user.Score);
+        object claimed;
+        progress.TryGetValue("claimed", out claimed);
+        List<object> list = claimed as List<object>;
+        if (list != null)
+        {
+            user.ClaimedIndexes = new List<int>();
+            foreach (object o in list)
+            {
+                user.ClaimedIndexes.Add(System.Convert.ToInt32(o));
+            }
         }
         mUsers[eventId] = user;
     }

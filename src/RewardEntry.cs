@@ -28,11 +28,16 @@ public class RewardEntry
         }
         ID = stringID;
         Amount = string.IsNullOrEmpty(amountText) ? 1 : int.Parse(amountText);
-        IconTexture = iconTexture ?? "UI/Icons/Icon_" + ID;
+        IconTexture = iconTexture == null ? "UI/Icons/Icon_" + ID : iconTexture;
     }
 
     public static List<RewardEntry> ParseList(Dictionary<string, object> dict, string key)
     {
-        return WPSaveData.Rows(dict, key).ConvertAll(o => new RewardEntry(o));
+        List<RewardEntry> entries = new List<RewardEntry>();
+        foreach (Dictionary<string, object> row in WPSaveData.Rows(dict, key))
+        {
+            entries.Add(new RewardEntry(row));
+        }
+        return entries;
     }
 }

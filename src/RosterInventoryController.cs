@@ -24,6 +24,10 @@ public static class RosterInventoryController
     public static MatchMode GetPreMatchMode()
     {
         GameStateData state = Singleton<PlayerInfoScript>.Instance.StateData;
-        return state.IsFactionFeud ? MatchMode.FF : state.IsPVP ? MatchMode.PVP : MatchMode.PVE;
+        if (state.IsFactionFeud)
+        {
+            return MatchMode.FF;
+        }
+        return state.IsPVP ? MatchMode.PVP : MatchMode.PVE;
     }
 }

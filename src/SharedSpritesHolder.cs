@@ -15,7 +15,11 @@ public class SharedSpritesHolder : Singleton<SharedSpritesHolder>
     protected override void Awake()
     {
         base.Awake();
-        ClassIcons = System.Array.ConvertAll(ClassOrder, gem => Resources.Load<Sprite>("UI/ClassIcons/Class" + gem));
+        ClassIcons = new Sprite[ClassOrder.Length];
+        for (int i = 0; i < ClassOrder.Length; i++)
+        {
+            ClassIcons[i] = Resources.Load<Sprite>("UI/ClassIcons/Class" + ClassOrder[i]);
+        }
     }
 
     public Sprite GetWrestlerPortrait(WrestlerItem wrestler)

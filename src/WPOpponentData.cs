@@ -26,9 +26,11 @@ public class WPOpponentData
         currentLeagueName = TFUtils.LoadString(dict, "league", string.Empty);
         rankpointWinDelta = TFUtils.LoadInt(dict, "win_delta", 0);
         rankpointLoseDelta = TFUtils.LoadInt(dict, "lose_delta", 0);
-        if (dict.TryGetValue("wrestlers", out object wrestlers) && wrestlers is List<object> list)
+        List<Dictionary<string, object>> rows = WPSaveData.Rows(dict, "wrestlers");
+        wrestlerData = new WPOpponentWrestlerData[rows.Count];
+        for (int i = 0; i < rows.Count; i++)
         {
-            wrestlerData = list.ConvertAll(o => new WPOpponentWrestlerData((Dictionary<string, object>)o)).ToArray();
+            wrestlerData[i] = new WPOpponentWrestlerData(rows[i]);
         }
         numWrestlers = wrestlerData.Length;
         foreach (WPOpponentWrestlerData wrestler in wrestlerData)

@@ -18,9 +18,11 @@ public class WPOpponentWrestlerData
     {
         ID = TFUtils.LoadString(dict, "id", string.Empty);
         level = TFUtils.LoadInt(dict, "level", 1);
-        if (dict.TryGetValue("cards", out object cardList) && cardList is List<object> list)
+        List<Dictionary<string, object>> rows = WPSaveData.Rows(dict, "cards");
+        cards = new WPOpponentItemInfo[rows.Count];
+        for (int i = 0; i < rows.Count; i++)
         {
-            cards = list.ConvertAll(o => new WPOpponentItemInfo((Dictionary<string, object>)o)).ToArray();
+            cards[i] = new WPOpponentItemInfo(rows[i]);
         }
     }
 }

@@ -53,7 +53,9 @@ public class WPPlayerData
         ActiveTutorialBlock = TFUtils.LoadString(dict, "ActiveTutorialBlock", string.Empty);
         SelectedConsumableIDs = WPSaveData.StringList(dict, "SelectedConsumableIDs");
         DisableWarnings = new bool[MiscParams.WarningCount];
-        List<object> warnings = dict.TryGetValue("DisableWarnings", out object w) ? w as List<object> : null;
+        object w;
+        dict.TryGetValue("DisableWarnings", out w);
+        List<object> warnings = w as List<object>;
         for (int i = 0; warnings != null && i < warnings.Count && i < DisableWarnings.Length; i++)
         {
             DisableWarnings[i] = (bool)warnings[i];

@@ -23,7 +23,11 @@ public class WPResourceData
 
     public WPResourceData(Dictionary<string, object> dict)
     {
-        Wrestlers = WPSaveData.Rows(dict, "Wrestlers").ConvertAll(o => new WrestlerItem(o));
+        Wrestlers = new List<WrestlerItem>();
+        foreach (Dictionary<string, object> row in WPSaveData.Rows(dict, "Wrestlers"))
+        {
+            Wrestlers.Add(new WrestlerItem(row));
+        }
         mCurrentWrestlerIDs = WPSaveData.StringList(dict, "CurrentWrestlers");
         SetCurrencies(WPSaveData.Section(dict, "Currencies"));
     }
@@ -47,7 +51,11 @@ public class WPResourceData
     public WrestlerItem GetCurrentWrestler()
     {
         WrestlerItem current = mCurrentWrestlerIDs.Count > 0 ? GetWrestler(mCurrentWrestlerIDs[0]) : null;
-        return current ?? (Wrestlers.Count > 0 ? Wrestlers[0] : null);
+        if (current != null)
+        {
+            return current;
+        }
+        return Wrestlers.Count > 0 ? Wrestlers[0] : null;
     }
 
     /// <summary>
@@ -113,6 +121,11 @@ public class WPResourceData
 
     public Dictionary<string, object> ToDict()
     {
-        return new Dictionary<string, object> { { "Currencies", mCurrencies }, { "Wrestlers", Wrestlers.ConvertAll(w => w.ToDict()) }, { "CurrentWrestlers", mCurrentWrestlerIDs } };
+        List<Dictionary<string, object>> wrestlers = new List<Dictionary<string, object>>();
+        foreach (WrestlerItem wrestler in Wrestlers)
+        {
+            wrestlers.Add(wrestler.ToDict());
+        }
+        return new Dictionary<string, object> { { "Currencies", mCurrencies }, { "Wrestlers", wrestlers }, { "CurrentWrestlers", mCurrentWrestlerIDs } };
     }
 }

@@ -81,7 +81,8 @@ namespace MisaFen
         /// </summary>
         public TData GetData(string id, bool suppressWarning = false)
         {
-            if (id != null && mDatabase.TryGetValue(id, out TData data))
+            TData data;
+            if (id != null && mDatabase.TryGetValue(id, out data))
             {
                 return data;
             }

@@ -18,7 +18,8 @@ namespace MisaFen
 
         public static string LoadString(Dictionary<string, object> dict, string key, string defaultValue = null)
         {
-            if (dict == null || !dict.TryGetValue(key, out object value) || value == null)
+            object value;
+            if (dict == null || !dict.TryGetValue(key, out value) || value == null)
             {
                 return defaultValue;
             }
@@ -27,11 +28,13 @@ namespace MisaFen
 
         public static bool LoadBool(Dictionary<string, object> dict, string key, bool defaultValue)
         {
-            if (dict == null || !dict.TryGetValue(key, out object value) || value == null)
+            object value;
+            if (dict == null || !dict.TryGetValue(key, out value) || value == null)
             {
                 return defaultValue;
             }
-            if (value is string s)
+            string s = value as string;
+            if (s != null)
             {
                 return s == "1" || s.Equals("true", StringComparison.OrdinalIgnoreCase);
             }
@@ -40,7 +43,8 @@ namespace MisaFen
 
         public static int LoadInt(Dictionary<string, object> dict, string key, int defaultValue = 0)
         {
-            if (dict == null || !dict.TryGetValue(key, out object value) || value == null || value as string == string.Empty)
+            object value;
+            if (dict == null || !dict.TryGetValue(key, out value) || value == null || value as string == string.Empty)
             {
                 return defaultValue;
             }
@@ -49,7 +53,8 @@ namespace MisaFen
 
         public static long LoadLong(Dictionary<string, object> dict, string key, long defaultValue)
         {
-            if (dict == null || !dict.TryGetValue(key, out object value) || value == null || value as string == string.Empty)
+            object value;
+            if (dict == null || !dict.TryGetValue(key, out value) || value == null || value as string == string.Empty)
             {
                 return defaultValue;
             }
@@ -97,7 +102,8 @@ namespace MisaFen
                 case JsonValueKind.String:
                     return e.GetString();
                 case JsonValueKind.Number:
-                    return e.TryGetInt64(out long l) ? (object)l : e.GetDouble();
+                    long l;
+                    return e.TryGetInt64(out l) ? (object)l : e.GetDouble();
                 case JsonValueKind.True:
                     return true;
                 case JsonValueKind.False:

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Linq;
 using UnityEngine;
 
 namespace MisaFen
@@ -87,9 +86,9 @@ namespace MisaFen
         {
             foreach (UIScreen screen in frontEndScreenStack)
             {
-                if (screen is T found)
+                if (screen is T)
                 {
-                    return found;
+                    return (T)screen;
                 }
             }
             return null;
@@ -149,7 +148,16 @@ namespace MisaFen
                 yield break;
             }
             yield return screen.PopRoutine();
-            frontEndScreenStack = new Stack<UIScreen>(Array.FindAll(frontEndScreenStack.ToArray(), s => s != screen).Reverse());
+            UIScreen[] screens = frontEndScreenStack.ToArray();
+            Stack<UIScreen> kept = new Stack<UIScreen>();
+            for (int i = screens.Length - 1; i >= 0; i--)
+            {
+                if (screens[i] != screen)
+                {
+                    kept.Push(screens[i]);
+                }
+            }
+            frontEndScreenStack = kept;
             Destroy(screen.gameObject);
             UIScreen top = TopScreen();
             if (top != null)

@@ -45,7 +45,11 @@ namespace MisaFen
             public T TryGet<T>(string key)
             {
                 object value;
-                return mValues.TryGetValue(key, out value) && value is T t ? t : default(T);
+                if (mValues.TryGetValue(key, out value) && value is T)
+                {
+                    return (T)value;
+                }
+                return default(T);
             }
         }
 

@@ -23,7 +23,10 @@ namespace MisaFen.Managers.Gacha
         {
             Pool = new List<KeyValuePair<RewardEntry, float>>();
             int total = 0;
-            Bag.Weights.ForEach(w => total += w);
+            foreach (int weight in Bag.Weights)
+            {
+                total += weight;
+            }
             for (int i = 0; i < Bag.Items.Count; i++)
             {
                 Pool.Add(new KeyValuePair<RewardEntry, float>(Bag.Items[i], (float)Bag.Weights[i] / total));
