@@ -25,7 +25,12 @@ public class AllianceManager : Singleton<AllianceManager>
 
     public static List<AllianceData> ParseAlliances(Dictionary<string, object> data)
     {
-        return ((List<object>)data["alliances"]).ConvertAll(o => new AllianceData((Dictionary<string, object>)o));
+        List<AllianceData> alliances = new List<AllianceData>();
+        foreach (object o in (List<object>)data["alliances"])
+        {
+            alliances.Add(new AllianceData((Dictionary<string, object>)o));
+        }
+        return alliances;
     }
 
     /// <summary>

@@ -39,17 +39,19 @@ public class FactionFeudManager : Singleton<FactionFeudManager>
         curFactionFeud = new FactionFeudData((Dictionary<string, object>)data["feud"]);
         curAllianceMatchup = new FactionFeudMatchup((Dictionary<string, object>)data["alliance"]);
         curOpponentMatchup = new FactionFeudMatchup((Dictionary<string, object>)data["opponent"]);
-        Claims = ((List<object>)data["claims"]).ConvertAll(o =>
+        List<FactionFeudMember.ClaimData> claims = new List<FactionFeudMember.ClaimData>();
+        foreach (object o in (List<object>)data["claims"])
         {
             Dictionary<string, object> claim = (Dictionary<string, object>)o;
-            return new FactionFeudMember.ClaimData
+            claims.Add(new FactionFeudMember.ClaimData
             {
                 memberId = TFUtils.LoadString(claim, "member_id"),
                 teamId = TFUtils.LoadString(claim, "team_id"),
                 targetMemberId = TFUtils.LoadString(claim, "target_member_id"),
                 targetTeamId = TFUtils.LoadString(claim, "target_team_id"),
-            };
-        });
+            });
+        }
+        Claims = claims;
     }
 
     /// <summary>

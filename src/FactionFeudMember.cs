@@ -36,7 +36,15 @@ public class FactionFeudMember
         {
             Dictionary<string, object> team = (Dictionary<string, object>)teams[t];
             teamIds[t] = TFUtils.LoadString(team, "id", string.Empty);
-            wrestlerTeams[t] = ((List<object>)team["wrestlers"]).ConvertAll(o => o == null ? null : Wrestler((Dictionary<string, object>)o)).ToArray();
+            List<object> wrestlers = (List<object>)team["wrestlers"];
+            wrestlerTeams[t] = new WrestlerItem[wrestlers.Count];
+            for (int w = 0; w < wrestlers.Count; w++)
+            {
+                if (wrestlers[w] != null)
+                {
+                    wrestlerTeams[t][w] = Wrestler((Dictionary<string, object>)wrestlers[w]);
+                }
+            }
         }
     }
 
@@ -124,7 +132,18 @@ public class FactionFeudMember
             return null;
         }
         int index = current == null ? -1 : standing.FindIndex(w => w.Form.ID == current.Form.ID);
-        index = next ? index + 1 : (index < 0 ? standing.Count - 1 : index - 1);
+        if (next)
+        {
+            index = index + 1;
+        }
+        else if (index < 0)
+        {
+            index = standing.Count - 1;
+        }
+        else
+        {
+            index = index - 1;
+        }
         return standing[(index + standing.Count) % standing.Count];
     }
 

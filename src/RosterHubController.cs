@@ -26,8 +26,16 @@ public class RosterHubController : UIScreen
 
     public override IEnumerator PushRoutine(ScreenInfo info)
     {
-        mSelector = info.TryGet<RosterInventoryController.OnWrestlerSelect>("wrestlerSelector") ?? ModeSelector(info.TryGet<string>("Mode"));
-        List<WrestlerItem> assigned = info.TryGet<List<WrestlerItem>>("AssignedSS") ?? new List<WrestlerItem>();
+        mSelector = info.TryGet<RosterInventoryController.OnWrestlerSelect>("wrestlerSelector");
+        if (mSelector == null)
+        {
+            mSelector = ModeSelector(info.TryGet<string>("Mode"));
+        }
+        List<WrestlerItem> assigned = info.TryGet<List<WrestlerItem>>("AssignedSS");
+        if (assigned == null)
+        {
+            assigned = new List<WrestlerItem>();
+        }
         string required = info.TryGet<string>("RequiredSS");
         string[] requiredAny = info.TryGet<string[]>("RequiredSSMulti");
         foreach (WrestlerItem wrestler in Singleton<PlayerInfoScript>.Instance.SaveData.ResourcesData.Wrestlers)

@@ -27,9 +27,21 @@ public class WPMultiplayerData
     /// </summary>
     public void Resolve(WPResourceData resources)
     {
-        OffensiveSS = (OffensiveSS == null ? mOffensiveIDs : IDs(OffensiveSS)).ConvertAll(resources.GetWrestler);
+        List<string> ids = OffensiveSS == null ? mOffensiveIDs : IDs(OffensiveSS);
+        OffensiveSS = Wrestlers(ids, resources);
         Pack(OffensiveSS);
-        DefensiveSS = (DefensiveSS == null ? mDefensiveIDs : IDs(DefensiveSS)).ConvertAll(resources.GetWrestler);
+        ids = DefensiveSS == null ? mDefensiveIDs : IDs(DefensiveSS);
+        DefensiveSS = Wrestlers(ids, resources);
+    }
+
+    private static List<WrestlerItem> Wrestlers(List<string> ids, WPResourceData resources)
+    {
+        List<WrestlerItem> team = new List<WrestlerItem>();
+        foreach (string id in ids)
+        {
+            team.Add(resources.GetWrestler(id));
+        }
+        return team;
     }
 
     public Dictionary<string, object> ToDict()
@@ -43,7 +55,12 @@ public class WPMultiplayerData
 
     private static List<string> IDs(List<WrestlerItem> team)
     {
-        return team.ConvertAll(w => w == null ? null : w.Form.ID);
+        List<string> ids = new List<string>();
+        foreach (WrestlerItem wrestler in team)
+        {
+            ids.Add(wrestler == null ? null : wrestler.Form.ID);
+        }
+        return ids;
     }
 
     public void SetDefensiveSS(WrestlerItem wrestler, int slot)

@@ -38,7 +38,12 @@ public class WPSaveData
     /// </summary>
     public static Dictionary<string, object> Section(Dictionary<string, object> dict, string key)
     {
-        return dict.TryGetValue(key, out object section) && section is Dictionary<string, object> d ? d : new Dictionary<string, object>();
+        object section;
+        if (dict.TryGetValue(key, out section) && section is Dictionary<string, object>)
+        {
+            return (Dictionary<string, object>)section;
+        }
+        return new Dictionary<string, object>();
     }
 
     /// <summary>
@@ -58,11 +63,25 @@ public class WPSaveData
     /// </summary>
     public static List<Dictionary<string, object>> Rows(Dictionary<string, object> dict, string key)
     {
-        return dict.TryGetValue(key, out object list) && list is List<object> l ? l.ConvertAll(o => (Dictionary<string, object>)o) : new List<Dictionary<string, object>>();
+        return ListOf<Dictionary<string, object>>(dict, key);
     }
 
     public static List<string> StringList(Dictionary<string, object> dict, string key)
     {
-        return dict.TryGetValue(key, out object list) && list is List<object> l ? l.ConvertAll(o => (string)o) : new List<string>();
+        return ListOf<string>(dict, key);
+    }
+
+    private static List<T> ListOf<T>(Dictionary<string, object> dict, string key) where T : class
+    {
+        List<T> items = new List<T>();
+        object list;
+        if (dict.TryGetValue(key, out list) && list is List<object>)
+        {
+            foreach (object o in (List<object>)list)
+            {
+                items.Add((T)o);
+            }
+        }
+        return items;
     }
 }

@@ -44,7 +44,11 @@ public class WrestlerItem
         Form = form;
         UniqueId = Guid.NewGuid().ToString("N");
         Level = Math.Max(level, 1);
-        AbilitySet = form.AbilityIDs.ConvertAll(id => new AbilityItem(DataManagerCore<AbilityDataManager, AbilityData>.Instance.GetData(id), false, false)).ToArray();
+        AbilitySet = new AbilityItem[form.AbilityIDs.Count];
+        for (int i = 0; i < AbilitySet.Length; i++)
+        {
+            AbilitySet[i] = new AbilityItem(DataManagerCore<AbilityDataManager, AbilityData>.Instance.GetData(form.AbilityIDs[i]), false, false);
+        }
         mCurrentHP = HP;
     }
 
@@ -85,19 +89,26 @@ public class WrestlerItem
         TrainerCount = TFUtils.LoadInt(dict, "TrainerCount", 0);
         mCurrentHP = TFUtils.LoadInt(dict, "CurrentHP", HP);
         HPUpdatedTime = (uint)TFUtils.LoadLong(dict, "HPUpdatedTime", 0L);
-        List<object> levels = dict.TryGetValue("AbilityLevels", out object l) ? l as List<object> : null;
+        object l;
+        List<object> levels = dict.TryGetValue("AbilityLevels", out l) ? l as List<object> : null;
         for (int i = 0; levels != null && i < levels.Count && i < AbilitySet.Length; i++)
         {
             AbilitySet[i] = new AbilityItem(AbilitySet[i].Form, false, false, Convert.ToInt32(levels[i]));
         }
-        if (dict.TryGetValue("Weapon", out object weapon) && weapon is Dictionary<string, object> w)
+        object weapon;
+        if (dict.TryGetValue("Weapon", out weapon) && weapon is Dictionary<string, object>)
         {
-            mWeapon = new WeaponItem(w);
+            mWeapon = new WeaponItem((Dictionary<string, object>)weapon);
         }
     }
 
     public Dictionary<string, object> ToDict()
     {
+        int[] abilityLevels = new int[AbilitySet.Length];
+        for (int i = 0; i < AbilitySet.Length; i++)
+        {
+            abilityLevels[i] = AbilitySet[i].AbilityLevel;
+        }
         return new Dictionary<string, object>
         {
             { "UniqueId", UniqueId },
@@ -107,7 +118,7 @@ public class WrestlerItem
             { "TrainerCount", TrainerCount },
             { "CurrentHP", mCurrentHP },
             { "HPUpdatedTime", HPUpdatedTime },
-            { "AbilityLevels", Array.ConvertAll(AbilitySet, a => a.AbilityLevel) },
+            { "AbilityLevels", abilityLevels },
             { "Weapon", mWeapon == null ? null : mWeapon.ToDict() },
         };
     }

@@ -240,7 +240,12 @@ namespace MisaFen
                 case ICMPMessageType.REQUEST_OPPONENTS:
                     if (data.ContainsKey("opponents"))
                     {
-                        Singleton<PVPHubController>.Instance.RequestedOpponents = ((List<object>)data["opponents"]).ConvertAll(o => new WPOpponentData((Dictionary<string, object>)o));
+                        List<WPOpponentData> opponents = new List<WPOpponentData>();
+                        foreach (object o in (List<object>)data["opponents"])
+                        {
+                            opponents.Add(new WPOpponentData((Dictionary<string, object>)o));
+                        }
+                        Singleton<PVPHubController>.Instance.RequestedOpponents = opponents;
                     }
                     break;
                 case ICMPMessageType.MATCH_START:
@@ -274,9 +279,10 @@ namespace MisaFen
                     Singleton<UserSuspensionManager>.Instance.TournamentSuspended = TFUtils.LoadBool(data, "tournament_suspended", false);
                     break;
             }
-            if (data != null && data.TryGetValue("currencies", out object currencies) && currencies is Dictionary<string, object> amounts)
+            object currencies;
+            if (data != null && data.TryGetValue("currencies", out currencies) && currencies is Dictionary<string, object>)
             {
-                Singleton<PlayerInfoScript>.Instance.SaveData.ResourcesData.SetCurrencies(amounts);
+                Singleton<PlayerInfoScript>.Instance.SaveData.ResourcesData.SetCurrencies((Dictionary<string, object>)currencies);
             }
             mResponses[messageType] = new ICMessageResponse(TFUtils.LoadInt(data, "error_code", 0), true, data);
             foreach (Block block in mBlocks.ToArray())
