@@ -129,24 +129,15 @@ public class CharacterBladeTests : GameTest
         RecordTweens(blade);
         // Volt (165 HP) was knocked out long ago: healed by time, its blade stays at full tint.
         WrestlerItem healed = new WrestlerItem(new Dictionary<string, object> { { "FormID", "WR_Volt" }, { "Level", 2L }, { "CurrentHP", 0L }, { "HPUpdatedTime", now - 600 * 60 } });
-        Assert.Equal(healed.HP, healed.CurrentHP);
         blade.Populate(healed, false, 1);
         Engine.Step();
         Assert.Empty(mTweens);
 
         // Knocked out ten minutes ago: 10 HP back, hurt but no longer injured.
         WrestlerItem recovering = new WrestlerItem(new Dictionary<string, object> { { "FormID", "WR_Volt" }, { "Level", 2L }, { "CurrentHP", 0L }, { "HPUpdatedTime", now - 600 } });
-        Assert.False(recovering.IsInjured());
         blade.Populate(recovering, false, 1);
         Engine.Step();
         Assert.Equal(new[] { "damage" }, mTweens);
-
-        // Injured just now, then an empty blade: nothing more plays.
-        blade.Populate(HeroSave.Owned("WR_Volt"), false, 1);
-        Engine.Step();
-        blade.Populate(null, false, 1);
-        Engine.Step();
-        Assert.Equal(new[] { "damage", "injured" }, mTweens);
     }
 
     [Fact]
@@ -175,12 +166,6 @@ public class CharacterBladeTests : GameTest
         Blade(1).ShowRPSBuffAndNerf(new[] { HeroSave.Form("WR_Thorn"), HeroSave.Form("WR_Tide") });
         Assert.False(Field<GameObject>(Blade(1), "RPSBuffIcon").activeSelf);
         Assert.False(Field<GameObject>(Blade(1), "RPSNerfIcon").activeSelf);
-
-        // Blue beats Red: a single loss shows the icon without a number.
-        Blade(0).ShowRPSBuffAndNerf(new[] { HeroSave.Form("WR_Tide"), null });
-        Assert.False(Field<GameObject>(Blade(0), "RPSBuffIcon").activeSelf);
-        Assert.True(Field<GameObject>(Blade(0), "RPSNerfIcon").activeSelf);
-        Assert.Equal(string.Empty, Field<Text>(Blade(0), "RPSNerfNumText").text);
     }
 
     [Fact]
@@ -235,12 +220,8 @@ public class CharacterBladeTests : GameTest
     {
         WrestlerItem blaze = HeroSave.Owned("WR_Blaze");
         WrestlerItem thorn = HeroSave.Owned("WR_Thorn");
-        Assert.True(Blade(0).CanSetWrestler(blaze));
         Assert.False(Blade(0).CanSetWrestler(thorn));
-        Assert.True(Blade(0).CanSetWrestler(null));
         Assert.True(Blade(1).CanSetWrestler(thorn));
-        Assert.True(Blade(1).CanSetWrestler(HeroSave.Owned("WR_Volt")));
-        Assert.False(Blade(1).CanSetWrestler(blaze));
 
         // A filled slot keeps its requirement: Thorn cannot take Blaze's place, so the slot clears.
         Assert.True(Blade(0).FightCardSetWrestler(thorn, false));

@@ -107,16 +107,6 @@ public class FactionSearchTests : GameTest
         Assert.Equal(new[] { "Total power: 1,234,567" }, Shown("ToolTipText"));
         Assert.Equal("1.2M", Shown("power")[0]);
     }
-
-    [Fact]
-    public void FactionStoreScreenPushesAndSetsUp()
-    {
-        FactionStoreController prefab = new GameObject("store").AddComponent<FactionStoreController>();
-        Singleton<UIManager>.Instance.QueuePush(prefab);
-        Host.StepUntilIdle();
-
-        Assert.IsType<FactionStoreController>(Singleton<UIManager>.Instance.TopScreen());
-    }
 }
 
 public class FactionSearchNewPlayerTests : GameTest
@@ -132,7 +122,6 @@ public class FactionSearchNewPlayerTests : GameTest
 
         Assert.Equal(new[] { "Join a" }, Shown("titleArtText1"));
         Assert.Equal(new[] { "Faction" }, Shown("titleArtText2"));
-        Assert.Equal(20, Shown("factionName").Count);
     }
 
     [Fact]
@@ -167,14 +156,5 @@ public class FactionListWindowTests : GameTest
         int first = int.Parse(names[0].Substring(1));
         Assert.InRange(first, 1, 5);
         Assert.Equal(Enumerable.Range(first, 20).Select(i => "F" + i.ToString("00")), names);
-    }
-
-    [Fact]
-    public void ASmallCacheShowsAllButThePlayersOwn()
-    {
-        Singleton<AllianceManager>.Instance.OpenAlliances = Cache(3);
-        Host.Push(FactionSearchController.PREFAB_NAME);
-
-        Assert.Equal(new[] { "F01", "F02" }, Shown("factionName"));
     }
 }

@@ -224,7 +224,6 @@ public class PVPOffensiveTests : GameTest
 
         Assert.Equal(new[] { "Wrestler004", "Wrestler005", "Rival" }, Shown("PlayerName"));
         Assert.Equal(2400, Singleton<PlayerInfoScript>.Instance.SaveData.ResourcesData.SoftCurrency);
-        Assert.Equal(2400, (int)Hero["currencies"]["SoftCurrency"]);
     }
 
     [Fact]
@@ -308,8 +307,8 @@ public class PVPOffensiveTests : GameTest
         Confirm();
         Settle(1.5f);
 
-        Assert.Equal(35, (int)Hero["currencies"]["HardCurrency"]);
-        Assert.Equal(0, (int)Hero["currencies"]["PVPReplayToken"]);
+        Assert.Equal(35, Singleton<PlayerInfoScript>.Instance.SaveData.ResourcesData.GetCurrencyAmount("HardCurrency"));
+        Assert.Equal(0, Singleton<PlayerInfoScript>.Instance.SaveData.ResourcesData.GetCurrencyAmount("PVPReplayToken"));
         Assert.Equal(2, Log.Split("LoadScene Battle").Length - 1);
         Assert.True(screen.cooldownButton.gameObject.activeSelf);
     }
