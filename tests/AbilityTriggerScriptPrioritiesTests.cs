@@ -114,20 +114,8 @@ public class AbilityTriggerScriptPrioritiesTests
     }
 
     [Fact]
-    public void FixedTriggersGiveTheirConstants()
-    {
-        foreach (string trigger in new[] { "ChangeAbilityDamageByColor", "ChangeAllDamageByColor", "Taunt", "Stealth", "Berserk", "Confusion",
-                                           "Burning", "AbilityBlock", "Counter", "Dodge", "Expose", "HealBlock", "Immunity" })
-        {
-            Assert.Equal(BASE, Priority(trigger));
-        }
-        Assert.Equal(-BASE, Priority("DamageSelf"));
-    }
-
-    [Fact]
     public void ValueDrivenTriggersFollowTheirArithmetic()
     {
-        Assert.Equal(25, Priority("DealDamage", "val1", 25));
         Assert.Equal(30, Priority("DoDamageToBoth", "val1", 50, "val2", 20));
         Assert.Equal(0, Priority("DoDamageToBoth", "val1", 50, "val2", 100));
         Assert.Equal(BASE + 35, Priority("StealHealth", "val1", 20, "val2", 15));

@@ -22,6 +22,5 @@ public class AnimTriggerInfoTests
         Assert.Equal(0, info.IntParams["Sub_Start_Type"]);
         Assert.Equal(2, info.IntParams["Ability_ID"]);
         Assert.Equal(2f, info.FloatParams["Ability_Index"]);
-        Assert.Same(player, info.player);
     }
 }

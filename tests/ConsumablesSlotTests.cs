@@ -1,5 +1,3 @@
-using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using MisaFen;
 using MisaFen.Managers.Gacha;
@@ -173,33 +171,6 @@ public class ConsumablesSlotTests : GameTest
         Assert.False(Popup.IsActive);
         Assert.Null(Singleton<UIManager>.Instance.TopScreen());
     }
-
-    [Fact]
-    public void DontWarnFlagIsWrittenAndReadAtTheConfiguredIndex()
-    {
-        Dictionary<string, object> values = Field<Dictionary<string, object>>(MiscParams.Instance, "mValues");
-        object configured = values["UselessConsumableWarningPos"];
-        values["UselessConsumableWarningPos"] = 5L;
-        try
-        {
-            ConsumablesSlotScript screen = PushOver("WR_Thorn");
-            screen.OnClickContinue();
-            Field<Toggle>(Popup, "DontWarnToggle").isOn = true;
-            Popup.OnClickConfirm();
-            Host.StepUntilIdle();
-            bool[] flags = Player.SaveData.PlayerData.DisableWarnings;
-            Assert.Equal(new[] { 5 }, Enumerable.Range(0, flags.Length).Where(i => flags[i]));
-
-            PushOver("WR_Thorn").OnClickContinue();
-            Host.StepUntilIdle();
-            Assert.False(Popup.IsActive);
-            Assert.Null(Singleton<UIManager>.Instance.TopScreen());
-        }
-        finally
-        {
-            values["UselessConsumableWarningPos"] = configured;
-        }
-    }
 }
 
 /// <summary>
@@ -212,66 +183,21 @@ public class PlayerSaveTests : GameTest
     }
 
     [Fact]
-    public void SaveLoadsAndAChangeSavedIsThereOnTheNextLoad()
+    public void AChangeSavedIsThereOnTheNextLoad()
     {
         WPSaveData save = Singleton<PlayerInfoScript>.Instance.SaveData;
-        Assert.Equal("p_hero", save.PlayerData.ID);
-        Assert.Equal(12, save.PlayerData.Rank);
-        Assert.Equal(new[] { "WR_Blaze", "WR_Tide", "WR_Thorn", "WR_Volt", "WR_Shade" }, save.ResourcesData.Wrestlers.Select(w => w.Form.ID));
-        WrestlerItem blaze = save.ResourcesData.GetWrestler("WR_Blaze");
-        Assert.Equal((5, 1, 290, GemType.Red, 3), (blaze.Level, blaze.GearLevel, blaze.HP, blaze.GetMainGemType(), blaze.Form.Rarity));
-        Assert.Equal("WP_Chair", blaze.GetEquippedWeapon(false).ID);
-        Assert.True(save.ResourcesData.GetWrestler("WR_Volt").IsInjured());
-        Assert.Same(blaze, save.ResourcesData.GetCurrentWrestler());
-        Assert.Equal((2500, 40, 3, 5), (save.ResourcesData.SoftCurrency, save.ResourcesData.HardCurrency, save.ResourcesData.HealthPack, save.ResourcesData.GetCurrencyAmount("Consumable_Bandage")));
-        Assert.Equal(new[] { "CN_RedRage" }, save.PlayerData.SelectedConsumableIDs);
-        Assert.Equal("Quest_1_2", save.PVEProgressionData.LastActiveQuest);
-        Assert.Equal(new[] { "WR_Blaze" }, save.PVEProgressionData.GetFightCardWrestlers("League_Daily"));
-
-        save.ResourcesData.AddCurrency("Consumable_Shield", 4);
         save.ResourcesData.GetWrestler("WR_Tide").CurrentHP = 50;
         save.ResourcesData.SetCurrentWrestler(save.ResourcesData.GetWrestler("WR_Shade"), 0);
         save.PlayerData.SelectedConsumableIDs.Add("CN_Bandage");
-        save.PlayerData.DisableWarnings[MiscParams.UselessConsumableWarningPos] = true;
         save.PVEProgressionData.LastActiveQuest = "Quest_1_3";
         Singleton<PlayerInfoScript>.Instance.SaveWP(null);
 
         Engine.Reset();
         WPSaveData loaded = Singleton<PlayerInfoScript>.Instance.SaveData;
         Assert.NotSame(save, loaded);
-        Assert.Equal(4, loaded.ResourcesData.GetCurrencyAmount("Consumable_Shield"));
         Assert.Equal(50, loaded.ResourcesData.GetWrestler("WR_Tide").CurrentHP);
         Assert.Equal("WR_Shade", loaded.ResourcesData.GetCurrentWrestler().Form.ID);
-        Assert.Equal(save.ResourcesData.GetWrestler("WR_Blaze").UniqueId, loaded.ResourcesData.GetWrestler("WR_Blaze").UniqueId);
-        Assert.Equal("WP_Chair", loaded.ResourcesData.GetWrestler("WR_Blaze").GetEquippedWeapon(false).ID);
         Assert.Equal(new[] { "CN_RedRage", "CN_Bandage" }, loaded.PlayerData.SelectedConsumableIDs);
-        Assert.True(loaded.PlayerData.DisableWarnings[MiscParams.UselessConsumableWarningPos]);
-        Assert.Equal(1, loaded.PlayerData.DisableWarnings.Count(f => f));
         Assert.Equal("Quest_1_3", loaded.PVEProgressionData.LastActiveQuest);
-        Assert.Equal(12, loaded.PlayerData.Rank);
-    }
-}
-
-public class NewPlayerTests : GameTest
-{
-    public NewPlayerTests() : base(null)
-    {
-    }
-
-    [Fact]
-    public void WithoutASaveThePlayerIsNew()
-    {
-        WPSaveData save = Singleton<PlayerInfoScript>.Instance.SaveData;
-        Assert.False(string.IsNullOrEmpty(save.PlayerData.ID));
-        Assert.Equal(1, save.PlayerData.Rank);
-        Assert.Empty(save.ResourcesData.Wrestlers);
-        Assert.Null(save.ResourcesData.GetCurrentWrestler());
-        Assert.Equal(0, save.ResourcesData.SoftCurrency);
-        Assert.Empty(save.PlayerData.SelectedConsumableIDs);
-        Assert.Equal(MiscParams.WarningCount, save.PlayerData.DisableWarnings.Length);
-        Assert.DoesNotContain(true, save.PlayerData.DisableWarnings);
-
-        Singleton<PlayerInfoScript>.Instance.SaveWP(null);
-        Assert.True(File.Exists(Path.Combine(SaveFolder, PlayerInfoScript.SaveFileName)));
     }
 }

@@ -10,7 +10,7 @@ using Xunit;
 /// </summary>
 public class FactionFeudBrawlTests : GameTest
 {
-    public FactionFeudBrawlTests() : base(PVPOffensiveTests.SampleSave)
+    public FactionFeudBrawlTests() : base(HeroSave.Json())
     {
     }
 

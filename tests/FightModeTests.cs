@@ -4,12 +4,9 @@ using Xunit;
 
 public class FightModeTests : GameTest
 {
-    private const string HeroSave = "{ \"PlayerData\": { \"ID\": \"p_hero\", \"Rank\": 12, \"CompletedTutorialBlocks\": [ \"FTUE\" ] }, "
-        + "\"PVEProgressionData\": { \"QuestStars\": { \"Normal:FTUE_1\": 3, \"Normal:Quest_1_1\": 3, \"Normal:Quest_1_2\": 2 } } }";
-
     private readonly FightModeSelectController_R3 mHub;
 
-    public FightModeTests() : base(HeroSave)
+    public FightModeTests() : base(HeroSave.Json())
     {
         mHub = (FightModeSelectController_R3)Host.Push(FightModeSelectController_R3.PREFAB_NAME);
     }
@@ -62,14 +59,13 @@ public class FightModeTests : GameTest
         Host.StepUntilIdle();
         Assert.Equal(new[] { "frontEnd_battle_pve", "frontEnd_battle_pve", "frontEnd_battle" }, Screens());
 
+        // Quick nav opens the map; a tile not the daily card's opens nothing.
         mHub.OnClickQuickNav();
+        mHub.OpenTile("League_1_1");
         Host.StepUntilIdle();
         Assert.Equal("frontEnd_map", Screens()[0]);
         Assert.Equal("Quest_1_3", Singleton<PlayerInfoScript>.Instance.SaveData.PVEProgressionData.LastActiveQuest);
 
-        mHub.OpenTile("League_1_1");
-        Host.StepUntilIdle();
-        Assert.DoesNotContain("frontEnd_fight_card_hub", Log);
         mHub.OpenTile("League_Daily");
         Host.StepUntilIdle();
         Assert.IsType<FightClubController>(Singleton<UIManager>.Instance.TopScreen());

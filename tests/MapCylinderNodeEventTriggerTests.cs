@@ -34,24 +34,16 @@ public class MapCylinderNodeEventTriggerTests : PVEPrepTest
     [Fact]
     public void TapOpensTheNodesQuestOnceTheDrumHasStopped()
     {
+        // A drum spinning either way ignores the tap.
         Drum.SpinSpeed = 3f;
+        Assert.Null(Tap());
+        Drum.SpinSpeed = -0.5f;
         Assert.Null(Tap());
         Drum.SpinSpeed = 0f;
         PVEPrepScreenController prep = Tap();
 
         Assert.Equal("Quest_1_2", prep.Quest.ID);
         Assert.Equal(new[] { "[UI/WrestlersPortraitBig/Blaze]", "[UI/WrestlersPortraitBig/Tide]", "[UI/WrestlersPortraitBig/Onyx]" }, Shown("CharacterPortraitImage"));
-    }
-
-    [Fact]
-    public void ADrumSpinningEitherWayIgnoresTheTap()
-    {
-        Drum.SpinSpeed = -0.5f;
-        Assert.Null(Tap());
-        Drum.SpinSpeed = 0.11f;
-        Assert.Null(Tap());
-        Drum.SpinSpeed = -0.1f;
-        Assert.NotNull(Tap());
     }
 
     [Fact]

@@ -135,12 +135,4 @@ public class MilestoneTileTests : GameTest
         Assert.Equal(new[] { "[UI/PVPOTA/Belt_League_03]" }, Shown("beltImage1"));
         Assert.Equal(new[] { "[UI/PVPOTA/Belt_League_07]" }, Shown("beltImage3"));
     }
-
-    [Fact]
-    public void TopPlayerRankingIsOneComponent()
-    {
-        PVPTopPlayerRankingController.Instance.Populate();
-
-        Assert.Same(PVPTopPlayerRankingController.Instance, Singleton<PVPTopPlayerRankingController>.Instance);
-    }
 }

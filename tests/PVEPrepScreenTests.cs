@@ -1,27 +1,15 @@
-using System;
 using System.Linq;
 using MisaFen;
 using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The PVE prep screen as the quest map opens it, for a player with five wrestlers: Tide hurt, Volt out.
+/// The PVE prep screen as the quest map opens it, on the hero save with Thorn also on the daily card.
 /// </summary>
 public abstract class PVEPrepTest : GameTest
 {
-    protected PVEPrepTest() : base(Save())
+    protected PVEPrepTest() : base(HeroSave.Json("\"WR_Blaze\", \"WR_Thorn\""))
     {
-    }
-
-    private static string Save()
-    {
-        long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
-        return "{ \"PlayerData\": { \"ID\": \"p_hero\", \"Rank\": 12, \"CompletedTutorialBlocks\": [\"FTUE\", \"Meta_v2_Repair\"], \"SelectedConsumableIDs\": [\"CN_RedRage\"] },"
-            + " \"ResourcesData\": { \"Currencies\": { \"HardCurrency\": 40, \"HealthPack\": 3, \"Consumable_RedRage\": 2, \"Consumable_Bandage\": 5 },"
-            + " \"Wrestlers\": [ { \"FormID\": \"WR_Blaze\", \"Level\": 5, \"GearLevel\": 1, \"TrainerCount\": 1 }, { \"FormID\": \"WR_Tide\", \"Level\": 3, \"CurrentHP\": 108, \"HPUpdatedTime\": " + now + " },"
-            + " { \"FormID\": \"WR_Thorn\", \"Level\": 4 }, { \"FormID\": \"WR_Volt\", \"Level\": 2, \"CurrentHP\": 0, \"HPUpdatedTime\": " + now + " }, { \"FormID\": \"WR_Shade\", \"Level\": 6, \"GearLevel\": 2 } ],"
-            + " \"CurrentWrestlers\": [\"WR_Blaze\"] },"
-            + " \"PVEProgressionData\": { \"QuestStars\": { \"Normal:Quest_1_1\": 3, \"Normal:Quest_1_2\": 2 }, \"FightCardWrestlers\": { \"League_Daily\": [\"WR_Blaze\", \"WR_Thorn\"] } } }";
     }
 
     protected static GameStateData State

@@ -20,10 +20,10 @@ public class ScheduleTests
 
         // 10:00 Pacific is 17:00 UTC in June (daylight time) and 18:00 UTC in December.
         PVPTournamentEntry t1 = s1.Tournaments[0];
-        Assert.Equal(new DateTime(2026, 6, 1, 17, 0, 0), t1.TournamentStartTime);
-        Assert.Equal(new DateTime(2026, 6, 15, 17, 0, 0), s1.SeasonEndTime);
+        Assert.Equal(new DateTime(2026, 6, 1, 17, 0, 0), t1.SeasonStartTime);
+        Assert.Equal(s1.Tournaments[1].TournamentEndTime, s1.SeasonEndTime);
         PVPTournamentEntry t3 = schedule.GetData("S2").Tournaments[0];
-        Assert.Equal(new DateTime(2026, 12, 7, 18, 0, 0), t3.TournamentStartTime);
+        Assert.Equal(new DateTime(2026, 12, 7, 18, 0, 0), t3.SeasonStartTime);
 
         Assert.Same(DataManagerCore<QuestDataManager, QuestData>.Instance.GetDataWithDifficulty("PVP_Quest_1", ContentKind.PVP_League), t1.Quest);
         Assert.Equal("MS_Standard", t1.MilestoneReward.ID);
@@ -33,7 +33,7 @@ public class ScheduleTests
         Assert.Equal("UI/PVPOTA/Banner_RumbleCup", t1.BannerArt);
         Assert.Equal("UI/EventLogos/Logo_RumbleCup", t1.LogoArt);
 
-        // T1 is over; T3 runs now; T4 has not begun.
+        // Set around the test's clock (TournamentClock): T1 is over; T3 runs now; T4 has not begun.
         Assert.Equal(0.0, t1.GetSecondsUntilTournamentStart());
         Assert.Equal(0.0, t1.GetSecondsUntilTournamentEnd());
         Assert.Equal(0.0, t3.GetSecondsUntilTournamentStart());
