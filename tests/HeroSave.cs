@@ -14,7 +14,7 @@ public static class HeroSave
         return "{ \"PlayerData\": { \"ID\": \"p_hero\", \"Name\": \"Hero\", \"MultiplayerPlayerName\": \"HeroOfTheRing\", \"Rank\": 12, \"CompletedTutorialBlocks\": [\"FTUE\", \"Meta_v2_Repair\"], \"SelectedConsumableIDs\": [\"CN_RedRage\"] },"
             + " \"ResourcesData\": { \"Currencies\": { \"SoftCurrency\": 2500, \"HardCurrency\": 40, \"HealthPack\": 3, \"Consumable_RedRage\": 2, \"Consumable_Bandage\": 5 },"
             + " \"Wrestlers\": ["
-            + "{ \"FormID\": \"WR_Blaze\", \"Level\": 5, \"GearLevel\": 1, \"CurrentHP\": 290, \"TrainerCount\": 1, \"Weapon\": { \"ID\": \"WP_Chair\", \"Level\": 2, \"Durability\": 3 } },"
+            + "{ \"FormID\": \"WR_Blaze\", \"Level\": 5, \"GearLevel\": 1, \"CurrentHP\": 290, \"TrainerCount\": 1, \"Weapon\": { \"Durability\": 3 } },"
             + "{ \"FormID\": \"WR_Tide\", \"Level\": 3, \"CurrentHP\": 108, \"HPUpdatedTime\": " + now + " },"
             + "{ \"FormID\": \"WR_Thorn\", \"Level\": 4, \"CurrentHP\": 286 },"
             + "{ \"FormID\": \"WR_Volt\", \"Level\": 2, \"CurrentHP\": 0, \"HPUpdatedTime\": " + now + " },"

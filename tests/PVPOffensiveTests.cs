@@ -8,19 +8,13 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The PVP team screen as the PVP hub opens it, on the sample save (p_hero) with the server stand-in.
+/// The PVP team screen as the PVP hub opens it, on the hero save with the server stand-in.
 /// </summary>
 public class PVPOffensiveTests : GameTest
 {
-    public PVPOffensiveTests() : base(SampleSave)
+    public PVPOffensiveTests() : base(HeroSave.Json())
     {
         Host.FetchPvp();
-    }
-
-    /// <summary>The example's sample save.</summary>
-    internal static string SampleSave
-    {
-        get { return File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "SampleSave", PlayerInfoScript.SaveFileName)); }
     }
 
     private static WPMultiplayerData Teams
