@@ -5,8 +5,8 @@ using TMPro;
 using UnityEngine;
 
 /// <summary>
-/// The roster picker: lists the player's wrestlers (less those already assigned) and hands the one
-/// picked to the "wrestlerSelector" callback it was opened with.
+/// The roster picker: lists the player's wrestlers, or only the "wrestlers" it was handed (less those
+/// already assigned), and hands the one picked to the "wrestlerSelector" callback it was opened with.
 /// </summary>
 public class RosterHubController : UIScreen
 {
@@ -38,9 +38,14 @@ public class RosterHubController : UIScreen
         }
         string required = info.TryGet<string>("RequiredSS");
         string[] requiredAny = info.TryGet<string[]>("RequiredSSMulti");
-        foreach (WrestlerItem wrestler in Singleton<PlayerInfoScript>.Instance.SaveData.ResourcesData.Wrestlers)
+        List<WrestlerItem> wrestlers = info.TryGet<List<WrestlerItem>>("wrestlers");
+        if (wrestlers == null)
         {
-            if (!assigned.Contains(wrestler) && (required == null || wrestler.CanHeFightThisMatch(required)) && (requiredAny == null || System.Array.Exists(requiredAny, wrestler.CanHeFightThisMatch)))
+            wrestlers = Singleton<PlayerInfoScript>.Instance.SaveData.ResourcesData.Wrestlers;
+        }
+        foreach (WrestlerItem wrestler in wrestlers)
+        {
+            if (wrestler != null && !assigned.Contains(wrestler) && (required == null || wrestler.CanHeFightThisMatch(required)) && (requiredAny == null || System.Array.Exists(requiredAny, wrestler.CanHeFightThisMatch)))
             {
                 mChoices.Add(wrestler);
                 listRoot.InstantiateAsChild(entryTemplate.gameObject).GetComponent<KFFTextMeshProUGUI>().text = LORNETIALocalization.Get(wrestler.Form.Name);

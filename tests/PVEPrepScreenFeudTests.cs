@@ -61,6 +61,21 @@ public class PVEPrepScreenFeudTests : PVEPrepTest
     }
 
     [Fact]
+    public void BookOffersOnlyTheOwnedWrestlersOnTheFeudTeams()
+    {
+        PVEPrepScreenController prep = OpenFeud(mRival.Find("WR_Onyx"));
+
+        // The hero's feud teams hold Blaze, Thorn and Shade; Blaze stands in the slot.
+        prep.OnBookButtonPressed(1);
+        Host.StepUntilIdle();
+        Assert.Equal(new[] { "Thorn", "Shade" }, Shown("entryTemplate(Clone)"));
+        Singleton<UIManager>.Instance.GetScreen<RosterHubController>().OnClickWrestler(1);
+        Host.StepUntilIdle();
+        Assert.Equal("WR_Shade", State.PlayerWrestlers[0].Form.ID);
+        Assert.Equal(new[] { "[UI/WrestlersPortraitBig/Shade]", "[UI/WrestlersPortraitBig/Onyx]" }, Shown("CharacterPortraitImage"));
+    }
+
+    [Fact]
     public void WithoutAnOpponentTheSelectorOpensAndStartIsOff()
     {
         PVEPrepScreenController prep = OpenFeud(null);
