@@ -1374,10 +1374,9 @@ public class AbilityTriggerScriptPriorities
         bool secondly = (bool) values["Secondly"];
         gemCount = BoostController.Instance.ApplyModGemCount(abilityState.OwnerPlayer, gemCount, secondly, abilityState.Item.Form.CType, fromGemModifier);
 
-        // fromGemModifier is the one applied and toGemModifier the filter, so the roles are the
-        // reverse of what the names suggest. ModifyAllGemsByModifier below passes them the other
-        // way.
-        return CalcPriorityForModifyGems(abilityState, gemCount, fromGemModifier, param1, param2, GemType.None, toGemModifier);
+        // As in ModifyAllGemsByModifier below, toGemModifier is the one applied and fromGemModifier
+        // the filter.
+        return CalcPriorityForModifyGems(abilityState, gemCount, toGemModifier, param1, param2, GemType.None, fromGemModifier);
     }
 
     public static int CalcPriorityForModifyAllGemsByModifier(Dictionary<string, object> values)

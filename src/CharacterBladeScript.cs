@@ -169,6 +169,8 @@ public class CharacterBladeScript : MonoBehaviour
     LORNETIAResourceManager.Instance.StopLoadResourceCoroutine(backgroundImageLoadId);
     LORNETIAResourceManager.Instance.StopLoadResourceCoroutine(characterPortraitImageLoadId);
     LORNETIAResourceManager.Instance.RemoveOdlLoadingIcon(CharacterPortraitImage);
+    if (PlayerInfoScript.HasInstance)
+      PlayerInfoScript.Instance.SaveData.ResourcesData.onWrestlerUpdated -= OnWrestlerUpdated;
   }
 
   void Start()
@@ -621,6 +623,8 @@ public class CharacterBladeScript : MonoBehaviour
         if (ssData != null)
         {
           CharacterPortraitImage.color = Color.gray;
+          // The next fighter's portrait must load again over this one.
+          loadedPortraitTextureName = null;
           LORNETIAResourceManager.Instance.LoadOnDemandLooseTextureToImage(ssData.PortraitTextureBig, CharacterPortraitImage, null, null);
           return;
         }
@@ -711,9 +715,7 @@ public class CharacterBladeScript : MonoBehaviour
   }
 
   /// <summary>
-  /// Only the player's own blade listens to this. Unity's overloaded null check on this skips
-  /// blades already destroyed. The event subscription is never removed, and this check is what
-  /// guards against it.
+  /// Only the player's own blade listens to this, until it is destroyed.
   /// </summary>
   void OnWrestlerUpdated(WrestlerItem aWrestler)
   {
@@ -1127,7 +1129,7 @@ public class CharacterBladeScript : MonoBehaviour
           }
 
         }
-        else
+        else if (fightCardReqData.EraGroupIDs != null)
         {
           for (int i = 0; i < fightCardReqData.EraGroupIDs.Count; i++)
           {

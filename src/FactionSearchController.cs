@@ -225,6 +225,11 @@ public class FactionSearchController : UIScreen
 	void ShowRandomPublicFactions(int num)
 	{
 		List<AllianceData> cache = Singleton<AllianceManager>.Instance.OpenAlliances;
+		// Before any fetch has succeeded there is nothing cached to show.
+		if (cache == null)
+		{
+			cache = new List<AllianceData>();
+		}
 		int offset = 0;
 		if (cache.Count >= num)
 		{

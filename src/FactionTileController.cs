@@ -84,11 +84,11 @@ public class FactionTileController : MonoBehaviour
 				status.text = KFFLocalization.Get("!!FACTION_RECRUITMENT_REQUEST_ONLY");
 				break;
 		}
-		// Rows without a click handler lose the press-scale effect. Nothing here re-enables it, so
-		// a reused row stays without it.
-		if (!factionData.HasOnClick() && ButtonScaller != null)
+		// Only rows with a click handler get the press-scale effect. It is set on every fill, as the
+		// scroller reuses rows.
+		if (ButtonScaller != null)
 		{
-			ButtonScaller.enabled = false;
+			ButtonScaller.enabled = factionData.HasOnClick();
 		}
 	}
 

@@ -440,15 +440,14 @@ public class PVEPrepScreenController : UIScreen
 
     public void PopulatePVEPrep(QuestData quest)
     {
-        // The opponent array is reset on every call, while the opponents themselves are only
-        // rebuilt below when the quest changes.
-        MisaFen.Singleton<PlayerInfoScript>.Instance.StateData.OpponentWrestlers = new WrestlerItem[5];
-        MisaFen.Singleton<PlayerInfoScript>.Instance.StateData.OpponentWrestlers.Initialize();
-
         MisaFen.Singleton<PlayerInfoScript>.Instance.StateData.IsFactionFeud = false;
         // CREATE SS OPPONENTS AND STORE THEM INTO STATE DATA
+        // The opponents are reset and rebuilt only when the quest changes; the same quest keeps them.
         if ( quest != null && quest != Quest )
         {
+            MisaFen.Singleton<PlayerInfoScript>.Instance.StateData.OpponentWrestlers = new WrestlerItem[5];
+            MisaFen.Singleton<PlayerInfoScript>.Instance.StateData.OpponentWrestlers.Initialize();
+
             if ( quest.League.IsFightCard == false )
             {
                 WrestlerItem opponent = PVEPrepScreenController.BuildOpponentWrestler(quest.SetLoadout);
@@ -464,6 +463,7 @@ public class PVEPrepScreenController : UIScreen
 
                 // Don't need to keep on disabling the button pop ups.
                 MisaFen.Singleton<PlayerInfoScript>.Instance.StateData.IsFightCard = false;
+                currentFightCard = null;
             }
             else
             {
@@ -514,7 +514,7 @@ public class PVEPrepScreenController : UIScreen
                 // failing on the index.
                 if ( i >= Quest.WeightsTables.Count )
                 {
-                    break;
+                    continue;
                 }
                 GachaWeightTable weightTable = Quest.WeightsTables[i];
 
@@ -532,6 +532,12 @@ public class PVEPrepScreenController : UIScreen
                 pr_top_rewards = feature_loot_data.GetAllPossibleRewards(opponent_highest_score, i);
             }
 
+            // A column without fight card loot stays empty.
+            if ( pr_top_rewards == null || pr_top_rewards.Length == 0 )
+            {
+                continue;
+            }
+
             GameObject  prefab = mLootRoots[i].InstantiateAsChild( UIPrefabs.GetPrefab("all_item_tile") );
             ItemTileScript tile = prefab.GetComponent<ItemTileScript>();
 
@@ -544,6 +550,7 @@ public class PVEPrepScreenController : UIScreen
             }
         }
 
+        mOneTimeLootRoot.transform.DestroyAllChildren();
         FightCard fightcard = MisaFen.Singleton<FightCardManager>.Instance.GetFightCardOfLeagueID(Quest.League.ID);
 
         if ( fightcard != null )
@@ -1390,15 +1397,15 @@ public class PVEPrepScreenController : UIScreen
             return false;
         }
 
+        bool hasPlayer = false;
         for ( int i = 0; i < needs.Length; ++i )
         {
-            // Checks the player row first: the first filled player slot returns true. The opponent
-            // slots are reached only when all needed player slots are empty.
+            // One filled player slot is enough, and every needed opponent slot must be filled.
             for ( int j = 0; j < needs[i]; ++j )
             {
                 if ( i == 0 && MisaFen.Singleton<PlayerInfoScript>.Instance.StateData.PlayerWrestlers[j] != null)
                 {
-                    return true ;
+                    hasPlayer = true ;
                 }
                 if ( i == 1 && MisaFen.Singleton<PlayerInfoScript>.Instance.StateData.OpponentWrestlers[j] == null)
                 {
@@ -1407,7 +1414,7 @@ public class PVEPrepScreenController : UIScreen
             }
         }
 
-        return true;
+        return hasPlayer;
     } // end CanGoIntoFight()
 
     private void TrainerWarning_Callback ( ) 

@@ -176,13 +176,15 @@ public class PVPMilestoneRewardTileScript : MonoBehaviour
 			{
 				mAwardTokens[i].Populate(rbeMilestoneEntry.RewardEntries[i], ItemNumberOrientation.Below, -1, null, null, false, false, -1);
 			}
-			// With more than one token, every reward starts hidden and rotation begins. The
-			// counter starts at thresh so the first Update shows a reward at once instead of after
-			// 3 seconds.
-			if (mAwardTokens.Length > 1)
+			// With more than one reward, every reward starts hidden and rotation begins from the
+			// first. The counter starts at thresh so the first Update shows a reward at once instead
+			// of after 3 seconds.
+			if (rbeMilestoneEntry.RewardEntries.Count > 1)
 			{
 				isRBERotation = true;
 				counter = thresh;
+				rbeRewardIndex = 0;
+				prev_rbeRewardIndex = 0;
 				mAwardTokens[i].gameObject.SetActive(false);
 			}
 		}
@@ -390,6 +392,10 @@ public class PVPMilestoneRewardTileScript : MonoBehaviour
 
 	private void AfterClaimCallbackRBE(bool success, Dictionary<string, object> dict)
 	{
+		if (!success)
+		{
+			return;
+		}
 		// Progression is saved before listeners are told about the claim.
 		Singleton<RBEManager>.Instance.SaveRBEProgressionToPlayerPref("");
 		if (this.onClaimed != null)
@@ -412,6 +418,10 @@ public class PVPMilestoneRewardTileScript : MonoBehaviour
 
 	private void RewardClaimCallback(bool success, Dictionary<string, object> dict)
 	{
+		if (!success)
+		{
+			return;
+		}
 		// The mail is marked claimed first so the refresh hides the claim group and shows the
 		// claimed state.
 		mMailData.IsClaimed = true;
@@ -471,7 +481,7 @@ public class PVPMilestoneRewardTileScript : MonoBehaviour
     {
         if (isRBERotation)
         {
-            int numOfRewards = mAwardTokens.Length;
+            int numOfRewards = rbeMilestoneEntry.RewardEntries.Count;
 
             if (numOfRewards > 1)
             {

@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using MisaFen;
 using TMPro;
 using UnityEngine;
@@ -513,9 +514,8 @@ public class PVPOffensiveSSController : UIScreen
             }
         }
 
-        // The carousel list is built from the whole array, so it also holds hidden or null tiles
-        // beyond mOpponentCount.
-        mOpponentsCarousel = new LinkedList<PVPOpponentMatchTileScript>(mOpponents);
+        // The carousel holds the shown tiles only, not the hidden ones beyond mOpponentCount.
+        mOpponentsCarousel = new LinkedList<PVPOpponentMatchTileScript>(mOpponents.Take(mOpponentCount));
         // The carousel position is reset to the current logical index so that it matches the
         // freshly reset tile positions.
         mCurOpponentIndexCarousel = mCurOpponentIndex;
@@ -770,9 +770,7 @@ public class PVPOffensiveSSController : UIScreen
         }
         else
         {
-            // Defensive mode asks for OpponentSS, which GetWrestlers(WrestlerSlotMode) maps to an
-            // empty list. In that case the preview boosts use no player wrestlers.
-            wrestlers = GetWrestlers(mIsDefensive ? WrestlerSlotMode.OpponentSS : WrestlerSlotMode.OffensiveSS);
+            wrestlers = GetWrestlers(mIsDefensive ? WrestlerSlotMode.DefensiveSS : WrestlerSlotMode.OffensiveSS);
         }
 
         if (mOpponents != null)
@@ -1514,6 +1512,11 @@ public class PVPOffensiveSSController : UIScreen
         // unbounded carousel position. With 578 wide cells, an offset of -1734 gives carousel
         // index 3.
         int carouselIndex = Mathf.RoundToInt(offset / mScrollCellSize.x);
+        // After a failed refresh there are no opponents to fold the position into.
+        if (mOpponentCount <= 0)
+        {
+            return;
+        }
         // The carousel position can run past the list in either direction, so it is folded back
         // into 0..mOpponentCount-1. C# % keeps the sign of the left operand, so with 4 opponents a
         // carousel index of -1 gives -1 here and then 3 below.
@@ -2059,7 +2062,7 @@ public class PVPOffensiveSSController : UIScreen
             }
         }
 
-        mOpponentsCarousel = new LinkedList<PVPOpponentMatchTileScript>(mOpponents);
+        mOpponentsCarousel = new LinkedList<PVPOpponentMatchTileScript>(mOpponents.Take(mOpponentCount));
         mCurOpponentIndexCarousel = mCurOpponentIndex;
         GenerateDots();
         // When a target team id was passed in, the opening sweep stops on that team.

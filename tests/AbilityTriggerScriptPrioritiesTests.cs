@@ -192,6 +192,8 @@ public class AbilityTriggerScriptPrioritiesTests
         // the areas 170, 160, 140 and 130; the best once plus the top move, or the average.
         Assert.Equal(170 + 120, Priority("ChooseAreaAndModify", modify));
         Assert.Equal(150, Priority("ModifyRandomArea", modify));
+        // An area larger than the board fits nowhere: only the top move counts.
+        Assert.Equal(120, Priority("ChooseAreaAndModify", "val1", 4, "val2", 4, WidthFromVal1, HeightFromVal2, "TriggerMinVal3", GemModifier.Countdown, "TriggerMinVal4", 5));
     }
 
     [Fact]
@@ -213,6 +215,11 @@ public class AbilityTriggerScriptPrioritiesTests
         Assert.Equal(125 + 120, Priority("ChooseColumnAndModify", "val1", 1, Countdown5));
         // Only the three B are drawn, each max(5 + 20, 5 + 10): an average of 25.
         Assert.Equal(25 + 120, Priority("ModifyRandomGemsByColor", "val1", 5, "TriggerMinVal2", GemType.Blue, "TriggerMaxVal2", GemModifier.Countdown, "TriggerMinVal3", 5));
+
+        // From the opponent's modifier on the top-right B to none: only that gem is drawn, and a gem
+        // without a modifier is worth nothing.
+        PutCountdown(2, 0, mOpponent, 50);
+        Assert.Equal(120, Priority("ModifyRandomGemsByModifier", "val1", 5, "TriggerMinVal2", GemModifier.Countdown, "TriggerMaxVal2", GemModifier.None));
 
         mPlayer.pinned = true;
         Assert.Equal(2 * 15 + 120, Priority("ModifyAllGemsOfColor", "TriggerMinVal1", GemType.Green, Countdown5));

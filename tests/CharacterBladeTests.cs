@@ -246,6 +246,15 @@ public class CharacterBladeTests : GameTest
         Blade(1).OnClickButton();
         Host.StepUntilIdle();
         Assert.Equal(new[] { "frontEnd_fight_card_modals", FightClubController.PREFAB_NAME }, Screens().Take(2));
+        Singleton<UIManager>.Instance.TopScreen().Back();
+        Host.StepUntilIdle();
+
+        // A requirement with an empty superstar ID and no eras, and no wrestler at all.
+        Blade(1).Populate(null, false, 1, false, new FightCardSlotRequirement(new Dictionary<string, object> { { "SuperStarID", "" } }));
+        Singleton<PlayerInfoScript>.Instance.SaveData.ResourcesData.Wrestlers.Clear();
+        Blade(1).OnClickButton();
+        Host.StepUntilIdle();
+        Assert.Equal(new[] { "frontEnd_fight_card_modals", FightClubController.PREFAB_NAME }, Screens().Take(2));
     }
 
     [Fact]

@@ -27,6 +27,16 @@ public class FactionSearchTests : GameTest
     }
 
     [Fact]
+    public void AFailedFetchShowsNoFactions()
+    {
+        Server.Dispose();
+        Host.Push(FactionSearchController.PREFAB_NAME);
+
+        Assert.Equal(FactionSearchController.PREFAB_NAME, Screens()[0]);
+        Assert.Empty(Shown("factionName"));
+    }
+
+    [Fact]
     public void SearchShowsTheServersMatchesAndClearingGoesBack()
     {
         UIScreen screen = Host.Push(FactionSearchController.PREFAB_NAME);

@@ -81,6 +81,17 @@ public class MilestoneTileTests : GameTest
         mTile.onClaimed += t => claims++;
         ICMultiplayer.lastActiveTournamentEntry = null;
 
+        // A mail the server does not hold is refused and stays to claim.
+        MailData gone = Mail("m_gone", false);
+        mTile.Populate(mMilestones[1], gone, Color.white, 1, false, true, true);
+        mTile.OnClaimClick();
+        Host.StepUntilIdle();
+        Assert.False(gone.IsClaimed);
+        Assert.Equal(0, claims);
+        Assert.True(mTile.ClaimGroup.activeSelf);
+        Assert.Null(ICMultiplayer.lastActiveTournamentEntry);
+
+        mTile.Populate(mMilestones[1], mail, Color.white, 1, false, true, true);
         mTile.OnClaimClick();
         Host.StepUntilIdle();
         WPResourceData resources = Singleton<PlayerInfoScript>.Instance.SaveData.ResourcesData;
@@ -122,6 +133,36 @@ public class MilestoneTileTests : GameTest
         Assert.Equal(new[] { 0, 1 }, Singleton<RBEManager>.Instance.GetRBEUser("RBE_Summer").ClaimedIndexes);
         Assert.Equal(5, Singleton<PlayerInfoScript>.Instance.SaveData.ResourcesData.GetCurrencyAmount("HardCurrency"));
         Assert.Contains("\"claimed\":[0,1]", PlayerPrefs.GetString(RBEManager.ProgressionPrefKey));
+    }
+
+    [Fact]
+    public void EventMilestoneRepopulatedRotatesOnlyItsOwnRewards()
+    {
+        RBEEventData summer = DataManagerCore<RBEEventDataManager, RBEEventData>.Instance.GetData("RBE_Summer");
+        RBESegmentEntry segment = summer.Segments[0];
+        RBEMilestoneEntry three = new RBEMilestoneEntry(new Dictionary<string, object> { { "Points", 300 } }, 1);
+        three.RewardEntries = new List<RewardEntry>(segment.MilestoneReward.Milestones[1].RewardEntries) { new RewardEntry("HardCurrency", "15", null) };
+        mTile.Populate(summer, new RBERewardTileCell { BoardEntry = three }, segment, Color.white, 1, false);
+        Engine.Step(0.1f);
+        Engine.Step(3.5f);
+
+        // Two rewards over a pool of three tiles: the rotation shows only those two.
+        mTile.Populate(summer, new RBERewardTileCell { BoardEntry = segment.MilestoneReward.Milestones[1] }, segment, Color.white, 1, false);
+        HashSet<string> shown = new HashSet<string>();
+        for (int i = 0; i < 4; i++)
+        {
+            Engine.Step(0.1f);
+            shown.Add(Assert.Single(Rewards()));
+            Engine.Step(3.5f);
+        }
+        Assert.Equal(new[] { "UI/Icons/Icon_HardCurrency 5", "UI/Icons/Icon_SoftCurrency 300" }, shown.OrderBy(r => r));
+
+        // One reward stays shown.
+        mTile.Populate(summer, new RBERewardTileCell { BoardEntry = segment.MilestoneReward.Milestones[0] }, segment, Color.white, 0, false);
+        Engine.Step(0.1f);
+        Assert.Equal(new[] { "UI/Icons/Icon_SoftCurrency 200" }, Rewards());
+        Engine.Step(3.5f);
+        Assert.Equal(new[] { "UI/Icons/Icon_SoftCurrency 200" }, Rewards());
     }
 
     [Fact]

@@ -93,6 +93,13 @@ public class PVEPrepScreenTests : PVEPrepTest
         Assert.Equal(new[] { "WR_Blaze", "WR_Thorn" }, Team(prep.GetWrestlerList(false)));
         Assert.Equal(new[] { "WR_Onyx", "WR_Volt" }, Team(prep.GetWrestlerList(true)));
         Assert.Equal(new[] { "[UI/Icons/Icon_SoftCurrency]", "[UI/Icons/Icon_HealthPack]", "[UI/Icons/Icon_Consumable_RedRage]" }, Shown("Icon").Take(3));
+
+        // A card quest with two loot tables leaves the third column empty.
+        prep.OnClickBack();
+        Host.StepUntilIdle();
+        DataManagerCore<QuestDataManager, QuestData>.Instance.GetData("Daily_1").WeightsTables.RemoveAt(2);
+        prep = Open("Daily_1");
+        Assert.Equal(new[] { 1, 1, 0 }, Field<GameObject[]>(prep, "mLootRoots").Take(3).Select(r => r.transform.childCount));
     }
 
     [Fact]
@@ -231,10 +238,12 @@ public class PVEPrepScreenTests : PVEPrepTest
     {
         PVEPrepScreenController prep = Open("Quest_1_3");
         Assert.Equal(new[] { "-" }, Team(prep.GetWrestlerList(false)));
+        Assert.False(prep.StartButton.GetComponent<UnityEngine.UI.Button>().interactable);
 
         prep.OnClickAutoFill();
         Host.StepUntilIdle();
         Assert.Equal(new[] { "WR_Thorn" }, Team(prep.GetWrestlerList(false)));
+        Assert.True(prep.StartButton.GetComponent<UnityEngine.UI.Button>().interactable);
         Assert.Equal(new[] { "221" }, Shown("val_TalentPlayer"));
         prep.OnClickBack();
         Host.StepUntilIdle();

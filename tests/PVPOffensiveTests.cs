@@ -229,6 +229,19 @@ public class PVPOffensiveTests : GameTest
 
         Assert.Equal("Not enough coins | You need\n100 Coins", Popup());
         Assert.Equal(new[] { "Wrestler001", "Wrestler002", "Wrestler003" }, Shown("PlayerName"));
+        Singleton<SimplePopupController>.Instance.OnClickConfirm();
+
+        // The server, where the coins are spent, refuses the refresh; dragging the carousel then still works.
+        Have("SoftCurrency", 500);
+        Hero["currencies"]["SoftCurrency"] = 0;
+        Host.Apply(screen, "OnClickNewMatches");
+        Confirm();
+        Settle();
+        Assert.Null(screen.selectedOpponent);
+        screen.OnScrollBeginDrag(null);
+        Engine.Step();
+        screen.OnScrollEndDrag(null);
+        Settle(3f);
     }
 
     [Fact]
