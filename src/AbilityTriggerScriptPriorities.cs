@@ -117,14 +117,14 @@ public class AbilityTriggerScriptPriorities
         // column scores, and the loop stops early if width is larger than the board.
         cachedAIPrioritys.Sort(CompareSortItems);
 
-        int cap = 0;
+        int priority = 0;
         for (int i = 0; i < width; ++i)
         {
             if (i >= cachedAIPrioritys.Count) break;
-            cap += cachedAIPrioritys[i].priority;
+            priority += cachedAIPrioritys[i].priority;
         }
 
-        return cap;
+        return priority;
     }
 
     public static int CalcPriorityForChooseColumnAndModify(Dictionary<string, object> values)
@@ -140,11 +140,8 @@ public class AbilityTriggerScriptPriorities
         GemModifier modifier = (GemModifier) values["TriggerMinVal2"];
         object param1 = values["TriggerMinVal3"];
         object param2 = values["TriggerMaxVal3"];
-        // This reads the same dictionary entry as abilityState, so both names refer to the same
-        // object.
-        AbilityState abilityState2 = values["AbilityState"] as AbilityState;
         bool secondly = (bool) values["Secondly"];
-        width = BoostController.Instance.ApplyModGemLineCount(player, width, secondly, abilityState2.Item.Form.CType, modifier);
+        width = BoostController.Instance.ApplyModGemLineCount(player, width, secondly, abilityState.Item.Form.CType, modifier);
 
         int priority;
         PZGameBoard gb = PZGameBoard.Instance;
@@ -166,7 +163,7 @@ public class AbilityTriggerScriptPriorities
                 if (gc != null && gc.block != null)
                 {
                     savedBlocks[j] = gc.block.SaveBlock();
-                    gc.block.SetGemModifier(modifier, param1, param2, abilityState2, abilityState.Owner.IntValue);
+                    gc.block.SetGemModifier(modifier, param1, param2, abilityState, abilityState.Owner.IntValue);
                 }
             }
 
@@ -484,14 +481,14 @@ public class AbilityTriggerScriptPriorities
 
         cachedAIPrioritys.Sort(CompareSortItems);
 
-        int cap = 0;
+        int priority = 0;
         for (int i = 0; i < height; ++i)
         {
             if (i >= cachedAIPrioritys.Count) break;
-            cap += cachedAIPrioritys[i].priority;
+            priority += cachedAIPrioritys[i].priority;
         }
 
-        return cap;
+        return priority;
     }
 
     public static int CalcPriorityForChooseRowAndModify(Dictionary<string, object> values)
@@ -505,9 +502,8 @@ public class AbilityTriggerScriptPriorities
         GemModifier modifier = (GemModifier) values["TriggerMinVal2"];
         object param1 = values["TriggerMinVal3"];
         object param2 = values["TriggerMaxVal3"];
-        AbilityState abilityState2 = values["AbilityState"] as AbilityState;
         bool secondly = (bool) values["Secondly"];
-        height = BoostController.Instance.ApplyModGemLineCount(player, height, secondly, abilityState2.Item.Form.CType, modifier);
+        height = BoostController.Instance.ApplyModGemLineCount(player, height, secondly, abilityState.Item.Form.CType, modifier);
 
         int priority;
         PZGameBoard gb = PZGameBoard.Instance;
@@ -524,7 +520,7 @@ public class AbilityTriggerScriptPriorities
                 if (gc != null && gc.block != null)
                 {
                     savedBlocks[j] = gc.block.SaveBlock();
-                    gc.block.SetGemModifier(modifier, param1, param2, abilityState2, abilityState.Owner.IntValue);
+                    gc.block.SetGemModifier(modifier, param1, param2, abilityState, abilityState.Owner.IntValue);
                 }
             }
 
@@ -687,8 +683,7 @@ public class AbilityTriggerScriptPriorities
 
         gemMatch.CacheAIPriority(false, player.GetAILookaheadLevel(), player.pinned, player.inSubmission);
 
-        int x = gemMatch.CachedAIPriority;
-        return x;
+        return gemMatch.CachedAIPriority;
     }
 
     public static int CalcPriorityForDestroyRandomArea(Dictionary<string, object> values)
@@ -726,8 +721,7 @@ public class AbilityTriggerScriptPriorities
 
         gemMatch.CacheAIPriority(false, player.GetAILookaheadLevel(), player.pinned, player.inSubmission);
 
-        int x2 = gemMatch.CachedAIPriority;
-        return x2;
+        return gemMatch.CachedAIPriority;
     }
 
     public static int CalcPriorityForDestroyRandomGems(Dictionary<string, object> values)
@@ -773,13 +767,12 @@ public class AbilityTriggerScriptPriorities
         int gemCount;
         GemModifier gemMod = (GemModifier) values["TriggerMinVal2"];
         // Counts modified gems owned by the current team, not necessarily by the ability's owner.
-        int ownerIVal = WPGame.Instance.CurrentTeam.IntValue;
-        gemCount = PZGameBoard.Instance.GetModifiedGemCount(gemMod, ownerIVal);
+        int currentTeamIndex = WPGame.Instance.CurrentTeam.IntValue;
+        gemCount = PZGameBoard.Instance.GetModifiedGemCount(gemMod, currentTeamIndex);
 
         // For example, 30 damage per gem and 4 such gems give 120. With no matching gems the
         // result is 0, so the ability is unusable.
-        int x = dmg * gemCount;
-        return x;
+        return dmg * gemCount;
     }
 
     public static int CalcPriorityForDoDamageBasedOnGemCountOfColor(Dictionary<string, object> values)
@@ -792,8 +785,7 @@ public class AbilityTriggerScriptPriorities
         // damage and 6 gems give 60.
         gemCount = PZGameBoard.Instance.GetBlockCount(gemType, PZGameBlock.BlockColorMatchType.MatchAll, true);
 
-        int x = dmg * gemCount;
-        return x;
+        return dmg * gemCount;
     }
 
     public static int CalcPriorityForDoDamageToBoth(Dictionary<string, object> values)
@@ -801,17 +793,17 @@ public class AbilityTriggerScriptPriorities
         AbilityState abilityState = values["AbilityState"] as AbilityState;
         PlayerState player = abilityState.OwnerPlayer;
 
-        int selfDmg = (int) values["val1"];
-        int otherDamage = (int) values["val2"];
+        int opponentDamage = (int) values["val1"];
+        int selfDamage = (int) values["val2"];
         // The ability is dropped when the val2 damage would equal or exceed the owner's own HP.
-        if (otherDamage >= player.HP)
+        if (selfDamage >= player.HP)
         {
             return 0;
         }
 
         // For example, val1 = 50 and val2 = 20 give 30. It is only usable when val1 is larger than
         // val2.
-        return selfDmg - otherDamage;
+        return opponentDamage - selfDamage;
     }
 
     public static int CalcPriorityForGenericPin(Dictionary<string, object> values)
@@ -918,18 +910,17 @@ public class AbilityTriggerScriptPriorities
         {
             // Row 0 is the top, so i = 0 is the bottom row (gridHeight - 1). A count larger than
             // gridHeight gives negative row indices.
-            int h = gb.gridHeight - 1 - i;
+            int row = gb.gridHeight - 1 - i;
             for (int j = 0; j < gb.gridWidth; ++j)
             {
-                PZGameGridCell gc = gb.GetGridCell(j, h);
+                PZGameGridCell gc = gb.GetGridCell(j, row);
                 if (gc != null && gc.block != null && gc.block.CanReceiveGemModifier(modifier) && !gc.block.isBeingDestroyed)
                 {
                     if (gc.block.gemModifier != modifier || gc.block.GetGemModifier(player.Type.IntValue) == GemModifier.None)
                     {
                         PZGameBoard.SavedBlockInfo saveState = gc.block.SaveBlock();
                         gc.block.SetGemModifier(modifier, param1, param2, abilityState, abilityState.Owner.IntValue);
-                        int value = CalcGemModifierPriority(player, opponent, gc, player.pinned, player.inSubmission);
-                        priority += value;
+                        priority += CalcGemModifierPriority(player, opponent, gc, player.pinned, player.inSubmission);
                         gc.block.RestoreBlock(saveState);
                     }
                 }
@@ -960,16 +951,14 @@ public class AbilityTriggerScriptPriorities
         PlayerState opponent = WPGame.Instance.GetCurrentTarget(abilityState);
         GemModifier gemMod = (GemModifier) values["TriggerMinVal1"];
         GemType gemType = (GemType) values["TriggerMinVal2"];
-        // bonusIndex is a percentage: 5 mods, strength 40 and a bonus of 50 give (int)(5 * 40 * 50
+        // bonusPercent is a percentage: 5 mods, strength 40 and a bonus of 50 give (int)(5 * 40 * 50
         // * 0.01) = 100.
-        int bonusIndex = (int) values["TriggerMaxVal2"];
+        int bonusPercent = (int) values["TriggerMaxVal2"];
 
         // This is the board-wide count with no owner argument.
         int mods = PZGameBoard.Instance.GetModifiedGemCount(gemMod);
         float strength = opponent.GetStatForGemType(gemType);
-        int priority = (int) (mods * strength * bonusIndex * .01f);
-
-        return priority;
+        return (int) (mods * strength * bonusPercent * .01f);
     }
 
     public static int CalcPriorityForReshuffleGemBoard(Dictionary<string, object> values)
@@ -1070,9 +1059,9 @@ public class AbilityTriggerScriptPriorities
                 idx = LORNETIARandom.GetRandomIndex(cachedAIPrioritys.Count);
             }
 
-            SortItem gc = cachedAIPrioritys[idx];
+            SortItem si = cachedAIPrioritys[idx];
             cachedAIPrioritys.RemoveAt(idx);
-            priority += gc.priority;
+            priority += si.priority;
         }
 
         return priority;
@@ -1218,10 +1207,10 @@ public class AbilityTriggerScriptPriorities
     }
 
     /// <summary>
-    /// Two parameters differ only by case. gemModifier is the modifier being applied, and
-    /// gemmodifier is an optional filter on the existing modifier.
+    /// gemModifier is the modifier being applied, and fromGemModifier is an optional filter on the
+    /// existing modifier.
     /// </summary>
-    private static int CalcPriorityForModifyGems(AbilityState abilityState, int gemCount, GemModifier gemModifier, object param1, object param2, GemType gemType, GemModifier gemmodifier)
+    private static int CalcPriorityForModifyGems(AbilityState abilityState, int gemCount, GemModifier gemModifier, object param1, object param2, GemType gemType, GemModifier fromGemModifier)
     {
         PlayerState player = abilityState.OwnerPlayer;
         PlayerState opponent = WPGame.Instance.GetCurrentTarget(abilityState);
@@ -1239,7 +1228,7 @@ public class AbilityTriggerScriptPriorities
                 {
                     if (gemType == GemType.None || gc.block.gemType == gemType)
                     {
-                        if (gemmodifier == GemModifier.None || gc.block.gemModifier == gemmodifier)
+                        if (fromGemModifier == GemModifier.None || gc.block.gemModifier == fromGemModifier)
                         {
                             if (gc.block.CanReceiveGemModifier(gemModifier) && !gc.block.isBeingDestroyed)
                             {
@@ -1405,39 +1394,39 @@ public class AbilityTriggerScriptPriorities
         int steal = 0;
         for (int i = 0; i < opponentAbilityCount; ++i)
         {
-            AbilityState toAbilityState = opponent.AbilitySet[i];
-            if (toAbilityState != null && toAbilityState.Item.Form.CType == gemType)
+            AbilityState opponentAbility = opponent.AbilitySet[i];
+            if (opponentAbility != null && opponentAbility.Item.Form.CType == gemType)
             {
                 ++numRemain;
-                steal += Mathf.Min((int) toAbilityState.CostFilled, amount);
+                steal += Mathf.Min((int) opponentAbility.CostFilled, amount);
             }
         }
 
         // we steal the lowest amount because ultimately this is what we have the potential to steal as MP usage is finite
-        int penalty = 0;
+        int bonus = 0;
         PlayerState owner = abilityState.OwnerPlayer;
         int myAbilityCount = owner.AbilitySet.Count;
         for (int i = 0; i < myAbilityCount; ++i)
         {
-            AbilityState fromAbilityState = owner.AbilitySet[i];
-            if (fromAbilityState != null && fromAbilityState.Item.Form.CType == gemType)
+            AbilityState ownerAbility = owner.AbilitySet[i];
+            if (ownerAbility != null && ownerAbility.Item.Form.CType == gemType)
             {
-                int toFillAmount = fromAbilityState.GetMaxFillAmount() - (int) fromAbilityState.CostFilled;
+                int toFillAmount = ownerAbility.GetMaxFillAmount() - (int) ownerAbility.CostFilled;
                 int actualMove = Mathf.Min(steal, toFillAmount);
-                penalty += actualMove;
+                bonus += actualMove;
                 // A large bonus applies when the steal would top up one of the owner's other
                 // abilities of this colour.
-                if (actualMove >= toFillAmount && fromAbilityState != abilityState)
+                if (actualMove >= toFillAmount && ownerAbility != abilityState)
                 {
                     // fully stealing this ability + giving some to another ability (other than the one that triggered this
                     // this stops the assistant from stealing MP and giving it to the ability it just used
-                    penalty += BASE_PRIORITY;
+                    bonus += BASE_PRIORITY;
                 }
             }
         }
 
         // The result is always at least BASE_PRIORITY, so this ability always counts as valid.
-        return BASE_PRIORITY + penalty;
+        return BASE_PRIORITY + bonus;
     }
 
     public static int CalcPriorityForChangeMPByColorForDamageBoost(Dictionary<string, object> values)
@@ -1501,9 +1490,9 @@ public class AbilityTriggerScriptPriorities
         }
 
         // potentially causes damage boost change otherwise add a little with destCol
-        int dmg = (int) (PZGameBlock.CalculateDamage(owner, destGemType, 1, amtD) *
-                         numTurns *
-                         (PZGameBoard.Instance.GetBlockCount(destGemType, PZGameBlock.BlockColorMatchType.MatchAll, false) + 1));
+        int dmg = PZGameBlock.CalculateDamage(owner, destGemType, 1, amtD) *
+                  numTurns *
+                  (PZGameBoard.Instance.GetBlockCount(destGemType, PZGameBlock.BlockColorMatchType.MatchAll, false) + 1);
         return BASE_PRIORITY + remain + dmg;
     }
 
@@ -1559,7 +1548,7 @@ public class AbilityTriggerScriptPriorities
             return 0;
         }
 
-        remain += (int) (strength * duration);
+        remain += strength * duration;
 
         return BASE_PRIORITY + remain;
     }
@@ -1600,14 +1589,14 @@ public class AbilityTriggerScriptPriorities
         AbilityState abilityState = values["AbilityState"] as AbilityState;
         PlayerState opponent = WPGame.Instance.GetCurrentTarget(abilityState);
         int turns = (int) values["val1"];
-        int ownerIndex = opponent.Type.IntValue;
+        int opponentIndex = opponent.Type.IntValue;
 
-        int p = PinMeter.Instance.GetNotchesLeftToPin(ownerIndex);
+        int notchesLeft = PinMeter.Instance.GetNotchesLeftToPin(opponentIndex);
         // This maps the notches left into -1..1. For example, 2 of 10 left gives -0.6 and 10 of 10
         // gives 1. A notch count of 0 divides by zero in float arithmetic.
-        float notchPriority = (float) p / (float) PinMeter.Instance.GetNotchCount() * 2.0f - 1.0f;
+        float notchPriority = (float) notchesLeft / (float) PinMeter.Instance.GetNotchCount() * 2.0f - 1.0f;
         // For example, 3 turns with notchPriority -0.6 give 10000000 - 1800.
-        return (int) (10000000f + turns * 1000 * notchPriority);
+        return (int) (BASE_PRIORITY + turns * 1000 * notchPriority);
     }
 
     public static int CalcPriorityForChangeModStrength(Dictionary<string, object> values)
@@ -1622,17 +1611,16 @@ public class AbilityTriggerScriptPriorities
         int ownerId = (strengthModifier > 0) ? WPGame.Instance.CurrentTeam.IntValue :
                                ((strengthModifier < 0) ? opponent.Type.IntValue : -1);
 
-        int p = PZGameBoard.Instance.GetModifiedGemCount(modifier, ownerId);
+        int modifiedGemCount = PZGameBoard.Instance.GetModifiedGemCount(modifier, ownerId);
         // no point changing count it has no effect
-        if (p <= 0)
+        if (modifiedGemCount <= 0)
         {
             return 0;
         }
 
-        // A reduction lowers the value below BASE_PRIORITY but keeps it positive unless p *
-        // strengthModifier reaches -BASE_PRIORITY.
-        int x = BASE_PRIORITY + p * strengthModifier;
-        return x;
+        // A reduction lowers the value below BASE_PRIORITY but keeps it positive unless
+        // modifiedGemCount * strengthModifier reaches -BASE_PRIORITY.
+        return BASE_PRIORITY + modifiedGemCount * strengthModifier;
     }
 
     public static int CalcPriorityForChooseAreaAndModify(Dictionary<string, object> values)
@@ -1647,10 +1635,9 @@ public class AbilityTriggerScriptPriorities
         GemModifier modifier = (GemModifier) values["TriggerMinVal3"];
         object param1 = values["TriggerMinVal4"];
         object param2 = values["TriggerMaxVal4"];
-        AbilityState abilityState2 = values["AbilityState"] as AbilityState;
         bool secondly = (bool) values["Secondly"];
-        width = BoostController.Instance.ApplyModGemAreaCount(player, width, secondly, abilityState2.Item.Form.CType, modifier);
-        height = BoostController.Instance.ApplyModGemAreaCount(player, height, secondly, abilityState2.Item.Form.CType, modifier);
+        width = BoostController.Instance.ApplyModGemAreaCount(player, width, secondly, abilityState.Item.Form.CType, modifier);
+        height = BoostController.Instance.ApplyModGemAreaCount(player, height, secondly, abilityState.Item.Form.CType, modifier);
 
         int priority;
         PZGameBoard gb = PZGameBoard.Instance;
@@ -1675,7 +1662,7 @@ public class AbilityTriggerScriptPriorities
                         if (gc != null && gc.block != null)
                         {
                             savedBlocks[ia * width + ib] = gc.block.SaveBlock();
-                            gc.block.SetGemModifier(modifier, param1, param2, abilityState2, abilityState.Owner.IntValue);
+                            gc.block.SetGemModifier(modifier, param1, param2, abilityState, abilityState.Owner.IntValue);
                         }
                     }
                 }
@@ -1777,15 +1764,15 @@ public class AbilityTriggerScriptPriorities
 
         cachedAIPrioritys.Sort(CompareSortItems);
 
-        int cap = 0;
+        int priority = 0;
         // With l = 1, only the best area counts.
         for (int i = 0, l = 1; i < l; ++i)
         {
             if (i >= cachedAIPrioritys.Count) break;
-            cap += cachedAIPrioritys[i].priority;
+            priority += cachedAIPrioritys[i].priority;
         }
 
-        return cap;
+        return priority;
     }
 
     public static int CalcPriorityForChooseAreaAndSwapColor(Dictionary<string, object> values)
@@ -1846,14 +1833,14 @@ public class AbilityTriggerScriptPriorities
 
         cachedAIPrioritys.Sort(CompareSortItems);
 
-        int cap = 0;
+        int priority = 0;
         for (int i = 0, l = 1; i < l; ++i)
         {
             if (i >= cachedAIPrioritys.Count) break;
-            cap += cachedAIPrioritys[i].priority;
+            priority += cachedAIPrioritys[i].priority;
         }
 
-        return cap;
+        return priority;
     }
 
     public static int CalcPriorityForChooseAreaAndShuffle(Dictionary<string, object> values)
@@ -1875,10 +1862,9 @@ public class AbilityTriggerScriptPriorities
         GemModifier modifier = (GemModifier) values["TriggerMinVal3"];
         object param1 = values["TriggerMinVal4"];
         object param2 = values["TriggerMaxVal4"];
-        AbilityState abilityState2 = values["AbilityState"] as AbilityState;
         bool secondly = (bool) values["Secondly"];
-        width = BoostController.Instance.ApplyModGemAreaCount(player, width, secondly, abilityState2.Item.Form.CType, modifier);
-        height = BoostController.Instance.ApplyModGemAreaCount(player, height, secondly, abilityState2.Item.Form.CType, modifier);
+        width = BoostController.Instance.ApplyModGemAreaCount(player, width, secondly, abilityState.Item.Form.CType, modifier);
+        height = BoostController.Instance.ApplyModGemAreaCount(player, height, secondly, abilityState.Item.Form.CType, modifier);
 
         int priority = 0;
         int count = 0;
@@ -1905,7 +1891,7 @@ public class AbilityTriggerScriptPriorities
                         if ((gc != null) && (gc.block != null) && (gc.block.GetGemModifierForOwner(abilityState.Owner.IntValue) != modifier) && gc.block.CanReceiveGemModifier(modifier))
                         {
                             PZGameBoard.SavedBlockInfo saveState = gc.block.SaveBlock();
-                            gc.block.SetGemModifier(modifier, param1, param2, abilityState2, abilityState.Owner.IntValue);
+                            gc.block.SetGemModifier(modifier, param1, param2, abilityState, abilityState.Owner.IntValue);
                             priority += CalcGemModifierPriority(player, opponent, gc, player.pinned, player.inSubmission);
                             gc.block.RestoreBlock(saveState);
                         }
