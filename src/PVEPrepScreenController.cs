@@ -69,7 +69,7 @@ public class PVEPrepScreenController : UIScreen
     public              GameObject          consumableEmptyPrompt;
     public              GameObject          consumablePlus;
     public              GameObject          consumablePlusButton;
-    private             ConsumableTileScript[] mConsumableTiles = new ConsumableTileScript[3];
+    private             ConsumableTileScript[] mConsumableTiles = new ConsumableTileScript[ConsumableSelectionManager.MaxSelections];
 //**********************************************************************
 //	PUBLIC INSTANCE METHODS
 //**********************************************************************
@@ -211,16 +211,16 @@ public class PVEPrepScreenController : UIScreen
                 {
                     if( member.isPlayer == true )
                     {
-                        List<WrestlerItem>  mFeudWrestlers = new List<WrestlerItem>();
+                        List<WrestlerItem>  feudWrestlers = new List<WrestlerItem>();
 
                         foreach( WrestlerItem wrestler in MisaFen.Singleton<PlayerInfoScript>.Instance.SaveData.ResourcesData.Wrestlers )
                         {
                             if( wrestler != null && member.ContainWrestler(wrestler.Form.ID) == true )
                             {
-                                mFeudWrestlers.Add(wrestler);
+                                feudWrestlers.Add(wrestler);
                             }
                         }
-                        mWrestlerExclusiveSelects = mFeudWrestlers;
+                        mWrestlerExclusiveSelects = feudWrestlers;
                     }
                 }
             }
@@ -326,7 +326,7 @@ public class PVEPrepScreenController : UIScreen
         // check for pvp.
         if ( MisaFen.Singleton<PlayerInfoScript>.Instance.StateData.IsPVP == true )
         {
-            Player = Opponent = 5;
+            Player = Opponent = WPMultiplayerData.MaxTeamSize;
         }
         else if ( quest != null )
         {
@@ -418,7 +418,7 @@ public class PVEPrepScreenController : UIScreen
         {
             GenerateWrestlerCount( quest );
             // CREATE SS OPPONENTS AND STORE THEM INTO STATE DATA
-            for(int x=0;x<5;x++){
+            for(int x=0;x<GameStateData.MaxTeamSize;x++){
                 // Opponent slots past the quest's count, or past the opponent's own roster, are
                 // nulled. In faction feud, slots in range are left as they were.
                 if(x<mOppWrestlerCount && selectedOpponent.wrestlerData.Length > x){
@@ -445,19 +445,17 @@ public class PVEPrepScreenController : UIScreen
         // The opponents are reset and rebuilt only when the quest changes; the same quest keeps them.
         if ( quest != null && quest != Quest )
         {
-            MisaFen.Singleton<PlayerInfoScript>.Instance.StateData.OpponentWrestlers = new WrestlerItem[5];
+            MisaFen.Singleton<PlayerInfoScript>.Instance.StateData.OpponentWrestlers = new WrestlerItem[GameStateData.MaxTeamSize];
             MisaFen.Singleton<PlayerInfoScript>.Instance.StateData.OpponentWrestlers.Initialize();
 
             if ( quest.League.IsFightCard == false )
             {
-                WrestlerItem opponent = PVEPrepScreenController.BuildOpponentWrestler(quest.SetLoadout);
-                MisaFen.Singleton<PlayerInfoScript>.Instance.StateData.OpponentWrestler = opponent;
+                MisaFen.Singleton<PlayerInfoScript>.Instance.StateData.OpponentWrestler = PVEPrepScreenController.BuildOpponentWrestler(quest.SetLoadout);
 
                 for(int opp=0; opp<quest.SetLoadouts.Count;++opp){
                     if ( quest.SetLoadouts[opp] != null )
                     {
-                        WrestlerItem onlyOpp = PVEPrepScreenController.BuildOpponentWrestler(quest.SetLoadouts[opp]);
-                        MisaFen.Singleton<PlayerInfoScript>.Instance.StateData.OpponentWrestlers[opp] = onlyOpp;
+                        MisaFen.Singleton<PlayerInfoScript>.Instance.StateData.OpponentWrestlers[opp] = PVEPrepScreenController.BuildOpponentWrestler(quest.SetLoadouts[opp]);
                     }
                 }
 
@@ -469,8 +467,7 @@ public class PVEPrepScreenController : UIScreen
             {
                 currentFightCard = MisaFen.Singleton<FightCardManager>.Instance.GetFightCardOfLeagueID(quest.League.ID);
 
-                MapNodeTemplateData node = null;
-                node = MisaFen.Singleton<LeagueManager>.Instance.GetLeagueMapTemplateData( quest.League.ID, 0 );
+                MapNodeTemplateData node = MisaFen.Singleton<LeagueManager>.Instance.GetLeagueMapTemplateData( quest.League.ID, 0 );
 
                 // Replaces the whole StateData with the fight card's, so references to the old
                 // StateData held elsewhere go stale.
@@ -499,8 +496,8 @@ public class PVEPrepScreenController : UIScreen
             feature_loot_data = MisaFen.Singleton<FightCardManager>.Instance.GetFightCardLootData( Quest, out fightCard );
         }
 
-        // Exactly three loot columns, matching LOOT_LIST_COUNT and the length of mLootRoots.
-        for ( int i = 0; i < 3; i++ )
+        // Exactly LOOT_LIST_COUNT loot columns, matching the length of mLootRoots.
+        for ( int i = 0; i < LOOT_LIST_COUNT; i++ )
         {
             mLootRewardLists[i].Clear();
             mLootRoots[i].transform.DestroyAllChildren();
@@ -538,8 +535,8 @@ public class PVEPrepScreenController : UIScreen
                 continue;
             }
 
-            GameObject  prefab = mLootRoots[i].InstantiateAsChild( UIPrefabs.GetPrefab("all_item_tile") );
-            ItemTileScript tile = prefab.GetComponent<ItemTileScript>();
+            GameObject  tileObject = mLootRoots[i].InstantiateAsChild( UIPrefabs.GetPrefab("all_item_tile") );
+            ItemTileScript tile = tileObject.GetComponent<ItemTileScript>();
 
             if ( tile != null )
             {
@@ -551,17 +548,17 @@ public class PVEPrepScreenController : UIScreen
         }
 
         mOneTimeLootRoot.transform.DestroyAllChildren();
-        FightCard fightcard = MisaFen.Singleton<FightCardManager>.Instance.GetFightCardOfLeagueID(Quest.League.ID);
+        FightCard leagueFightCard = MisaFen.Singleton<FightCardManager>.Instance.GetFightCardOfLeagueID(Quest.League.ID);
 
-        if ( fightcard != null )
+        if ( leagueFightCard != null )
         {
-            FightCardRewardsData reward_tier = fightcard.GetRewardTier();
+            FightCardRewardsData reward_tier = leagueFightCard.GetRewardTier();
             int quest_index = 0;
             // The last matching quest in the league wins. With no match, quest_index stays 0 and
             // the first reward tier item is shown.
-            for( int i=0; i < fightcard.League.Quests.Count; i++ )
+            for( int i=0; i < leagueFightCard.League.Quests.Count; i++ )
             {
-                if( fightcard.League.Quests[i] == Quest )
+                if( leagueFightCard.League.Quests[i] == Quest )
                 {
                     quest_index = i;
                 }
@@ -573,9 +570,9 @@ public class PVEPrepScreenController : UIScreen
                 try
                 {
                     RewardEntry pr_ftn_prize = new RewardEntry(reward_tier.Items[quest_index].stringID, null, null);
-                    GameObject prefab_ftn = mOneTimeLootRoot.InstantiateAsChild(UIPrefabs.GetPrefab("all_item_tile"));
+                    GameObject tileObject_ftn = mOneTimeLootRoot.InstantiateAsChild(UIPrefabs.GetPrefab("all_item_tile"));
 
-                    ItemTileScript tile_ftn = prefab_ftn.GetComponent<ItemTileScript>();
+                    ItemTileScript tile_ftn = tileObject_ftn.GetComponent<ItemTileScript>();
 
                     if (tile_ftn != null)
                     {
@@ -599,9 +596,9 @@ public class PVEPrepScreenController : UIScreen
         }
         else if ( Quest.GuaranteedDrop != null )
         {
-            GameObject prefab_ftn = mOneTimeLootRoot.InstantiateAsChild(UIPrefabs.GetPrefab("all_item_tile"));
+            GameObject tileObject_ftn = mOneTimeLootRoot.InstantiateAsChild(UIPrefabs.GetPrefab("all_item_tile"));
 
-            ItemTileScript tile_ftn = prefab_ftn.GetComponent<ItemTileScript>();
+            ItemTileScript tile_ftn = tileObject_ftn.GetComponent<ItemTileScript>();
 
             if (tile_ftn != null)
             {
@@ -625,21 +622,21 @@ public class PVEPrepScreenController : UIScreen
     {
         PreventTweens = true;
 
-        string userID = MisaFen.Singleton<FactionFeudManager>.Instance.curOpponentMatchup.GetMemberIDClaimedByMemberID(MisaFen.Singleton<PlayerInfoScript>.Instance.SaveData.PlayerData.ID);
+        string claimedMemberID = MisaFen.Singleton<FactionFeudManager>.Instance.curOpponentMatchup.GetMemberIDClaimedByMemberID(MisaFen.Singleton<PlayerInfoScript>.Instance.SaveData.PlayerData.ID);
 
         UIScreen.ScreenInfo factionFeudInfo = new UIScreen.ScreenInfo();
         factionFeudInfo.Add("data", MisaFen.Singleton<FactionFeudManager>.Instance.curOpponentMatchup);
-        factionFeudInfo.Add("memberID", userID);
+        factionFeudInfo.Add("memberID", claimedMemberID);
         factionFeudInfo.Add("mode", FactionFeudOpponentSelectionController.DisplayMode.WrestlerSelection);
         MisaFen.Singleton<UIManager>.Instance.QueuePush("frontEnd_factionFeud_opponentSelection", factionFeudInfo);
     }
 
     public void PopulateFFPrep(WrestlerItem item)
     {
-        MisaFen.Singleton<PlayerInfoScript>.Instance.StateData.OpponentWrestlers = new WrestlerItem[5];
+        MisaFen.Singleton<PlayerInfoScript>.Instance.StateData.OpponentWrestlers = new WrestlerItem[GameStateData.MaxTeamSize];
         MisaFen.Singleton<PlayerInfoScript>.Instance.StateData.OpponentWrestlers.Initialize();
 
-        MisaFen.Singleton<PlayerInfoScript>.Instance.StateData.PlayerWrestlers = new WrestlerItem[5];
+        MisaFen.Singleton<PlayerInfoScript>.Instance.StateData.PlayerWrestlers = new WrestlerItem[GameStateData.MaxTeamSize];
 
         MisaFen.Singleton<PlayerInfoScript>.Instance.StateData.IsFactionFeud = true;
         MisaFen.Singleton<PlayerInfoScript>.Instance.StateData.SetActiveQuest(DataManagerCore<QuestDataManager, QuestData>.Instance.GetData(MiscParams.FirstPostFTUEQuest), null);
@@ -681,7 +678,7 @@ public class PVEPrepScreenController : UIScreen
         {
             shouldOpenOppSelector = true;
         }
-        else if ((int)MisaFen.Singleton<PlayerInfoScript>.Instance.StateData.OpponentWrestlers[0].CurrentHP < 1 || 
+        else if (MisaFen.Singleton<PlayerInfoScript>.Instance.StateData.OpponentWrestlers[0].CurrentHP < 1 || 
                  MisaFen.Singleton<PlayerInfoScript>.Instance.StateData.OpponentWrestlers[0].isDefeatedFF() )
         {
             shouldOpenOppSelector = true;
@@ -695,8 +692,8 @@ public class PVEPrepScreenController : UIScreen
         List <WrestlerItem> wrestlers = GetWrestlerListForPrep();
         PopulatePrepPanel ( wrestlers );
 
-        string userID = MisaFen.Singleton<FactionFeudManager>.Instance.curOpponentMatchup.GetMemberIDClaimedByMemberID(MisaFen.Singleton<PlayerInfoScript>.Instance.SaveData.PlayerData.ID);
-        FactionFeudMember claimedMember = MisaFen.Singleton<FactionFeudManager>.Instance.curOpponentMatchup.GetMemberByID(userID);
+        string claimedMemberID = MisaFen.Singleton<FactionFeudManager>.Instance.curOpponentMatchup.GetMemberIDClaimedByMemberID(MisaFen.Singleton<PlayerInfoScript>.Instance.SaveData.PlayerData.ID);
+        FactionFeudMember claimedMember = MisaFen.Singleton<FactionFeudManager>.Instance.curOpponentMatchup.GetMemberByID(claimedMemberID);
         if(claimedMember != null)
         {
             int activeCount = claimedMember.GetUninjuredWrestlerCount();
@@ -746,20 +743,20 @@ public class PVEPrepScreenController : UIScreen
 
     public void RefreshFFWrestler()
     {
-        WrestlerItem optWrestler = MisaFen.Singleton<PlayerInfoScript>.Instance.StateData.OpponentWrestlers[0];
+        WrestlerItem oppWrestler = MisaFen.Singleton<PlayerInfoScript>.Instance.StateData.OpponentWrestlers[0];
 
-        if( optWrestler != null )
+        if( oppWrestler != null )
         {
-            string userID = MisaFen.Singleton<FactionFeudManager>.Instance.curOpponentMatchup.GetMemberIDClaimedByMemberID(MisaFen.Singleton<PlayerInfoScript>.Instance.SaveData.PlayerData.ID);
-            FactionFeudMember claimedMember = MisaFen.Singleton<FactionFeudManager>.Instance.curOpponentMatchup.GetMemberByID(userID);
+            string claimedMemberID = MisaFen.Singleton<FactionFeudManager>.Instance.curOpponentMatchup.GetMemberIDClaimedByMemberID(MisaFen.Singleton<PlayerInfoScript>.Instance.SaveData.PlayerData.ID);
+            FactionFeudMember claimedMember = MisaFen.Singleton<FactionFeudManager>.Instance.curOpponentMatchup.GetMemberByID(claimedMemberID);
 
-            WrestlerItem syncWrestler = claimedMember.Find(optWrestler.Form.ID);
+            WrestlerItem syncWrestler = claimedMember.Find(oppWrestler.Form.ID);
 
             if( syncWrestler != null )
             {
-                // Rebuilds only when the integer HP differs. The recursive PopulateFFPrep call
+                // Rebuilds only when the HP differs. The recursive PopulateFFPrep call
                 // then sees equal HP, which ends the recursion.
-                if( (int)syncWrestler.CurrentHP != (int)optWrestler.CurrentHP )
+                if( syncWrestler.CurrentHP != oppWrestler.CurrentHP )
                 {
                     WrestlerItem newItemRef = BreakFFWrestlerRef(syncWrestler);
 
@@ -780,8 +777,8 @@ public class PVEPrepScreenController : UIScreen
     {
         if( MisaFen.Singleton<FactionFeudManager>.Instance.curOpponentMatchup != null )
         {
-            string userID = MisaFen.Singleton<FactionFeudManager>.Instance.curOpponentMatchup.GetMemberIDClaimedByMemberID(MisaFen.Singleton<PlayerInfoScript>.Instance.SaveData.PlayerData.ID);
-            FactionFeudMember claimedMember = MisaFen.Singleton<FactionFeudManager>.Instance.curOpponentMatchup.GetMemberByID(userID);
+            string claimedMemberID = MisaFen.Singleton<FactionFeudManager>.Instance.curOpponentMatchup.GetMemberIDClaimedByMemberID(MisaFen.Singleton<PlayerInfoScript>.Instance.SaveData.PlayerData.ID);
+            FactionFeudMember claimedMember = MisaFen.Singleton<FactionFeudManager>.Instance.curOpponentMatchup.GetMemberByID(claimedMemberID);
 
             WrestlerItem unsafeVerifiedItem = claimedMember.Find(refWrestler.Form.ID);
 
@@ -793,7 +790,7 @@ public class PVEPrepScreenController : UIScreen
 
         WrestlerItem pulledData = new WrestlerItem(MisaFen.DataManagerCore<WrestlerDataManager, WrestlerData>.Instance.GetData(refWrestler.Form.ID), 0);
 
-        pulledData.SetCurrentHP((int)refWrestler.CurrentHP);
+        pulledData.SetCurrentHP(refWrestler.CurrentHP);
         pulledData.InFactionFeud = true;
         pulledData.IsSkinLocked = true;
 
@@ -814,8 +811,8 @@ public class PVEPrepScreenController : UIScreen
         CanvasGroup canvas = null;
         CanvasGroup canvas_next = null;
 
-        Transform animGo = null;
-        Transform animGo_next = null;
+        Transform animTransform = null;
+        Transform animTransform_next = null;
 
         // Waits frame by frame until tile 1's CanvasGroup exists, because the tiles may have been
         // instantiated in the same frame.
@@ -834,7 +831,7 @@ public class PVEPrepScreenController : UIScreen
         while(true)
         {
             canvas = _list[count].gameObject.GetComponentInChildren<CanvasGroup>();
-            animGo = canvas.gameObject.transform;
+            animTransform = canvas.gameObject.transform;
 
             ++count;
 
@@ -844,7 +841,7 @@ public class PVEPrepScreenController : UIScreen
             }
 
             canvas_next = _list[count].gameObject.GetComponentInChildren<CanvasGroup>();
-            animGo_next = canvas_next.gameObject.transform;
+            animTransform_next = canvas_next.gameObject.transform;
 
             // The first wait is the stagger offset passed in. Every later wait is StayDuration (4
             // s).
@@ -868,8 +865,8 @@ public class PVEPrepScreenController : UIScreen
                 // Negative curve values are clamped, so the scale never flips.
                 float scaleUpAmount = Mathf.Max(0, mLootScaleCurve.Evaluate(delayedTime) );
                 float scaleDownAmount = Mathf.Max(0f, 1f - (totaltime / (FadeDuration * 0.5f)));
-                animGo.localScale = new Vector3(scaleDownAmount,scaleDownAmount,1);
-                animGo_next.localScale = new Vector3(scaleUpAmount,scaleUpAmount,1);
+                animTransform.localScale = new Vector3(scaleDownAmount,scaleDownAmount,1);
+                animTransform_next.localScale = new Vector3(scaleUpAmount,scaleUpAmount,1);
 
                 yield return null;
             }
@@ -1163,8 +1160,8 @@ public class PVEPrepScreenController : UIScreen
         WPOpponentData  opp  = MisaFen.Singleton<PlayerInfoScript>.Instance.StateData.PVPOpponent;
         TFServerOp      op  = Multiplayer.Multiplayer.MatchStart( MisaFen.Singleton<SessionManager>.Instance.theSession, opp.ID, OnMatchStart );
 
-        // Blocks multiplayer until server message 2007 arrives for this operation.
-        MisaFen.Singleton<ICMultiplayer>.Instance.BlockTillMessage( 2007, null, op );
+        // Blocks multiplayer until the MATCH_START message arrives for this operation.
+        MisaFen.Singleton<ICMultiplayer>.Instance.BlockTillMessage( ICMPMessageType.MATCH_START, null, op );
         op.Execute() ;
     } // end MatchStart()
 
@@ -1321,15 +1318,13 @@ public class PVEPrepScreenController : UIScreen
                 // this screen only displays them.
                 if ( mConsumableTiles[ii] == null )
                 {
-                    GameObject                          newPrefab                   = consumableAttachPoints[ii].InstantiateAsChild ( consumablePrefab );
-                    Button                              button                      = newPrefab.GetComponent<Button> ();
+                    GameObject                          newTile                   = consumableAttachPoints[ii].InstantiateAsChild ( consumablePrefab );
+                    Button                              button                      = newTile.GetComponent<Button> ();
                     if ( button )
                     {
                         button.interactable = false ;
                     }
-                    ConsumableTileScript                script                      = newPrefab.GetComponent<ConsumableTileScript>();
-
-                    mConsumableTiles[ii] = script;
+                    mConsumableTiles[ii] = newTile.GetComponent<ConsumableTileScript>();
                 }
                 mConsumableTiles[ii].gameObject.SetActive( true );
                 mConsumableTiles[ii].Populate( consumableData, ConsumableTileMode.PrepDisplay );
@@ -1353,7 +1348,7 @@ public class PVEPrepScreenController : UIScreen
         consumableEmptyPrompt.SetActive( consumableCount == 0 );
         consumablePlus.SetActive( consumableCount > 0 );
         // The plus button stays until all three consumable slots are filled.
-        consumablePlusButton.SetActive(consumableCount < 3);
+        consumablePlusButton.SetActive(consumableCount < ConsumableSelectionManager.MaxSelections);
 
     } // end DisplayEquippedConsumables()
 
@@ -1499,8 +1494,8 @@ public class PVEPrepScreenController : UIScreen
     {
         if(MisaFen.Singleton<FactionFeudManager>.Instance.curOpponentMatchup != null )
         {
-            string userID = MisaFen.Singleton<FactionFeudManager>.Instance.curOpponentMatchup.GetMemberIDClaimedByMemberID(MisaFen.Singleton<PlayerInfoScript>.Instance.SaveData.PlayerData.ID);
-            FactionFeudMember claimedMember = MisaFen.Singleton<FactionFeudManager>.Instance.curOpponentMatchup.GetMemberByID(userID);
+            string claimedMemberID = MisaFen.Singleton<FactionFeudManager>.Instance.curOpponentMatchup.GetMemberIDClaimedByMemberID(MisaFen.Singleton<PlayerInfoScript>.Instance.SaveData.PlayerData.ID);
+            FactionFeudMember claimedMember = MisaFen.Singleton<FactionFeudManager>.Instance.curOpponentMatchup.GetMemberByID(claimedMemberID);
 
             if(claimedMember != null)
             {
@@ -1676,14 +1671,14 @@ public class PVEPrepScreenController : UIScreen
 
     public static int GetBuffCountFromTrainers(WrestlerItem _w, bool _isOpponent)
     {
-        int slotModified = 0;
+        int side = 0;
         if(_isOpponent == true)
         {
             // BoostController previews index player buffs with 0 and opponent buffs with 1.
-            slotModified = 1;
+            side = 1;
         }
         int trainerCount = 0;
-        IEnumerable<BuffData> buffs = MisaFen.Singleton<BoostController>.Instance.GetPreviewBuffs(slotModified, _w.Form.GroupID);
+        IEnumerable<BuffData> buffs = MisaFen.Singleton<BoostController>.Instance.GetPreviewBuffs(side, _w.Form.GroupID);
         if(buffs != null)
         {
             foreach(BuffData buff in buffs)
@@ -1698,20 +1693,20 @@ public class PVEPrepScreenController : UIScreen
     } // end GetBuffCountFromTrainers()
     
     // @INFO:   Update the boost effects on the slots showing the given wrestlers.
-    public static void UpdateLinkAndTrainerIcons(PVEPrepScreenWrestlerSlot[] _slots, bool _isOpponent, WrestlerItem[] _pls)
+    public static void UpdateLinkAndTrainerIcons(PVEPrepScreenWrestlerSlot[] _slots, bool _isOpponent, WrestlerItem[] _wrestlers)
     {	
-        int slotModified = 0;
+        int side = 0;
         bool hasLinkBoost = false;
         if ( _isOpponent == true )
         {
-            slotModified = 1;
+            side = 1;
         }
 
-        if ( _pls != null )
+        if ( _wrestlers != null )
         {
-            for ( int i = 0; i < _pls.Length; ++i )
+            for ( int i = 0; i < _wrestlers.Length; ++i )
             {
-                if ( _pls[i] == null )
+                if ( _wrestlers[i] == null )
                     continue;
 
                 foreach ( PVEPrepScreenWrestlerSlot slot in _slots )
@@ -1724,9 +1719,9 @@ public class PVEPrepScreenController : UIScreen
 
                     int trainerCount = 0;
                     int buffCount = 0;
-                    if ( slot.Wrestler != null && slot.Wrestler.Form.ID == _pls[i].Form.ID )
+                    if ( slot.Wrestler != null && slot.Wrestler.Form.ID == _wrestlers[i].Form.ID )
                     {
-                        IEnumerable<BuffData> buffs = MisaFen.Singleton<BoostController>.Instance.GetPreviewBuffs(slotModified, _pls[i].Form.GroupID);
+                        IEnumerable<BuffData> buffs = MisaFen.Singleton<BoostController>.Instance.GetPreviewBuffs(side, _wrestlers[i].Form.GroupID);
                         if ( buffs != null )
                         {
                             foreach ( BuffData buff in buffs )
@@ -1771,8 +1766,7 @@ public class PVEPrepScreenController : UIScreen
                var currentWrestler = MisaFen.Singleton<PlayerInfoScript>.Instance.SaveData.ResourcesData.GetCurrentWrestler();
                var currentWrestlerIndex = MisaFen.Singleton<PlayerInfoScript>.Instance.StateData.PlayerWrestlers.IndexOf(currentWrestler);
                var preventUpdateForFF = ( currentWrestler.InFactionFeud == false && isFactionFeud == true );
-               // The existing comment explains why a feud wrestler is never auto-placed in PVE.
-               // Likewise, a non-feud wrestler is never auto-placed in faction feud.
+               // A feud wrestler is never auto-placed in PVE, nor a non-feud wrestler in faction feud.
                var preventUpdateForPVE = ( currentWrestler.InFactionFeud == true && isPVE == true ); // This wrestler instance may not be up-to-date at this time.
 
                if ( currentWrestlerIndex < 0 && preventUpdateForFF == false && preventUpdateForPVE == false )
@@ -1781,21 +1775,21 @@ public class PVEPrepScreenController : UIScreen
         }
 
         WrestlerItem[]      playerWrestlerGroups ;
-        WrestlerItem[]      nonExclusivePlayerWrestlerGroups ;
+        WrestlerItem[]      sourcePlayerWrestlers ;
 
         if ( mWrestlerExclusiveSelects != null )
         {
             playerWrestlerGroups = new WrestlerItem[mWrestlerExclusiveSelects.Count] ;
-            nonExclusivePlayerWrestlerGroups = mWrestlerExclusiveSelects.ToArray() ;
+            sourcePlayerWrestlers = mWrestlerExclusiveSelects.ToArray() ;
         }
         else
         {
             playerWrestlerGroups    = new WrestlerItem[MisaFen.Singleton<PlayerInfoScript>.Instance.StateData.PlayerWrestlers.Length];
-            nonExclusivePlayerWrestlerGroups    = new WrestlerItem[MisaFen.Singleton<PlayerInfoScript>.Instance.StateData.PlayerWrestlers.Length];
+            sourcePlayerWrestlers    = new WrestlerItem[MisaFen.Singleton<PlayerInfoScript>.Instance.StateData.PlayerWrestlers.Length];
 
             for ( int x=0; x < MisaFen.Singleton<PlayerInfoScript>.Instance.StateData.PlayerWrestlers.Length; x++ )
             {
-                nonExclusivePlayerWrestlerGroups[x] = MisaFen.Singleton<PlayerInfoScript>.Instance.StateData.PlayerWrestlers[x];
+                sourcePlayerWrestlers[x] = MisaFen.Singleton<PlayerInfoScript>.Instance.StateData.PlayerWrestlers[x];
             }
         }
 
@@ -1809,7 +1803,7 @@ public class PVEPrepScreenController : UIScreen
             {
                 if ( MisaFen.Singleton<PlayerInfoScript>.Instance.StateData.PlayerWrestlers[i] != null )
                 {
-                    if ( ( int )MisaFen.Singleton<PlayerInfoScript>.Instance.StateData.PlayerWrestlers[i].CurrentHP < 1 ||
+                    if ( MisaFen.Singleton<PlayerInfoScript>.Instance.StateData.PlayerWrestlers[i].CurrentHP < 1 ||
                             MisaFen.Singleton<PlayerInfoScript>.Instance.StateData.PlayerWrestlers[i].IsInjured() == true )
                     {
                         MisaFen.Singleton<PlayerInfoScript>.Instance.StateData.PlayerWrestlers[i] = null;
@@ -1846,7 +1840,7 @@ public class PVEPrepScreenController : UIScreen
         }
 
         // Only the first five slots are carried forward, matching the five-slot lineup.
-        WrestlerItem[] tempPlayerWrestlerGroups = new WrestlerItem[5];
+        WrestlerItem[] tempPlayerWrestlerGroups = new WrestlerItem[GameStateData.MaxTeamSize];
 
         for ( int i = 0; i < tempPlayerWrestlerGroups.Length; ++i )
         {
@@ -1869,7 +1863,7 @@ public class PVEPrepScreenController : UIScreen
 
                 for ( int i = 0; i < playerWrestlerGroups.Length; ++i )
                 {
-                    WrestlerItem    item    = nonExclusivePlayerWrestlerGroups[i];
+                    WrestlerItem    item    = sourcePlayerWrestlers[i];
                     // Under quest requirements, feud and fight-card wrestlers are never kept. A
                     // slot without a requirement keeps any other wrestler.
                     if ( item != null && item.InFactionFeud == false && item.InFightCard == false )
@@ -2061,8 +2055,8 @@ public class PVEPrepScreenController : UIScreen
             {
                 busy = true;
                 TFServerOp op = Multiplayer.Multiplayer.HealWrestlerMax( MisaFen.Singleton<SessionManager>.Instance.theSession, wrestler.Form.ID, callback );
-                // Blocks multiplayer until server message 7006 arrives for this heal.
-                MisaFen.Singleton<ICMultiplayer>.Instance.BlockTillMessage( 7006, null, op );
+                // Blocks multiplayer until the HEAL_WRESTLER message arrives for this heal.
+                MisaFen.Singleton<ICMultiplayer>.Instance.BlockTillMessage( ICMPMessageType.HEAL_WRESTLER, null, op );
                 op.Execute();
 
                 while ( busy == true )
@@ -2353,14 +2347,13 @@ public class PVEPrepScreenController : UIScreen
 
     public static string MatchStartError( int errorCode, string book_id, int difficulty, string league_id, string quest_id )
     {
-        // Error code -2112 is reported as a locked quest, and every other code as "Error <code>".
-        if ( errorCode == -2112 )
+        // PVEPROGRESSQUESTLOCKED is reported as a locked quest, and every other code as "Error <code>".
+        if ( errorCode == (int)WhiplashErrorCode.PVEPROGRESSQUESTLOCKED )
         {
             return "Quest " + book_id + " " + difficulty + " " + league_id + " " + quest_id + " is locked";
         }
 
-        string message = "Error " + errorCode;
-        return message;
+        return "Error " + errorCode;
     } // end MatchStartError()
 
     public static void sLoadBattleScene( QuestData quest )
@@ -2462,7 +2455,7 @@ public class PVEPrepScreenController : UIScreen
             }
 
             TFServerOp op = Multiplayer.Multiplayer.StartMatch( MisaFen.Singleton<SessionManager>.Instance.theSession, startIDs.ToArray(), matchType, book_id, difficulty, league_id, quest_id, consumableIDs.ToArray(), null );
-            MisaFen.Singleton<ICMultiplayer>.Instance.BlockTillMessage( 8000, ( int messageType ) =>
+            MisaFen.Singleton<ICMultiplayer>.Instance.BlockTillMessage( ICMPMessageType.START_MATCH, ( int messageType ) =>
             {
                 ICMessageResponse response = MisaFen.Singleton<ICMultiplayer>.Instance.GetMessageResponse( messageType );
                 // A missing response is reported as error code 0. Returning true in both branches
@@ -2580,7 +2573,7 @@ public class PVEPrepScreenController : UIScreen
             consumableIDs.AddRange( MisaFen.Singleton<PlayerInfoScript>.Instance.SaveData.PlayerData.SelectedConsumableIDs );
 
             TFServerOp op = Multiplayer.Multiplayer.StartMatch( MisaFen.Singleton<SessionManager>.Instance.theSession, startIDs.ToArray(), matchType, book_id, difficulty, league_id, quest_id, consumableIDs.ToArray(), null );
-            MisaFen.Singleton<ICMultiplayer>.Instance.BlockTillMessage( 8000, ( int messageType ) =>
+            MisaFen.Singleton<ICMultiplayer>.Instance.BlockTillMessage( ICMPMessageType.START_MATCH, ( int messageType ) =>
             {
                 ICMessageResponse response = MisaFen.Singleton<ICMultiplayer>.Instance.GetMessageResponse( messageType );
                 if ( response == null || response.errorCode < 0 )
@@ -2641,8 +2634,7 @@ public class PVEPrepScreenController : UIScreen
 
     public static WrestlerItem BuildOpponentWrestler( QuestLoadoutData loadout )
     {
-        WrestlerItem opponent = new WrestlerItem( loadout );
-        return opponent;
+        return new WrestlerItem( loadout );
     } // end BuildOpponentWrestler()
 
     public void OnBookButtonPressed( int slot )
