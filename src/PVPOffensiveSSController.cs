@@ -352,7 +352,7 @@ public class PVPOffensiveSSController : UIScreen
         TFServerOp op = Multiplayer.Multiplayer.RequestOpponents(Singleton<SessionManager>.Instance.theSession, forceRefresh, OnReceivedOpponents);
         if (showBusy)
         {
-            Singleton<ICMultiplayer>.Instance.BlockTillMessage(2005, null, op);
+            Singleton<ICMultiplayer>.Instance.BlockTillMessage(ICMPMessageType.REQUEST_OPPONENTS, null, op);
         }
 
         op.Execute();
@@ -415,7 +415,7 @@ public class PVPOffensiveSSController : UIScreen
 
         playerBlades.Clear();
         UnityExtensions.DestroyAllChildren(PlayerCharacterBladeGrid.transform);
-        for (int i = 0; i < 5; i++)
+        for (int i = 0; i < WPMultiplayerData.MaxTeamSize; i++)
         {
             GameObject blade = UnityExtensions.InstantiateAsChild(PlayerCharacterBladeGrid, UIPrefabs.GetPrefab("frontEnd_characterBlade_hero"));
             playerBlades.Add(blade.GetComponent<CharacterBladeScript>());
@@ -559,17 +559,17 @@ public class PVPOffensiveSSController : UIScreen
     /// This builds a team from the saved slots by resolving each entry to the owned copy. Empty
     /// slots are dropped, so later members move up.
     /// </summary>
-    private List<WrestlerItem> ReplaceInvalidWrestlers(List<WrestlerItem> wrestlins, bool ignoreInjured)
+    private List<WrestlerItem> ReplaceInvalidWrestlers(List<WrestlerItem> wrestlers, bool ignoreInjured)
     {
         List<WrestlerItem> result = new List<WrestlerItem>();
-        for (int i = 0; i < wrestlins.Count; i++)
+        for (int i = 0; i < wrestlers.Count; i++)
         {
-            if (wrestlins[i] == null)
+            if (wrestlers[i] == null)
             {
                 continue;
             }
 
-            WrestlerItem actual = GetActualWrestler(wrestlins[i]);
+            WrestlerItem actual = GetActualWrestler(wrestlers[i]);
             // GetActualWrestler falls back to its input, so actual is never null when the input is
             // not null. The null branch never runs for the non-null inputs that reach it.
             if (actual == null)
@@ -674,7 +674,7 @@ public class PVPOffensiveSSController : UIScreen
     public void Populate(WrestlerSlotMode slotMode)
     {
         List<WrestlerItem> wrestlers = GetWrestlers(slotMode);
-        for (int i = 0; i < 5; i++)
+        for (int i = 0; i < WPMultiplayerData.MaxTeamSize; i++)
         {
             if (i < wrestlers.Count)
             {
@@ -723,7 +723,7 @@ public class PVPOffensiveSSController : UIScreen
     {
         // The list is padded to five entries with nulls so any slot from 0 to 4 can be assigned by
         // index.
-        while (Singleton<PlayerInfoScript>.Instance.SaveData.MultiplayerData.OffensiveSS.Count < 5)
+        while (Singleton<PlayerInfoScript>.Instance.SaveData.MultiplayerData.OffensiveSS.Count < WPMultiplayerData.MaxTeamSize)
         {
             Singleton<PlayerInfoScript>.Instance.SaveData.MultiplayerData.OffensiveSS.Add(null);
         }
@@ -1027,7 +1027,7 @@ public class PVPOffensiveSSController : UIScreen
     private void ClearCooldown()
     {
         TFServerOp op = Multiplayer.Multiplayer.ClearPVPCooldown(Singleton<SessionManager>.Instance.theSession, OnClearCooldownCallback);
-        Singleton<ICMultiplayer>.Instance.BlockTillMessage(2081, null, op);
+        Singleton<ICMultiplayer>.Instance.BlockTillMessage(ICMPMessageType.CLEAR_PVP_COOLDOWN, null, op);
         op.Execute();
     }
 
@@ -1083,7 +1083,7 @@ public class PVPOffensiveSSController : UIScreen
             else
             {
                 TFServerOp op = Multiplayer.Multiplayer.ClaimOpponent(Singleton<SessionManager>.Instance.theSession, opponentId, playerTeamId, opponentTeamId, null);
-                Singleton<ICMultiplayer>.Instance.BlockTillMessage(11120, messageType =>
+                Singleton<ICMultiplayer>.Instance.BlockTillMessage(ICMPMessageType.FF_CLAIM_OPPONENT, messageType =>
                 {
                     ICMessageResponse response = Singleton<ICMultiplayer>.Instance.GetMessageResponse(messageType);
                     // On a server error the block still returns true to dismiss it, but no claim
@@ -1198,7 +1198,7 @@ public class PVPOffensiveSSController : UIScreen
     private void MatchStart()
     {
         TFServerOp op = Multiplayer.Multiplayer.MatchStart(Singleton<SessionManager>.Instance.theSession, selectedOpponent.ID, OnMatchStart);
-        Singleton<ICMultiplayer>.Instance.BlockTillMessage(2007, null, op);
+        Singleton<ICMultiplayer>.Instance.BlockTillMessage(ICMPMessageType.MATCH_START, null, op);
         op.Execute();
     }
 
@@ -1509,7 +1509,7 @@ public class PVPOffensiveSSController : UIScreen
         Transform gridTrans = OpponentMatchParent.transform;
         float offset = -gridTrans.localPosition.x;
         // Tiles are laid out one cell apart, so the grid offset divided by the cell width gives an
-        // unbounded carousel position. With 578 wide cells, an offset of -1734 gives carousel
+        // unbounded carousel position. With 578 wide cells, a grid position of -1734 gives carousel
         // index 3.
         int carouselIndex = Mathf.RoundToInt(offset / mScrollCellSize.x);
         // After a failed refresh there are no opponents to fold the position into.
@@ -1650,7 +1650,7 @@ public class PVPOffensiveSSController : UIScreen
         if (quest != null)
         {
             int opponentCount = quest.GetOpponentWrestlerCount(0);
-            for (int i = 0; i < 5; i++)
+            for (int i = 0; i < GameStateData.MaxTeamSize; i++)
             {
                 // Opponent slots beyond the quest's team size, or beyond what the opponent sent,
                 // are set to null.
@@ -2151,7 +2151,7 @@ public class PVPOffensiveSSController : UIScreen
         int playerCount = 0;
         // The teams are rebuilt with defeated members removed and the survivors packed from slot
         // 0. The counts set the XvY match type.
-        Singleton<PlayerInfoScript>.Instance.StateData.PlayerWrestlers = new WrestlerItem[5];
+        Singleton<PlayerInfoScript>.Instance.StateData.PlayerWrestlers = new WrestlerItem[GameStateData.MaxTeamSize];
         WrestlerItem[] wrestlers = GetWrestlers();
         for (int i = 0; i < Singleton<PlayerInfoScript>.Instance.StateData.PlayerWrestlers.Length; i++)
         {
@@ -2166,7 +2166,7 @@ public class PVPOffensiveSSController : UIScreen
             }
         }
 
-        Singleton<PlayerInfoScript>.Instance.StateData.OpponentWrestlers = new WrestlerItem[5];
+        Singleton<PlayerInfoScript>.Instance.StateData.OpponentWrestlers = new WrestlerItem[GameStateData.MaxTeamSize];
         string opponentId = selectedOpponent.ID;
         string opponentTeamId = selectedOpponent.currentLeagueName;
         FactionFeudMember opponentMember = Singleton<FactionFeudManager>.Instance.curOpponentMatchup.GetMemberByID(opponentId);
@@ -2216,7 +2216,7 @@ public class PVPOffensiveSSController : UIScreen
             consumables.AddRange(Singleton<PlayerInfoScript>.Instance.SaveData.PlayerData.SelectedConsumableIDs);
             TFServerOp op = Multiplayer.Multiplayer.StartMatch(Singleton<SessionManager>.Instance.theSession, wrestlerIds.ToArray(),
                 "ff", "Default", 0, "Default", "Unknown", consumables.ToArray(), null);
-            Singleton<ICMultiplayer>.Instance.BlockTillMessage(8000, messageType =>
+            Singleton<ICMultiplayer>.Instance.BlockTillMessage(ICMPMessageType.START_MATCH, messageType =>
             {
                 ICMessageResponse response = Singleton<ICMultiplayer>.Instance.GetMessageResponse(messageType);
                 if (response == null || response.errorCode < 0)
