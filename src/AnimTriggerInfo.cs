@@ -66,14 +66,12 @@ public class AnimTriggerInfo
         // the caller show here. Any other type becomes null through the as cast.
         if (_int_param != null)
         {
-            Dictionary<string, int> dict = _int_param as Dictionary<string, int>;
-            IntParams = dict;
+            IntParams = _int_param as Dictionary<string, int>;
         }
 
         if (_float_param != null)
         {
-            Dictionary<string, float> dict = _float_param as Dictionary<string, float>;
-            FloatParams = dict;
+            FloatParams = _float_param as Dictionary<string, float>;
         }
     }
 }

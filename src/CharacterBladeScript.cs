@@ -391,8 +391,7 @@ public class CharacterBladeScript : MonoBehaviour
         {
           if (i < wrestler.AbilitySet.Length)
           {
-            Color c = SharedSpritesHolder.Instance.GetGemColor(wrestler.AbilitySet[i].Form.CType);
-            MovePips[i].color = c;
+            MovePips[i].color = SharedSpritesHolder.Instance.GetGemColor(wrestler.AbilitySet[i].Form.CType);
             MovePips[i].gameObject.SetActive(true);
           }
           else
@@ -499,14 +498,14 @@ public class CharacterBladeScript : MonoBehaviour
       return;
     }
 
-    RectTransform canvasTx = GetComponent<RectTransform>();
+    RectTransform bladeTx = GetComponent<RectTransform>();
 
     RectTransform imgTx = img.gameObject.GetComponent<RectTransform>();
 
     // Fill covers the image's own half plus half of the blade's width, capped at 1. For example,
     // an image 400 wide on a blade 200 wide gives (200+100)/400 = 0.75. The portrait is cropped to
     // the blade from its centre outward.
-    float newFill = (0.5f * imgTx.GetWidth() + 0.5f * canvasTx.GetWidth()) / imgTx.GetWidth();
+    float newFill = (0.5f * imgTx.GetWidth() + 0.5f * bladeTx.GetWidth()) / imgTx.GetWidth();
     img.fillAmount = newFill > 1f? 1f: newFill;
   }
 
@@ -615,7 +614,7 @@ public class CharacterBladeScript : MonoBehaviour
 
     if (eraData != null)
     {
-      Sprite texture = null;
+      Sprite iconSprite = null;
 
       //get wrestler portrait instead if required
       if (eraData.LogoTexture.Contains("Wrestlers"))
@@ -632,45 +631,45 @@ public class CharacterBladeScript : MonoBehaviour
         {
           //wrestlers/ via shared holder
           string sharedHolderWrestlerPortraitID = eraData.LogoTexture.Replace("UI/Wrestlers/", string.Empty);
-          texture = SharedSpritesHolder.Instance.GetWrestlerPortrait(sharedHolderWrestlerPortraitID);
+          iconSprite = SharedSpritesHolder.Instance.GetWrestlerPortrait(sharedHolderWrestlerPortraitID);
           RequirmentIcons[0].gameObject.SetActive(true);
-          RequirmentIcons[0].sprite = texture;
+          RequirmentIcons[0].sprite = iconSprite;
           return;
         }
       }
       else if (eraData.LogoTexture.Contains("Class"))
       {
         // Class logos map by name to ClassIcons indexes 0 to 5: Black, Blue, Green, Purple, Red,
-        // Yellow. Any other class name leaves texture null and draws nothing.
+        // Yellow. Any other class name leaves iconSprite null and draws nothing.
         if (eraData.LogoTexture.Contains("ClassBlack"))
         {
-          texture = SharedSpritesHolder.Instance.ClassIcons[0];
+          iconSprite = SharedSpritesHolder.Instance.ClassIcons[0];
         }
         else if (eraData.LogoTexture.Contains("ClassBlue"))
         {
-          texture = SharedSpritesHolder.Instance.ClassIcons[1];
+          iconSprite = SharedSpritesHolder.Instance.ClassIcons[1];
         }
         else if (eraData.LogoTexture.Contains("ClassGreen"))
         {
-          texture = SharedSpritesHolder.Instance.ClassIcons[2];
+          iconSprite = SharedSpritesHolder.Instance.ClassIcons[2];
         }
         else if (eraData.LogoTexture.Contains("ClassPurple"))
         {
-          texture = SharedSpritesHolder.Instance.ClassIcons[3];
+          iconSprite = SharedSpritesHolder.Instance.ClassIcons[3];
         }
         else if (eraData.LogoTexture.Contains("ClassRed"))
         {
-          texture = SharedSpritesHolder.Instance.ClassIcons[4];
+          iconSprite = SharedSpritesHolder.Instance.ClassIcons[4];
         }
         else if (eraData.LogoTexture.Contains("ClassYellow"))
         {
-          texture = SharedSpritesHolder.Instance.ClassIcons[5];
+          iconSprite = SharedSpritesHolder.Instance.ClassIcons[5];
         }
 
-        if (texture != null)
+        if (iconSprite != null)
         {
           RequirmentIcons[0].gameObject.SetActive(true);
-          RequirmentIcons[0].sprite = texture;
+          RequirmentIcons[0].sprite = iconSprite;
           return;
         }
       }
@@ -699,12 +698,12 @@ public class CharacterBladeScript : MonoBehaviour
         RequirmentIcons[requirementIconsSet].gameObject.SetActive(true);
         if (!string.IsNullOrEmpty(eraData.LogoTexture))
         {
-          texture = LORNETIAResourceManager.Instance.LoadResource(eraData.LogoTexture, typeof(Sprite)) as Sprite;
-          RequirmentIcons[requirementIconsSet].sprite = texture;
+          iconSprite = LORNETIAResourceManager.Instance.LoadResource(eraData.LogoTexture, typeof(Sprite)) as Sprite;
+          RequirmentIcons[requirementIconsSet].sprite = iconSprite;
 
           // When the sprite is not in local resources, the icon is fetched on demand into the same
           // slot.
-          if (texture == null)
+          if (iconSprite == null)
           {
             EraAndStableDataManager.Instance.LoadEraIconFromODL(eraData, RequirmentIcons[requirementIconsSet]);
           }
@@ -966,8 +965,7 @@ public class CharacterBladeScript : MonoBehaviour
   {
     //store colors
     Color startingBackgroundColor = BackgroundImage.color;
-    Color tempColor = BackgroundGradient.color;
-    float startingGradientAlpha = tempColor.a;
+    float startingGradientAlpha = BackgroundGradient.color.a;
 
     if (ODLBackgroundImage != null)
     {
@@ -1017,9 +1015,7 @@ public class CharacterBladeScript : MonoBehaviour
       // not loaded yet
       return;
     }
-    Color c = CharacterPortraitImage.color;
-
-    if (c.a < 1)
+    if (CharacterPortraitImage.color.a < 1)
     {
       // still fading in
       return;
@@ -1155,26 +1151,26 @@ public class CharacterBladeScript : MonoBehaviour
         // and the roster picker opens anyway.
         if (MisaFen.Singleton<UIManager>.Instance.GetScreen<FightClubController>().currentFightCard != null)
         {
-          UIScreen.ScreenInfo screenInfo2 = new UIScreen.ScreenInfo();
-          screenInfo2.Add("modalMode", FightClubModalsScript.modalModes.lootConfirm);
-          screenInfo2.Add("reqString", sb.ToString());
-          MisaFen.Singleton<UIManager>.Instance.QueuePush("frontEnd_fight_card_modals", screenInfo2);
+          UIScreen.ScreenInfo modalInfo = new UIScreen.ScreenInfo();
+          modalInfo.Add("modalMode", FightClubModalsScript.modalModes.lootConfirm);
+          modalInfo.Add("reqString", sb.ToString());
+          MisaFen.Singleton<UIManager>.Instance.QueuePush("frontEnd_fight_card_modals", modalInfo);
           return;
         }
         else if (Singleton<UIManager>.Instance.GetScreen<FightClubController>().currentFactionFeud != null)
         {
-          UIScreen.ScreenInfo screenInfo3 = new UIScreen.ScreenInfo();
-          screenInfo3.Add("modalMode", FactionFeudModalsScript.modalModes.lootConfirm);
-          screenInfo3.Add("reqString", sb.ToString());
-          MisaFen.Singleton<UIManager>.Instance.QueuePush("frontEnd_factionfeud_modals", screenInfo3);
+          UIScreen.ScreenInfo modalInfo = new UIScreen.ScreenInfo();
+          modalInfo.Add("modalMode", FactionFeudModalsScript.modalModes.lootConfirm);
+          modalInfo.Add("reqString", sb.ToString());
+          MisaFen.Singleton<UIManager>.Instance.QueuePush("frontEnd_factionfeud_modals", modalInfo);
           return;
         }
       }
     }
 
     //screen info
-    UIScreen.ScreenInfo ss = new UIScreen.ScreenInfo();
-    ss.Add("Mode", RosterInventoryController.MenuMode.WrestlerSelect.ToString());
+    UIScreen.ScreenInfo rosterInfo = new UIScreen.ScreenInfo();
+    rosterInfo.Add("Mode", RosterInventoryController.MenuMode.WrestlerSelect.ToString());
 
     // The fight club screen is assumed to be present here, and the code reads it without a null
     // check.
@@ -1213,7 +1209,7 @@ public class CharacterBladeScript : MonoBehaviour
     // missing key as "none assigned".
     if (alreadyAssignedWrestlerList != null && alreadyAssignedWrestlerList.Count > 0)
     {
-      ss.Add("AssignedSS", alreadyAssignedWrestlerList);
+      rosterInfo.Add("AssignedSS", alreadyAssignedWrestlerList);
     }
 
     // SuperStarID wins over EraGroupIDs, which matches the order used in the loot message above.
@@ -1221,26 +1217,26 @@ public class CharacterBladeScript : MonoBehaviour
     {
       if (!string.IsNullOrEmpty(fightCardReqData.SuperStarID))
       {
-        ss.Add("RequiredSS", fightCardReqData.SuperStarID);
+        rosterInfo.Add("RequiredSS", fightCardReqData.SuperStarID);
       }
       else if (fightCardReqData.EraGroupIDs != null)
       {
-        ss.Add("RequiredSSMulti", fightCardReqData.EraGroupIDs.ToArray());
+        rosterInfo.Add("RequiredSSMulti", fightCardReqData.EraGroupIDs.ToArray());
       }
     }
 
     if (Wrestler != null)
     {
-      ss.Add("Current", Wrestler.Form.ID);
+      rosterInfo.Add("Current", Wrestler.Form.ID);
     }
 
     // The roster calls back into this blade. Without an onFightCardWrestlerSelect handler, the
     // choice goes straight to FightCardSetWrestler with no forced set and no refresh.
-    ss.Add("wrestlerSelector", new RosterInventoryController.OnWrestlerSelect(OnRosterWrestlerSelect));
-    ss.Add("currentList", selectedWrestlers);
-    ss.Add("fightCard", fightClubController.currentFightCard);
+    rosterInfo.Add("wrestlerSelector", new RosterInventoryController.OnWrestlerSelect(OnRosterWrestlerSelect));
+    rosterInfo.Add("currentList", selectedWrestlers);
+    rosterInfo.Add("fightCard", fightClubController.currentFightCard);
 
-    RosterHubController.PushRosterHub(ss);
+    RosterHubController.PushRosterHub(rosterInfo);
   }
 
   private void OnRosterWrestlerSelect(WrestlerItem wrestler)

@@ -235,7 +235,7 @@ public class PVEPrepScreenWrestlerSlot : MonoBehaviour
             ColoredNameBG.color = wrestler.GetClassColor();
         }
 
-        int mainGemType = SharedSpritesHolder.Instance.GetGemTypeIndex(wrestler.GetMainGemType());
+        int mainGemIndex = SharedSpritesHolder.Instance.GetGemTypeIndex(wrestler.GetMainGemType());
 
         string style = wrestler.Form.SSGroup.SuperstarStyle;
         if (mFocusGems != null)
@@ -244,7 +244,7 @@ public class PVEPrepScreenWrestlerSlot : MonoBehaviour
             {
                 if (mFocusGems[i] != null) { 
                     mFocusGems[i].gameObject.SetActive(true);
-                    SharedSpritesHolder.Instance.SetClassGemSpriteODL(mFocusGems[i], mainGemType, style);
+                    SharedSpritesHolder.Instance.SetClassGemSpriteODL(mFocusGems[i], mainGemIndex, style);
                 }
             }
         }
@@ -269,11 +269,11 @@ public class PVEPrepScreenWrestlerSlot : MonoBehaviour
 	{
 		if (Moves_Button == null)
 		{
-            foreach (Transform transform in this.gameObject.transform)
+            foreach (Transform child in this.gameObject.transform)
 			{
-				if (transform.gameObject.name == "Button_Moves")
+				if (child.gameObject.name == "Button_Moves")
 				{
-					Moves_Button = transform.gameObject;
+					Moves_Button = child.gameObject;
 					break;
 				}
 			}
@@ -539,13 +539,13 @@ public class PVEPrepScreenWrestlerSlot : MonoBehaviour
                     }
                 } else
                 {
-                    WPOpponentData pvpPlayerWrestler = pvpOffensiveSSController.selectedOpponent;
+                    WPOpponentData selectedOpponent = pvpOffensiveSSController.selectedOpponent;
                     if (gems != null && gems.Length > j && gems[j] != null 
-                        && pvpPlayerWrestler != null && pvpPlayerWrestler.numWrestlers > 0 
-                        && pvpPlayerWrestler.wrestlerData != null && pvpPlayerWrestler.wrestlerData.Length > 0)
+                        && selectedOpponent != null && selectedOpponent.numWrestlers > 0 
+                        && selectedOpponent.wrestlerData != null && selectedOpponent.wrestlerData.Length > 0)
                     {
-                        //find if any of pvpPlayerWrestler.wrestlerData has RPS advantage with selected Wrestlers
-                        hasAdvantage = pvpPlayerWrestler.wrestlerData.Sum(p => p == null ? 0 : DataManagerCore<RPSDataManager, RPSData>.Instance.CompareAdvantage(Wrestler.Form, p)) > 0;
+                        //find if any of selectedOpponent.wrestlerData has RPS advantage with selected Wrestlers
+                        hasAdvantage = selectedOpponent.wrestlerData.Sum(p => p == null ? 0 : DataManagerCore<RPSDataManager, RPSData>.Instance.CompareAdvantage(Wrestler.Form, p)) > 0;
                     }
                 }
                 // This only acts when the indicator's state differs from the advantage result. An

@@ -31,14 +31,14 @@ public class StrikeExclusionScript : MonoBehaviour
         // Only an empty list is guarded; index must already be a valid position in exclusion_list.
         if (exclusion_list.Count > 0)
         {
-            if (idle_state < 2 && (exclusion_type) exclusion_list[index].type == exclusion_type.normal)
+            if (idle_state < 2 && exclusion_list[index].type == exclusion_type.normal)
                 return true;
 
             if (idle_state > 1 && idle_state < 4 &&
-                (exclusion_type) exclusion_list[index].type == exclusion_type.corner)
+                exclusion_list[index].type == exclusion_type.corner)
                 return true;
 
-            if (idle_state > 3 && (exclusion_type) exclusion_list[index].type == exclusion_type.ground)
+            if (idle_state > 3 && exclusion_list[index].type == exclusion_type.ground)
                 return true;
         }
 
