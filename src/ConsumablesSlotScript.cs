@@ -32,7 +32,7 @@ public class ConsumablesSlotScript : UIScreen
 
     public GameObject[] equippedConsumableParents;
     public GameObject consumableTilePrefab;
-    private ConsumableTileScript[] EquippedConsumableTiles = new ConsumableTileScript[3];
+    private ConsumableTileScript[] EquippedConsumableTiles = new ConsumableTileScript[ConsumableSelectionManager.MaxSelections];
 
     private int mOppWrestlerCount = -1;
     private int mPlayerWrestlerCount = -1;
@@ -54,11 +54,11 @@ public class ConsumablesSlotScript : UIScreen
 	{
         if (info.KeyExists("PlayerWrestlerCount"))
         {
-            mPlayerWrestlerCount = (int)info.Get<int>("PlayerWrestlerCount");
+            mPlayerWrestlerCount = info.Get<int>("PlayerWrestlerCount");
         }
         if (info.KeyExists("OppWrestlerCount"))
         {
-            mOppWrestlerCount = (int)info.Get<int>("OppWrestlerCount");
+            mOppWrestlerCount = info.Get<int>("OppWrestlerCount");
         }
 
         PopulateWrestlers();
@@ -129,7 +129,7 @@ public class ConsumablesSlotScript : UIScreen
 
         // Three equip slots; equippedConsumableParents must have at least three entries. Tiles are
         // created once and reused on later calls, such as from OnFocus.
-        for (int i = 0; i < 3; i++)
+        for (int i = 0; i < ConsumableSelectionManager.MaxSelections; i++)
         {
             if(EquippedConsumableTiles[i] == null)
             {
@@ -138,8 +138,7 @@ public class ConsumablesSlotScript : UIScreen
                     consumableTilePrefab = UIPrefabs.GetPrefab("frontEnd_consumable_tile");
                 }
                 GameObject newConsumableGO = UnityExtensions.InstantiateAsChild(equippedConsumableParents[i], consumableTilePrefab);
-                ConsumableTileScript newConsumableTile = newConsumableGO.GetComponent<ConsumableTileScript>();
-                EquippedConsumableTiles[i] = newConsumableTile;
+                EquippedConsumableTiles[i] = newConsumableGO.GetComponent<ConsumableTileScript>();
             }
             ConsumableData consumableData = MisaFen.DataManagerCore<ConsumableDataManager, ConsumableData>.Instance.GetData(equippedConsumableIDs[i]);
 			// Only the first slot is selected on populate, so UpdateSelectedDescription right
@@ -246,8 +245,7 @@ public class ConsumablesSlotScript : UIScreen
         else
         {
             // Failsafe: Go to offers.
-            StoreMain.TabType tabType = StoreMain.TabType.Offers;
-            MisaFen.Singleton<TopMenuController>.Instance.ShowStore(tabType.ToString());
+            MisaFen.Singleton<TopMenuController>.Instance.ShowStore(StoreMain.TabType.Offers.ToString());
         }
     }
 

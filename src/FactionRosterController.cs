@@ -160,23 +160,23 @@ public class FactionRosterController : MonoBehaviour
 		mRosterList.Clear();
 		List<string> members = allianceData.MemberIds;
 		List<AllianceUserData> memberList = new List<AllianceUserData>();
-		foreach (string mMember in members)
+		foreach (string memberId in members)
 		{
-			AllianceUserData anUserData = null;
+			AllianceUserData userData = null;
 			// Debug mode builds placeholder records from the ID alone instead of asking
 			// AllianceManager.
 			if (Singleton<AllianceManager>.Instance.debug_mode)
 			{
-				anUserData = new AllianceUserData(mMember, string.Empty, 1, 0, 0, 0, 0L);
-				anUserData.AllianceID = allianceData.ID;
+				userData = new AllianceUserData(memberId, string.Empty, 1, 0, 0, 0, 0L);
+				userData.AllianceID = allianceData.ID;
 			}
 			else
 			{
-				anUserData = Singleton<AllianceManager>.Instance.GetAllianceUserData(mMember);
+				userData = Singleton<AllianceManager>.Instance.GetAllianceUserData(memberId);
 			}
-			if (anUserData != null)
+			if (userData != null)
 			{
-				memberList.Add(anUserData);
+				memberList.Add(userData);
 			}
 		}
 
@@ -210,55 +210,54 @@ public class FactionRosterController : MonoBehaviour
 		AddMemberHeadingListingRecycle(title, offset);
 	}
 
-	void AddMemberListingRecycle(string member, float offset, bool invited, bool ignore_debug = false)
+	void AddMemberListingRecycle(string memberId, float offset, bool invited, bool ignore_debug = false)
 	{
-		AllianceUserData anUserData = null;
-		anUserData = Singleton<AllianceManager>.Instance.GetAllianceUserData(member);
-		if (anUserData != null)
+		AllianceUserData userData = Singleton<AllianceManager>.Instance.GetAllianceUserData(memberId);
+		if (userData != null)
 		{
-			string name = anUserData.Name;
+			string name = userData.Name;
 
 			// Assumes the ID has at least six characters; otherwise Substring throws.
 			if (string.IsNullOrEmpty(name))
-				name = anUserData.Id.Substring(0, 6);
+				name = userData.Id.Substring(0, 6);
 
 			// The local player is always shown as online, whatever LastOnline holds.
-			if (anUserData.Id == Singleton<SessionManager>.Instance.PlayerID)
+			if (userData.Id == Singleton<SessionManager>.Instance.PlayerID)
 			{
-				PrepareMemberCell(name, KFFLocalization.Get("!!ONLINE"), anUserData, invited);
+				PrepareMemberCell(name, KFFLocalization.Get("!!ONLINE"), userData, invited);
 			}
 			else if (invited)
 			{
 				// Invited users get int.MaxValue, a rank above any real member's.
-				anUserData.PlayerRankInFaction = int.MaxValue;
-				PrepareMemberCell(name, string.Empty, anUserData, invited);
+				userData.PlayerRankInFaction = int.MaxValue;
+				PrepareMemberCell(name, string.Empty, userData, invited);
 			}
 			else
 			{
 				string lastOnline = KFFLocalization.Get("!!OFFLINE");
 				// LastOnline of 0 means online now, and a positive value is milliseconds since the
 				// Unix epoch. -1 or below keeps the offline text.
-				if (anUserData.LastOnline == 0)
+				if (userData.LastOnline == 0)
 				{
 					lastOnline = KFFLocalization.Get("!!ONLINE");
 				}
-				else if (anUserData.LastOnline > -1)
+				else if (userData.LastOnline > -1)
 				{
 					// Built in UTC to match TFUtils.ServerTimeUtc, which GetTimeAgo subtracts
 					// from.
 					System.DateTime unixStart = new System.DateTime(1970, 1, 1, 0, 0, 0, System.DateTimeKind.Utc);
-					System.DateTime lastOnlineDate = unixStart.AddMilliseconds(anUserData.LastOnline);
+					System.DateTime lastOnlineDate = unixStart.AddMilliseconds(userData.LastOnline);
 					lastOnline = string.Format("{0}: {1}", KFFLocalization.Get("!!LAST_ONLINE"), GetTimeAgo(lastOnlineDate));
 				}
 
-				PrepareMemberCell(name, lastOnline, anUserData, invited);
+				PrepareMemberCell(name, lastOnline, userData, invited);
 			}
 		}
 	}
 
-	void AddMemberListing(string member, float offset, bool invited, bool ignore_debug = false)
+	void AddMemberListing(string memberId, float offset, bool invited, bool ignore_debug = false)
 	{
-		AddMemberListingRecycle(member, offset, invited, ignore_debug);
+		AddMemberListingRecycle(memberId, offset, invited, ignore_debug);
 	}
 
 	public static TimeSpan GetDeltaTime(DateTime dateTime)

@@ -96,11 +96,11 @@ public class FightModeSelectController_R3 : UIScreen
 	{
 		// PreventTweens is read before base.OnFocus because the base call may change it; the focus
 		// callback runs only when the flag was set on entry.
-		bool refreshIconState = this.PreventTweens;
+		bool tweensPrevented = this.PreventTweens;
 
 		base.OnFocus();
 
-		if (refreshIconState)
+		if (tweensPrevented)
 		{
 			this.OnFocusCallback();
 		}
@@ -130,9 +130,7 @@ public class FightModeSelectController_R3 : UIScreen
 		{
 			int tournamentTimeRemaining = Singleton<PVPHubController>.Instance.SecondsUntilTournamentEnd(Singleton<PVPHubController>.Instance.ActiveTournament);
 			
-			string timeString = tournamentTimeRemaining <= 0 ? KFFLocalization.Get("!!ENDED") : PlayerInfoScript.BuildSeasonDaysString(tournamentTimeRemaining);
-			
-			PvPTournamentTimer.text = timeString;
+			PvPTournamentTimer.text = tournamentTimeRemaining <= 0 ? KFFLocalization.Get("!!ENDED") : PlayerInfoScript.BuildSeasonDaysString(tournamentTimeRemaining);
 
 			showNotorietyBanner = true;
 		}
@@ -321,8 +319,8 @@ public class FightModeSelectController_R3 : UIScreen
 		{
 			LockedOverlayObj.SetActive(true);
 
-			string levelNotRequired = Singleton<BottomMenuController>.Instance.GetMenuUnlockLevel(MenuType.PVPHub);
-			LockedText.text = KFFLocalization.Get("!!RANK_REQUIRED").Replace("<val1>", levelNotRequired);
+			string requiredLevel = Singleton<BottomMenuController>.Instance.GetMenuUnlockLevel(MenuType.PVPHub);
+			LockedText.text = KFFLocalization.Get("!!RANK_REQUIRED").Replace("<val1>", requiredLevel);
 		}
 	}
 
@@ -572,7 +570,7 @@ public class FightModeSelectController_R3 : UIScreen
 
 		// Unity's bool conversion also treats a destroyed component as missing. With no quest
 		// found, the strings stay empty and the text still gets the separators and the mode label.
-		if ((bool)this.QuestName)
+		if (this.QuestName)
 		{
 			string bookName = string.Empty;
 			string seasonName = string.Empty;
@@ -594,8 +592,7 @@ public class FightModeSelectController_R3 : UIScreen
 			questText.Append(" (");
 
 			{
-				string normalString = KFFLocalization.Get("!!MODE_NORMAL");
-				questText.Append(normalString.ToUpper());
+				questText.Append(KFFLocalization.Get("!!MODE_NORMAL").ToUpper());
 			}
 
 			questText.Append(")");

@@ -73,7 +73,7 @@ public class PVPMilestoneRewardTileScript : MonoBehaviour
 	/// </summary>
 	private void Awake()
 	{
-		if ((bool)AwardTilePrefab)
+		if (AwardTilePrefab)
 		{
 			AwardTilePrefab = LORNETIASingleton<LORNETIAPrefabManager>.Instance.FixPrefab(AwardTilePrefab, false) as GameObject;
 		}
@@ -88,7 +88,7 @@ public class PVPMilestoneRewardTileScript : MonoBehaviour
 		FamePoint.text = MilestoneEntry.FamePointRequired.ToString();
 		FameIcon.SetActive(true);
 		RBEIcon.SetActive(false);
-		if ((bool)AwardTilePrefab)
+		if (AwardTilePrefab)
 		{
 			// The token pool only grows. It is reused across repopulates, and slots past the
 			// current reward count are hidden below.
@@ -105,9 +105,9 @@ public class PVPMilestoneRewardTileScript : MonoBehaviour
 				if (mAwardTokens[i] == null)
 				{
 					// Sibling index 0 places each new tile first under the spawn root.
-					GameObject gameObject = RewardSpawnRoot.gameObject.InstantiateAsChild(UIPrefabs.GetPrefab("all_item_tile"));
-					gameObject.transform.SetSiblingIndex(0);
-					mAwardTokens[i] = gameObject.GetComponent<ItemTileScript>();
+					GameObject tileObject = RewardSpawnRoot.gameObject.InstantiateAsChild(UIPrefabs.GetPrefab("all_item_tile"));
+					tileObject.transform.SetSiblingIndex(0);
+					mAwardTokens[i] = tileObject.GetComponent<ItemTileScript>();
 				}
 				else
 				{
@@ -117,7 +117,7 @@ public class PVPMilestoneRewardTileScript : MonoBehaviour
 			}
 			for (int j = MilestoneEntry.RewardEntries.Count; j < mAwardTokens.Length; j++)
 			{
-				if ((bool)mAwardTokens[j])
+				if (mAwardTokens[j])
 				{
 					mAwardTokens[j].gameObject.SetActive(false);
 				}
@@ -129,12 +129,12 @@ public class PVPMilestoneRewardTileScript : MonoBehaviour
 			RewardSpawnRoot.transform.DestroyAllChildren();
 			foreach (RewardEntry rewardEntry in MilestoneEntry.RewardEntries)
 			{
-				GameObject gameObject2 = RewardSpawnRoot.gameObject.InstantiateAsChild(UIPrefabs.GetPrefab("all_item_tile"));
-				gameObject2.transform.SetSiblingIndex(0);
-				ItemTileScript component = gameObject2.GetComponent<ItemTileScript>();
-				if ((bool)component)
+				GameObject tileObject = RewardSpawnRoot.gameObject.InstantiateAsChild(UIPrefabs.GetPrefab("all_item_tile"));
+				tileObject.transform.SetSiblingIndex(0);
+				ItemTileScript itemTile = tileObject.GetComponent<ItemTileScript>();
+				if (itemTile)
 				{
-					component.Populate(rewardEntry, ItemNumberOrientation.Below, -1, null, null, false, false, -1);
+					itemTile.Populate(rewardEntry, ItemNumberOrientation.Below, -1, null, null, false, false, -1);
 				}
 			}
 		}
@@ -164,15 +164,15 @@ public class PVPMilestoneRewardTileScript : MonoBehaviour
 		{
 			if (mAwardTokens[i] == null)
 			{
-				GameObject gameObject = RewardSpawnRoot.gameObject.InstantiateAsChild(UIPrefabs.GetPrefab("all_item_tile"));
-				gameObject.transform.SetSiblingIndex(0);
-				mAwardTokens[i] = gameObject.GetComponent<ItemTileScript>();
+				GameObject tileObject = RewardSpawnRoot.gameObject.InstantiateAsChild(UIPrefabs.GetPrefab("all_item_tile"));
+				tileObject.transform.SetSiblingIndex(0);
+				mAwardTokens[i] = tileObject.GetComponent<ItemTileScript>();
 			}
 			else
 			{
 				mAwardTokens[i].gameObject.SetActive(true);
 			}
-			if ((bool)mAwardTokens[i])
+			if (mAwardTokens[i])
 			{
 				mAwardTokens[i].Populate(rbeMilestoneEntry.RewardEntries[i], ItemNumberOrientation.Below, -1, null, null, false, false, -1);
 			}
@@ -190,7 +190,7 @@ public class PVPMilestoneRewardTileScript : MonoBehaviour
 		}
 		for (int j = rbeMilestoneEntry.RewardEntries.Count; j < mAwardTokens.Length; j++)
 		{
-			if ((bool)mAwardTokens[j])
+			if (mAwardTokens[j])
 			{
 				mAwardTokens[j].gameObject.SetActive(false);
 			}
@@ -211,16 +211,15 @@ public class PVPMilestoneRewardTileScript : MonoBehaviour
 		// the requirement. For example, with 500 required, fame 620 and no mail, the tile shows as
 		// claimed.
 		mIsClaimed = (mMailData == null || mMailData.IsClaimed) && MilestoneEntry != null && MilestoneEntry.FamePointRequired <= MisaFen.ICMultiplayer.lastTournamentPlayerData.fame;
-		if ((bool)CurrentGroup)
+		if (CurrentGroup)
 		{
 			CurrentGroup.SetActive(mIsFocused);
 		}
-		GameObject[] claimedGroup = ClaimedGroup;
-		foreach (GameObject gameObject in claimedGroup)
+		foreach (GameObject claimedObject in ClaimedGroup)
 		{
-			if (gameObject != null)
+			if (claimedObject != null)
 			{
-				gameObject.SetActive(mIsClaimed);
+				claimedObject.SetActive(mIsClaimed);
 			}
 		}
 		if (ClaimGroup != null)
@@ -285,13 +284,13 @@ public class PVPMilestoneRewardTileScript : MonoBehaviour
 	public void RefreshOverlayRBE(bool isFocus, RBESegmentEntry seg)
 	{
 		mIsFocused = isFocus;
-		RBEUser rBEUser = Singleton<RBEManager>.Instance.GetRBEUser(rbeMilestone.ID);
+		RBEUser rbeUser = Singleton<RBEManager>.Instance.GetRBEUser(rbeMilestone.ID);
 		// A missing event user counts as score 0 with nothing claimable.
-		int score = ((rBEUser == null) ? 0 : rBEUser.Score);
-		RBEMilestoneEntry nextClaimable = ((rBEUser == null) ? null : rBEUser.GetNextClaimable());
+		int score = ((rbeUser == null) ? 0 : rbeUser.Score);
+		RBEMilestoneEntry nextClaimable = ((rbeUser == null) ? null : rbeUser.GetNextClaimable());
 		// The target is the next claimable milestone if there is one. Otherwise it is the next
 		// milestone above the current score.
-		RBEMilestoneEntry rBEMilestoneEntry = ((nextClaimable != null) ? nextClaimable : seg.MilestoneReward.GetNextMilestoneEntry(score));
+		RBEMilestoneEntry targetEntry = ((nextClaimable != null) ? nextClaimable : seg.MilestoneReward.GetNextMilestoneEntry(score));
 		mAllowClaim = false;
 		// Only the tile whose points equal the next claimable milestone can be claimed. Every
 		// other tile has the claim option turned off.
@@ -302,18 +301,17 @@ public class PVPMilestoneRewardTileScript : MonoBehaviour
 		// Claimed when every milestone is done (no target) or this tile sits below the target,
 		// unless it is the one claimable now. For example, a 200-point tile is claimed while the
 		// target is 500.
-		mIsClaimed = (rBEMilestoneEntry == null || rbeMilestoneEntry.MilestonePoint < rBEMilestoneEntry.MilestonePoint) && !mAllowClaim;
-		mIsNext = ((rBEMilestoneEntry == null || rbeMilestoneEntry == null) ? false : (rbeMilestoneEntry.MilestoneIndex == rBEMilestoneEntry.MilestoneIndex));
-		if ((bool)CurrentGroup)
+		mIsClaimed = (targetEntry == null || rbeMilestoneEntry.MilestonePoint < targetEntry.MilestonePoint) && !mAllowClaim;
+		mIsNext = ((targetEntry == null || rbeMilestoneEntry == null) ? false : (rbeMilestoneEntry.MilestoneIndex == targetEntry.MilestoneIndex));
+		if (CurrentGroup)
 		{
 			CurrentGroup.SetActive(mIsFocused);
 		}
-		GameObject[] claimedGroup = ClaimedGroup;
-		foreach (GameObject gameObject in claimedGroup)
+		foreach (GameObject claimedObject in ClaimedGroup)
 		{
-			if (gameObject != null)
+			if (claimedObject != null)
 			{
-				gameObject.SetActive(mIsClaimed);
+				claimedObject.SetActive(mIsClaimed);
 			}
 		}
 		if (ClaimGroup != null)
@@ -375,9 +373,9 @@ public class PVPMilestoneRewardTileScript : MonoBehaviour
 	{
 		if (MilestoneEntry != null && mMailData != null)
 		{
-			TFServerOp tFServerOp = Multiplayer.Multiplayer.ClaimMailRewards(Singleton<SessionManager>.Instance.theSession, new string[1] { mMailData.Id }, RewardClaimCallback);
-			Singleton<ICMultiplayer>.Instance.BlockTillMessage(310, null, tFServerOp);
-			tFServerOp.Execute();
+			TFServerOp serverOp = Multiplayer.Multiplayer.ClaimMailRewards(Singleton<SessionManager>.Instance.theSession, new string[1] { mMailData.Id }, RewardClaimCallback);
+			Singleton<ICMultiplayer>.Instance.BlockTillMessage(ICMPMessageType.CLAIM_MAIL_REWARDS, null, serverOp);
+			serverOp.Execute();
 			// The mail is marked read both locally and on the server right after the claim request
 			// is sent.
 			Singleton<MailManager>.Instance.ReadMail(mMailData);
@@ -385,8 +383,8 @@ public class PVPMilestoneRewardTileScript : MonoBehaviour
 		}
 		else if (rbeMilestone != null && rbeMilestoneEntry != null)
 		{
-			RBEUser rBEUser = Singleton<RBEManager>.Instance.GetRBEUser(rbeMilestone.ID);
-			rBEUser.OnClickClaim(AfterClaimCallbackRBE);
+			RBEUser rbeUser = Singleton<RBEManager>.Instance.GetRBEUser(rbeMilestone.ID);
+			rbeUser.OnClickClaim(AfterClaimCallbackRBE);
 		}
 	}
 
@@ -402,7 +400,7 @@ public class PVPMilestoneRewardTileScript : MonoBehaviour
 		{
 			this.onClaimed(this);
 		}
-		if ((bool)ClaimTween)
+		if (ClaimTween)
 		{
 			// The flag is set before the tween plays so refreshes during playback leave it alone.
 			// DoneClaimAnimation clears it.
@@ -448,11 +446,11 @@ public class PVPMilestoneRewardTileScript : MonoBehaviour
 	{
 		// Refetches tournaments after a claim. The callback is empty, so only the blocking and the
 		// server-side refresh matter.
-		TFServerOp tFServerOp = Multiplayer.Multiplayer.GetTournaments(Singleton<SessionManager>.Instance.theSession, delegate
+		TFServerOp serverOp = Multiplayer.Multiplayer.GetTournaments(Singleton<SessionManager>.Instance.theSession, delegate
 		{
 		});
-		Singleton<ICMultiplayer>.Instance.BlockTillMessage(2001, null, tFServerOp);
-		tFServerOp.Execute();
+		Singleton<ICMultiplayer>.Instance.BlockTillMessage(ICMPMessageType.GET_TOURNAMENTS, null, serverOp);
+		serverOp.Execute();
 	}
 
 	/// <summary>

@@ -63,7 +63,7 @@ namespace MisaFen
         /// <summary>
         /// Paired messages use consecutive numbers, with SENT first and RECEIVED one above it (210
         /// and 211). The later pairs keep that step, for example 240 and 241.
-        /// ACCEPT_INVITE_TO_ALLIANCE (216) has no partner, so the pairs after it start on odd
+        /// ACCEPT_INVITE_TO_ALLIANCE (216) has no partner, so the two pairs after it start on odd
         /// numbers.
         /// </summary>
         public const int APPLY_TO_ALLIANCE_SENT = 210;

@@ -55,8 +55,8 @@ namespace MisaFen
         CANNOTBESPEDUP = -41,
         NOTENOUGHSPEEDUPS = -42,
         /// <summary>
-        /// The numbering skips -43 here, and later skips -55 and -57 to -59. Codes are not
-        /// contiguous, so a simple range check cannot tell whether a code is defined.
+        /// The numbering skips -43 here, and later skips -45 to -49, -55 and -57 to -59. Codes are
+        /// not contiguous, so a simple range check cannot tell whether a code is defined.
         /// </summary>
         PLAYERNAMEPROFANE = -44,
 
@@ -74,7 +74,7 @@ namespace MisaFen
         //Battle Errors
         INVALIDTOURNAMENT = -2000,
         /// <summary>
-        /// Battle codes step by ten from -2000 up to -2050, then by one from -2055. A new battle
+        /// Battle codes step by ten from -2000 up to -2050, then mostly by one from -2055. A new battle
         /// code must take a value that is still unused.
         /// </summary>
         INVALIDOPPONENT = -2010,
@@ -145,6 +145,9 @@ namespace MisaFen
         GRABBAGNOTACTIVE = -5002,
 
         // Hybrid Gear Errors
+        /// <summary>
+        /// No value between -5002 and -7000 is assigned.
+        /// </summary>
         GEAR_NOT_OWNED = -7000,
         GEAR_INVALID_SLOT = -7001,
         GEAR_INVALID_INFO = -7002,
@@ -156,9 +159,6 @@ namespace MisaFen
 
         // Currency Crafting Errors
         CURRENCY_CRAFT_INVALID_RECIPE = -8000,
-        /// <summary>
-        /// No value between -5002 and -7000 is assigned.
-        /// </summary>
         CURRENCY_CRAFT_NOTENOUGH_COMPONENTS = -8001,
     }
 
