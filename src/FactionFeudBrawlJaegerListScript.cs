@@ -53,7 +53,7 @@ public class FactionFeudBrawlJaegerListScript : MonoBehaviour
         // A null entry is an empty slot. It gets an empty tile and adds no power.
         WrestlerItem[] team = member.wrestlerTeams[teamIndex];
 
-        int gearPower = 0;
+        int teamPower = 0;
 
         for (int i = 0; i < team.Length; ++i)
         {
@@ -72,18 +72,18 @@ public class FactionFeudBrawlJaegerListScript : MonoBehaviour
                 else
                 {
                     JTileObj = JlistTransform.InstantiateAsChild(JTileDefaultObj);
-                    FactionFeudBrawlJaegerTileScript js = JTileObj.GetComponent<FactionFeudBrawlJaegerTileScript>();
-                    js.Populate(team[i]);
+                    FactionFeudBrawlJaegerTileScript tileScript = JTileObj.GetComponent<FactionFeudBrawlJaegerTileScript>();
+                    tileScript.Populate(team[i]);
                 }
                 //Power gets added up no matter ally or dead
-                gearPower += team[i].Talent;
+                teamPower += team[i].Talent;
             }
 
             // Every tile is activated after creation, whatever kind it is.
             JTileObj.SetActive(true);
         }
 
-        powerText.text = gearPower.ToString();
+        powerText.text = teamPower.ToString();
         // The claim label and colour are applied on the next Update, once per Populate call.
         InitAttack = true;
     }
@@ -121,8 +121,8 @@ public class FactionFeudBrawlJaegerListScript : MonoBehaviour
             {
                 // For one of our squads, the colour follows this member's own position in the
                 // alliance list.
-                FactionFeudMember am = FactionFeudManager.Instance.curOpponentMatchup.GetClaimedMemberByTeamId(member.teamIds[teamIndex]);
-                if (am != null)
+                FactionFeudMember claimedOpponent = FactionFeudManager.Instance.curOpponentMatchup.GetClaimedMemberByTeamId(member.teamIds[teamIndex]);
+                if (claimedOpponent != null)
                 {
                     for (int i = 0; i < FactionFeudManager.Instance.curAllianceMatchup.members.Length; i++)
                     {
@@ -165,8 +165,8 @@ public class FactionFeudBrawlJaegerListScript : MonoBehaviour
         if (isOpponent)
         {
             FactionFeudMember.ClaimData claim = member.GetClaim(teamIndex);
-            FactionFeudMember alliance = FactionFeudManager.Instance.curAllianceMatchup.GetMemberByID(claim.memberId);
-            attackLabelText.text = LORNETIALocalization.Get("!!FF_OPPONENT_ATTACK_LABEL").Replace("<alliance>", alliance.name);
+            FactionFeudMember allianceMember = FactionFeudManager.Instance.curAllianceMatchup.GetMemberByID(claim.memberId);
+            attackLabelText.text = LORNETIALocalization.Get("!!FF_OPPONENT_ATTACK_LABEL").Replace("<alliance>", allianceMember.name);
         }
         else
         {

@@ -40,7 +40,7 @@ public class FactionTileController : MonoBehaviour
 	private UIButtonScale ButtonScaller;
 
 	[SerializeField]
-	private UIToolTipController.Config tooltipCovfefe;
+	private UIToolTipController.Config toolTipConfig;
 
 	[SerializeField]
 	private GameObject tooltipTarget;
@@ -126,8 +126,8 @@ public class FactionTileController : MonoBehaviour
 	/// </summary>
 	public void OnTapTotalTalent()
 	{
-		string strEntry = KFFLocalization.Get("!!ROSTER_TOTAL_TALENT");
-		strEntry = strEntry.Replace("<val>", powerVal.ToString("N0"));
-		Singleton<UIToolTipController>.Instance.Show(tooltipTarget, tooltipCovfefe, strEntry, -1);
+		string tooltipText = KFFLocalization.Get("!!ROSTER_TOTAL_TALENT");
+		tooltipText = tooltipText.Replace("<val>", powerVal.ToString("N0"));
+		Singleton<UIToolTipController>.Instance.Show(tooltipTarget, toolTipConfig, tooltipText, -1);
 	}
 }

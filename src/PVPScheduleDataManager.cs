@@ -33,9 +33,9 @@ public class PVPScheduleDataManager : DataManager<PVPScheduleDataManager, PVPSch
     protected override void ParseRows(List<object> jlist)
     {
         PVPScheduleData scheduleData = null;
-        foreach (object o in jlist)
+        foreach (object row in jlist)
         {
-            Dictionary<string, object> dict = (Dictionary<string, object>)o;
+            Dictionary<string, object> dict = (Dictionary<string, object>)row;
             string seasonId = TFUtils.LoadString(dict, "SeasonID", string.Empty);
             // The first row always opens a schedule. A row whose SeasonID is "^" joins the current
             // schedule instead of starting a new one.

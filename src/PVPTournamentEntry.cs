@@ -79,31 +79,31 @@ public class PVPTournamentEntry
 
         string questID = TFUtils.LoadString(dict, "QuestID", string.Empty);
         // _Quest stays null when no PVP_League quest matches the ID.
-        QuestData result = DataManagerCore<QuestDataManager, QuestData>.Instance.GetDataWithDifficulty(questID, ContentKind.PVP_League);
-        if (result != null)
+        QuestData quest = DataManagerCore<QuestDataManager, QuestData>.Instance.GetDataWithDifficulty(questID, ContentKind.PVP_League);
+        if (quest != null)
         {
-            _Quest = result;
+            _Quest = quest;
         }
 
         // The prefix is always added, so a missing column still yields the bare folder path rather
         // than an empty string.
         _PVPTournamentAdvertisementPrefab = "UI/Advertisements/" + TFUtils.LoadString(dict, "AdvertisementPrefab", string.Empty);
         _EventCarouselID = TFUtils.LoadString(dict, "EventCarousel_ID", string.Empty);
-        string background = TFUtils.LoadString(dict, "BackgroundArt", null);
+        string artName = TFUtils.LoadString(dict, "BackgroundArt", null);
         // Art paths are null, not empty, when the column is blank, so callers can test for null
         // alone.
-        BackgroundArt = string.IsNullOrEmpty(background) ? null : ("UI/PVPOTA/" + background);
-        background = TFUtils.LoadString(dict, "BannerArt", null);
-        BannerArt = string.IsNullOrEmpty(background) ? null : ("UI/PVPOTA/" + background);
+        BackgroundArt = string.IsNullOrEmpty(artName) ? null : ("UI/PVPOTA/" + artName);
+        artName = TFUtils.LoadString(dict, "BannerArt", null);
+        BannerArt = string.IsNullOrEmpty(artName) ? null : ("UI/PVPOTA/" + artName);
         // Unlike the other art, the logo falls back to a default name when the column is absent.
-        background = TFUtils.LoadString(dict, "LogoArt", "FrontEnd_EventLogo_Vs");
-        LogoArt = string.IsNullOrEmpty(background) ? null : ("UI/EventLogos/" + background);
+        artName = TFUtils.LoadString(dict, "LogoArt", "FrontEnd_EventLogo_Vs");
+        LogoArt = string.IsNullOrEmpty(artName) ? null : ("UI/EventLogos/" + artName);
 
         string rewardID = TFUtils.LoadString(dict, "MilestoneRewardTable", string.Empty);
-        PVPMilestoneRewardData rw = DataManagerCore<PVPMilestoneRewardDataManager, PVPMilestoneRewardData>.Instance.GetData(rewardID, true);
-        if (rw != null)
+        PVPMilestoneRewardData milestoneReward = DataManagerCore<PVPMilestoneRewardDataManager, PVPMilestoneRewardData>.Instance.GetData(rewardID, true);
+        if (milestoneReward != null)
         {
-            _MilestoneReward = rw;
+            _MilestoneReward = milestoneReward;
         }
 
         rewardID = TFUtils.LoadString(dict, "LeaderboardRewardTable", string.Empty);
