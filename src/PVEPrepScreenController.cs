@@ -1318,7 +1318,7 @@ public class PVEPrepScreenController : UIScreen
                 // this screen only displays them.
                 if ( mConsumableTiles[ii] == null )
                 {
-                    GameObject                          newTile                   = consumableAttachPoints[ii].InstantiateAsChild ( consumablePrefab );
+                    GameObject                          newTile                     = consumableAttachPoints[ii].InstantiateAsChild ( consumablePrefab );
                     Button                              button                      = newTile.GetComponent<Button> ();
                     if ( button )
                     {
